@@ -1,0 +1,170 @@
+using UnityEngine;
+
+public class ItemCreatorBonus : MonoBehaviour {
+	private Transform thisTransform;
+	private int amountGem;
+	private int amountWingmanStone;
+	private int amountFighterStone;
+
+	public Transform createPos;
+	private float posX;
+	public float rangePosX = 20;
+	public float createTick = 0.2f;
+	private float stoneInterval = 1f;
+	public float speedMoving = 1f;
+
+	public GameObject itemBonusGem;
+	public GameObject itemBonusWingmanStone;
+	public GameObject itemBonusFighterStone;
+	public GameObject enemyMeteor;
+
+	void RandomCreateEnemy () 
+	{
+		// Meteors spawn 5 units wider than the pickup range on each side, e.g. -25 to 25 when
+		// rangePosX is 20.
+		float posX = Random.Range(-(rangePosX+5), (rangePosX+5));
+		Vector3 createPos = new Vector3(posX, 0,100);
+		GameObject obj = Instantiate(enemyMeteor, createPos, thisTransform.rotation) as GameObject;
+		obj.transform.localScale *= 0.7f;
+		
+		float verf = Random.Range(0.2f, 1.2f);
+		
+		// Re-schedules itself every 0.2 to 1.2 seconds until CreateGem cancels it.
+		Invoke("RandomCreateEnemy", verf);
+	}
+
+	void Start () { 
+		thisTransform = transform;
+		Invoke("RandomPos" ,1);
+		Invoke("CreateGem" ,1.2f);
+		Invoke("RandomCreateEnemy", 3);
+		
+		// Gems per wingman stone, e.g. 50 gems and 5 stones give 10; the stones are then spread
+		// over roughly the gem stream.
+		stoneInterval = (float)amountGem/amountWingmanStone;
+		
+		// Each stone stream starts between 1.2 s and 2 s plus one interval of ticks, e.g. 2 + 10 *
+		// 0.2 = 4 s.
+		float verf = Random.Range(1.2f, 2 + stoneInterval * createTick);
+		Invoke("CreateFighterStone" ,verf);
+		verf = Random.Range(1.2f, 2 + stoneInterval * createTick);
+		Invoke("CreateWingmanStone" ,verf);
+	}
+	
+	void SetAmountGem (int n)
+	{
+		amountGem = n;
+		// Counts are received by message and forwarded so GameManager can show the totals.
+		GameManager.instanceGameManager.SendMessage("AddAmountGem",amountGem);
+	}
+	
+	void SetAmountWingmanStone (int n)
+	{
+		// Zero or negative counts are ignored, leaving the previous value.
+		if(n > 0)
+		{
+			amountWingmanStone = n;
+			GameManager.instanceGameManager.SendMessage("SetAmountWStone",amountWingmanStone);
+		}
+	}
+	
+	void SetAmountFighterStone (int n)
+	{
+		if(n > 0)
+		{
+			amountFighterStone = n;
+			GameManager.instanceGameManager.SendMessage("SetAmountFStone",amountFighterStone);
+		}
+	}
+	
+	void RandomPos () {
+		posX = Random.Range(-rangePosX , rangePosX);
+		thisTransform.position = new Vector3(posX, 0, 100);
+
+		// Cancelling first guarantees only one pending RandomPos, so the spawner jumps every 0.3
+		// to 2 seconds.
+		CancelInvoke("RandomPos");
+		float verf = Random.Range(0.3f, 2);
+		Invoke("RandomPos" ,verf);
+	}
+
+	void CreateGem () {
+		if(amountGem > 0)
+		{
+			int verf = Random.Range(0, 10);
+			
+			// About 80% of ticks drop a gem, so the run lasts longer than amountGem ticks.
+			if (verf < 8)
+			{
+				amountGem--;
+				float posVerf = Random.Range(-1f ,1f);
+				Vector3 createPos = new Vector3(this.createPos.position.x + posVerf, this.createPos.position.y, this.createPos.position.z);
+				GameObject obj = Instantiate(itemBonusGem, createPos, Quaternion.identity) as GameObject;
+			}
+			// Random.Range accepts reversed bounds, so the delay lies between half a tick and a
+			// full tick.
+			float delay = Random.Range(this.createTick, this.createTick * 0.5f);
+			Invoke("CreateGem" ,delay);
+		}
+		else 
+		{
+			// Running out of gems ends the stage: meteors stop and the clear message follows 2.2 s
+			// later.
+			CancelInvoke("CreateGem");
+			CancelInvoke("RandomCreateEnemy");
+			Invoke("ReadyGameClear", 2.2f);
+		}
+		
+	}
+
+	void ReadyGameClear ()
+	{
+		GameManager.instanceGameManager.SendMessage("ReadyGameClear", SendMessageOptions.DontRequireReceiver);
+	}
+
+	void CreateWingmanStone () {
+		
+		float verf = Random.Range(-0.5f, 0.5f);
+		Vector3 createPos = new Vector3(this.createPos.position.x + verf, this.createPos.position.y, this.createPos.position.z);
+		// Decremented before the check, so exactly the set count spawns as long as it started
+		// above zero.
+		amountWingmanStone--;
+		
+		GameObject go_item = Instantiate(itemBonusWingmanStone, createPos, thisTransform.localRotation) as GameObject;
+		
+		// A negative speed reverses Item's -Z drift, sending the stone along +Z; looping and glow
+		// are turned off for the bonus version.
+		go_item.GetComponent<Item>().speed = -30;
+		go_item.GetComponent<ParticleSystem>().loop = false;
+		
+		GameObject go_glow = go_item.transform.Find("glow").gameObject;
+		go_glow.SetActive(false);
+		
+		if(amountWingmanStone > 0)
+		{
+			verf = createTick * stoneInterval + Random.Range(-createTick, createTick);
+			// Next stone about one gem interval later with a tick of jitter, shortened by 15%.
+			Invoke("CreateWingmanStone", verf * 0.85f);
+		}
+	}
+	
+	void CreateFighterStone () {
+		float verf = Random.Range(-0.5f, 0.5f);
+		Vector3 createPos = new Vector3(this.createPos.position.x + verf, this.createPos.position.y, this.createPos.position.z);
+		amountFighterStone--;
+
+		GameObject go_item = Instantiate(itemBonusFighterStone, createPos, thisTransform.localRotation) as GameObject;
+		
+		go_item.GetComponent<Item>().speed = -30;
+		go_item.GetComponent<ParticleSystem>().loop = false;
+		
+		GameObject go_glow = go_item.transform.Find("glow").gameObject;
+		go_glow.SetActive(false);
+		
+		if(amountFighterStone > 0)
+		{
+			verf = createTick * stoneInterval + Random.Range(-createTick, createTick);
+			Invoke("CreateFighterStone", verf * 0.85f);
+		}
+	}
+}

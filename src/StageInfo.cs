@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class StageInfo : MonoBehaviour
+{
+	public GameObject stageManager;
+	
+	int stageNo;
+
+	public GameObject effectGetReward;
+
+	void SetStageNo(int n)
+	{
+		stageNo = n;
+	}
+
+	public void GetReward()
+	{
+		stageManager.SendMessage("GetRewardForStar",stageNo,SendMessageOptions.DontRequireReceiver);
+		
+		GameObject objEffect = Instantiate (effectGetReward) as GameObject;
+		objEffect.transform.parent = transform.parent.transform;
+		objEffect.transform.localPosition = transform.localPosition;
+		objEffect.transform.localScale = Vector3.one;
+	}
+}
