@@ -830,7 +830,7 @@ public class GameManager : MonoBehaviour
 	void SaveNormalGameResult()
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] md5Data = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_PREFS_KEY_PLACEHOLDER"));
+		byte[] md5Data = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		if (ProjectData.currentStatus < 3)
 		{
@@ -927,7 +927,7 @@ public class GameManager : MonoBehaviour
 	void SaveAsset(string type, int value)
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] md5Data = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_PREFS_KEY_PLACEHOLDER"));
+		byte[] md5Data = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		switch (type)
 		{
@@ -1012,7 +1012,7 @@ public class GameManager : MonoBehaviour
 			popupGameOver.SetActive(true);
 			
 			MD5 md5 = new MD5CryptoServiceProvider();
-			byte[] md5Data = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_PREFS_KEY_PLACEHOLDER"));
+			byte[] md5Data = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 			popupGameOver.transform.Find("Label_GetGem").gameObject.GetComponent<UILabel>().text = ProjectData.countGetGem + "[666666]/" + totalGem;
 			
 			// Save Asset
@@ -1092,7 +1092,7 @@ public class GameManager : MonoBehaviour
 		CancelInvoke("SaveInfinityData");
 			
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] md5Data = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_PREFS_KEY_PLACEHOLDER"));
+		byte[] md5Data = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		popupGameClearInfinityAndBonus.transform.Find ("InfinityMode").gameObject.SetActive(true);
 		
@@ -1164,7 +1164,7 @@ public class GameManager : MonoBehaviour
 		if (totalScore > ProjectData.beforeScore)
 		{
 			MD5 md5 = new MD5CryptoServiceProvider();
-			byte[] md5Data = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_PREFS_KEY_PLACEHOLDER"));
+			byte[] md5Data = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 			
 			ProjectData.highScoreInfinity = (uint)totalScore;
 			SecurityPlayerPrefs.SetString("highScoreInfinity", ProjectData.highScoreInfinity.ToString(), md5Data);

@@ -546,7 +546,7 @@ public class PlayerController : MonoBehaviour {
 				//レベル１に設定
 				MD5 md5 = new MD5CryptoServiceProvider ();
 				// The key bytes for SecurityPlayerPrefs are the MD5 digest of this string.
-				byte[] data = md5.ComputeHash (System.Text.Encoding.UTF8.GetBytes ("PREFS_ENCRYPTION_KEY_PLACEHOLDER"));
+				byte[] data = md5.ComputeHash (System.Text.Encoding.UTF8.GetBytes ("SECURITY_KEY_PLACEHOLDER"));
 
 				string fighterPlayerPrefs = "statusFighter" + (ProjectData.fighterSelect).ToString ();
 
@@ -627,7 +627,7 @@ public class PlayerController : MonoBehaviour {
 			if (wingmanLevelingUp == 0) {
 				//レベル１に設定
 				MD5 md5 = new MD5CryptoServiceProvider ();
-				byte[] data2 = md5.ComputeHash (System.Text.Encoding.UTF8.GetBytes ("PREFS_ENCRYPTION_KEY_PLACEHOLDER"));
+				byte[] data2 = md5.ComputeHash (System.Text.Encoding.UTF8.GetBytes ("SECURITY_KEY_PLACEHOLDER"));
 				
 				string wingmanPlayerPrefs = "statusWingman" + (ProjectData.wingmanSelect).ToString ();
 				

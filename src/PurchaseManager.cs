@@ -293,7 +293,7 @@ public class PurchaseManager : MonoBehaviour
 		else
 		{
 			MD5 md5_ = new MD5CryptoServiceProvider();
-			byte[] key_ = md5_.ComputeHash(System.Text.Encoding.UTF8.GetBytes("PREFS_KEY_PLACEHOLDER"));
+			byte[] key_ = md5_.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 
 			switch(_id)
 			{
@@ -369,7 +369,7 @@ public class PurchaseManager : MonoBehaviour
 	void SaveAssets(string type,int addValue)
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] key = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("PREFS_KEY_PLACEHOLDER"));
+		byte[] key = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 
 		switch(type)
 		{

@@ -684,7 +684,7 @@ public class RewardManager : MonoBehaviour {
 		// The same key is derived here as in GetData and SetData, so these calendar entries stay
 		// readable through either path.
 		System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
-		byte[] key =  md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("PREFS_KEY_PLACEHOLDER"));
+		byte[] key =  md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 
 		switch(n){
 		case 0:
@@ -703,7 +703,7 @@ public class RewardManager : MonoBehaviour {
 
 	void GetOldTime(){
 		System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
-		byte[] key =  md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("PREFS_KEY_PLACEHOLDER"));
+		byte[] key =  md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 
 		long _preTime = System.Convert.ToInt64(SecurityPlayerPrefs.GetString("connectTime",key));
 
@@ -940,7 +940,7 @@ public class RewardManager : MonoBehaviour {
 	string GetData(string index){
 		
 		System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
-		byte[] key =  md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("PREFS_KEY_PLACEHOLDER"));
+		byte[] key =  md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		string _data = SecurityPlayerPrefs.GetString(index,key);
 		
@@ -949,7 +949,7 @@ public class RewardManager : MonoBehaviour {
 	
 	void SetData(string index, string value){
 		System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
-		byte[] key =  md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("PREFS_KEY_PLACEHOLDER"));
+		byte[] key =  md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		SecurityPlayerPrefs.SetString(index,value,key);
 	}

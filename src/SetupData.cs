@@ -36,7 +36,7 @@ public class SetupData : MonoBehaviour {
 	void SetFirstData ()
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] secret = md5.ComputeHash(Encoding.UTF8.GetBytes("SAVE_DATA_PASSPHRASE_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		PlayerPrefs.SetString ("0", "TRUE");
 		
@@ -199,7 +199,7 @@ public class SetupData : MonoBehaviour {
 	
 	void GetData () {
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] secret = md5.ComputeHash(Encoding.UTF8.GetBytes("SAVE_DATA_PASSPHRASE_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		ProjectData.userName = PlayerPrefs.GetString ("userName");
 		ProjectData.scoreSum = System.Convert.ToUInt32 (SecurityPlayerPrefs.GetString ("scoreSum", secret));

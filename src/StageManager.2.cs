@@ -763,7 +763,7 @@ public class StageManager : MonoBehaviour {
 		// The key bytes come from an MD5 hash of a fixed string. They must match whatever wrote
 		// the "rc" values.
 		MD5 md5 = new MD5CryptoServiceProvider();
-	    byte[] something = md5.ComputeHash(Encoding.UTF8.GetBytes("PREFS_SECRET_PLACEHOLDER"));
+	    byte[] something = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 	     
 		int parseConstellation = ProjectData.selectConstellation - 1;
     	// One key per constellation by zero-based index, so "rc0" is the first constellation.
@@ -1123,7 +1123,7 @@ public class StageManager : MonoBehaviour {
 		cashMobUi.SetActive(false);
 		
 		MD5 md5 = new MD5CryptoServiceProvider();
-	    byte[] something = md5.ComputeHash(Encoding.UTF8.GetBytes("PREFS_SECRET_PLACEHOLDER"));
+	    byte[] something = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 	    // The status is persisted before it is acted on.
 	    SecurityPlayerPrefs.SetString("statusForCashMob",ProjectData.statusCashMob.ToString(),something);
 		
@@ -1159,7 +1159,7 @@ public class StageManager : MonoBehaviour {
 	
 	void ResetCashMob(){
 		MD5 md5 = new MD5CryptoServiceProvider();
-	    byte[] something = md5.ComputeHash(Encoding.UTF8.GetBytes("PREFS_SECRET_PLACEHOLDER"));
+	    byte[] something = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		//폭탄 나오는 확률설정
 		ProjectData.statusCashMob = ProjectData.intervalCashMob;

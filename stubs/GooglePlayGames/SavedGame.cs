@@ -1,0 +1,114 @@
+// Stand-in for the Google Play Games plug-in's cloud save (GooglePlayGames.BasicApi.SavedGame): written for this project, not the plug-in's code.
+// Saved games live by name in memory for the life of the process.
+using System;
+using System.Collections.Generic;
+
+namespace GooglePlayGames.BasicApi.SavedGame
+{
+	public enum ConflictResolutionStrategy { UseLongestPlaytime }
+	public enum SavedGameRequestStatus { Success = 1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
+
+	public interface ISavedGameMetadata
+	{
+		string Filename { get; }
+		string Description { get; }
+		TimeSpan TotalTimePlayed { get; }
+		DateTime LastModifiedTimestamp { get; }
+	}
+
+	public class SavedGameMetadataUpdate
+	{
+		internal string description;
+		internal TimeSpan? playedTime;
+
+		public class Builder
+		{
+			string description;
+			TimeSpan? playedTime;
+			public Builder() {}
+			public Builder WithUpdatedDescription(string description) { this.description = description; return this; }
+			public Builder WithUpdatedPlayedTime(TimeSpan playedTime) { this.playedTime = playedTime; return this; }
+			public SavedGameMetadataUpdate Build() { return new SavedGameMetadataUpdate { description = description, playedTime = playedTime }; }
+		}
+	}
+
+	public interface ISavedGameClient
+	{
+		void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+		void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback);
+		void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback);
+		void Delete(ISavedGameMetadata metadata);
+	}
+
+	class SavedGameMetadata : ISavedGameMetadata
+	{
+		public string Filename { get; set; }
+		public string Description { get; set; }
+		public TimeSpan TotalTimePlayed { get; set; }
+		public DateTime LastModifiedTimestamp { get; set; }
+		public byte[] data = new byte[0];
+		public SavedGameMetadata Snapshot() { return (SavedGameMetadata)MemberwiseClone(); }
+	}
+
+	class SavedGameClient : ISavedGameClient
+	{
+		static readonly Dictionary<string, SavedGameMetadata> store = new Dictionary<string, SavedGameMetadata>();
+
+		// Not signed in, or saved games not enabled in the configuration: the call cannot be served.
+		static SavedGameRequestStatus? Refusal(string what)
+		{
+			PlayGamesPlatform p = PlayGamesPlatform.Instance;
+			SavedGameRequestStatus? refusal = null;
+			if (!p.signedIn) refusal = SavedGameRequestStatus.AuthenticationError;
+			else if (!p.config.savedGames) refusal = SavedGameRequestStatus.InternalError;
+			if (refusal != null) PlayGamesPlatform.Trace(what + ": " + refusal);
+			return refusal;
+		}
+
+		public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+		{
+			SavedGameRequestStatus? refusal = Refusal("open " + filename);
+			if (refusal == null && string.IsNullOrEmpty(filename)) refusal = SavedGameRequestStatus.BadInputError;
+			if (refusal != null) { callback?.Invoke(refusal.Value, null); return; }
+			SavedGameMetadata saved;
+			if (!store.TryGetValue(filename, out saved))
+				store[filename] = saved = new SavedGameMetadata { Filename = filename, Description = string.Empty, LastModifiedTimestamp = DateTime.Now };
+			PlayGamesPlatform.Trace("open " + filename + " (" + saved.data.Length + " bytes)");
+			callback?.Invoke(SavedGameRequestStatus.Success, saved.Snapshot());
+		}
+
+		public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
+		{
+			SavedGameRequestStatus? refusal = Refusal("commit");
+			if (refusal == null && (!(metadata is SavedGameMetadata) || updateForMetadata == null || updatedBinaryData == null)) refusal = SavedGameRequestStatus.BadInputError;
+			if (refusal != null) { callback?.Invoke(refusal.Value, null); return; }
+			SavedGameMetadata saved;
+			if (!store.TryGetValue(metadata.Filename, out saved)) store[metadata.Filename] = saved = ((SavedGameMetadata)metadata).Snapshot();
+			saved.data = (byte[])updatedBinaryData.Clone();
+			if (updateForMetadata.description != null) saved.Description = updateForMetadata.description;
+			if (updateForMetadata.playedTime != null) saved.TotalTimePlayed = updateForMetadata.playedTime.Value;
+			saved.LastModifiedTimestamp = DateTime.Now;
+			PlayGamesPlatform.Trace("commit " + saved.Filename + " (" + saved.data.Length + " bytes)");
+			callback?.Invoke(SavedGameRequestStatus.Success, saved.Snapshot());
+		}
+
+		public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
+		{
+			SavedGameRequestStatus? refusal = Refusal("read");
+			if (refusal == null && !(metadata is SavedGameMetadata)) refusal = SavedGameRequestStatus.BadInputError;
+			// The game reads the array's length before it looks at the status, so a failure still hands over an empty array.
+			if (refusal != null) { completedCallback?.Invoke(refusal.Value, new byte[0]); return; }
+			SavedGameMetadata saved;
+			byte[] data = store.TryGetValue(metadata.Filename, out saved) ? (byte[])saved.data.Clone() : new byte[0];
+			PlayGamesPlatform.Trace("read " + metadata.Filename + " (" + data.Length + " bytes)");
+			completedCallback?.Invoke(SavedGameRequestStatus.Success, data);
+		}
+
+		public void Delete(ISavedGameMetadata metadata)
+		{
+			if (Refusal("delete") != null || !(metadata is SavedGameMetadata)) return;
+			store.Remove(metadata.Filename);
+			PlayGamesPlatform.Trace("delete " + metadata.Filename);
+		}
+	}
+}

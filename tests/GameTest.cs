@@ -1,0 +1,42 @@
+// Each test starts the program afresh from 1_Intro, with its own save file, and plays it through
+// the host's commands.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+
+	protected GameTest()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS", prefs);
+		Host.Game.Boot();
+	}
+
+	// Runs host commands; returns what they printed.
+	protected string Play(params string[] commands)
+	{
+		return string.Join("\n", commands.Select(Host.Game.Command).Where(s => s.Length > 0));
+	}
+
+	protected static GameObject Find(string path) { return Engine.Find(path); }
+
+	// A new launch of the program on the same save file.
+	protected void Relaunch()
+	{
+		Application.Quit();
+		Host.Game.Boot();
+	}
+
+	public void Dispose()
+	{
+		Assert.Empty(Engine.errors);
+		Engine.Reset();
+		File.Delete(prefs);
+	}
+}

@@ -1,0 +1,131 @@
+using System.Linq;
+using GoogleMobileAds.Api;
+using IgaworksUnityAOS;
+using UnityEngine;
+using Xunit;
+
+public class IntroTests : GameTest
+{
+	[Fact]
+	public void FirstLaunchCreatesTheSaveData()
+	{
+		Assert.Equal(1, ProjectData.connectApp);
+		Assert.Equal(1000, ProjectData.gemSum);
+		Assert.Equal(100, ProjectData.fStoneSum);
+		Assert.Equal(10, ProjectData.fighterLevel.Length);
+		Assert.Equal(10, ProjectData.wingmanLevel.Length);
+		Assert.Equal(1, ProjectData.fighterLevel[0]);
+		Assert.Equal(-1, ProjectData.wingmanLevel[9]);
+		Assert.Equal(1, ProjectData.currentConstellation);
+		Assert.Equal(1, ProjectData.currentStage);
+		Assert.Equal(5, ProjectData.countInfinityMode);
+		Assert.Equal("English", ProjectData.optionLanguage);
+	}
+
+	[Fact]
+	public void LaterLaunchReadsTheSaveBackAndCountsUp()
+	{
+		ProjectData.gemSum = 0;
+		Relaunch();
+		Assert.Equal(2, ProjectData.connectApp);
+		Assert.Equal(1000, ProjectData.gemSum);
+		Relaunch();
+		Assert.Equal(3, ProjectData.connectApp);
+	}
+
+	[Fact]
+	public void IntroFadesMusicInPlaysLaunchSoundAndTouchGoesToLobby()
+	{
+		SoundManager sound = SoundManager.instanceSoundManager;
+		Assert.Equal("lobbyMusic", sound.ambientMusic.clip.name);
+		Assert.True(sound.ambientMusic.volume < 0.05f);
+		Play("wait 1.5");
+		Assert.Equal("ui21", sound.uiSound.clip.name);
+		Play("wait 2");
+		Assert.InRange(sound.ambientMusic.volume, 0.4f, 0.41f);
+		Play("click ButtonStart");
+		Assert.Equal("ui14", sound.uiSound.clip.name);
+		Assert.True(Find("IntroManager/BlockCollider").activeSelf);
+		Assert.Equal("1_Intro", Engine.loadedScene);
+		Play("wait 0.6");
+		Assert.Equal("2_Lobby", Engine.loadedScene);
+	}
+
+	[Fact]
+	public void TouchStartsEvenWhenTimeWasLeftPaused()
+	{
+		Time.timeScale = 0f;
+		Play("click ButtonStart", "wait 0.6");
+		Assert.Equal("2_Lobby", Engine.loadedScene);
+	}
+
+	[Fact]
+	public void SingletonsSurviveSceneLoadsAndSecondCopiesDestroyThemselves()
+	{
+		SoundManager sound = SoundManager.instanceSoundManager;
+		Play("click ButtonStart", "wait 1");
+		Assert.True(sound);
+		Assert.True(IAPManager.instanceIAPManager);
+		Assert.True(AdMobManager.instanceAdmobManager);
+		Assert.True(IGAWBootstrap.IGWManager);
+		Application.LoadLevel("1_Intro");
+		Play("wait 0.1");
+		Assert.Same(sound, SoundManager.instanceSoundManager);
+		Assert.Single(Engine.FindAll<SoundManager>());
+		Assert.Single(Engine.FindAll<AdMobManager>());
+		Assert.Single(Engine.FindAll<IAPManager>());
+		Assert.Single(Engine.FindAll<IGAWBootstrap>());
+	}
+
+	[Fact]
+	public void DeletingTheSaveDataQuitsAndNextLaunchIsFirstAgain()
+	{
+		Play("wait 0.1");
+		Find("SetupData").SendMessage("DeletePlayerPrefs");
+		Assert.True(Engine.quitRequested);
+		Host.Game.Boot();
+		Assert.Equal(1, ProjectData.connectApp);
+	}
+
+	[Fact]
+	public void InterstitialAfterAGameRespectsNoAds()
+	{
+		ProjectData.admobRandom = 0;
+		int shown = InterstitialAd.shown;
+		ProjectData.noAds = 1;
+		AdMobManager.instanceAdmobManager.CheckAdmobValue();
+		Assert.Equal(shown, InterstitialAd.shown);
+		ProjectData.noAds = 0;
+		AdMobManager.instanceAdmobManager.CheckAdmobValue();
+		Assert.Equal(shown + 1, InterstitialAd.shown);
+		Assert.Equal(0, PlayerPrefs.GetInt("admobRespawn"));
+		ProjectData.admobRandom = 2;
+		AdMobManager.instanceAdmobManager.CheckAdmobValue();
+		Assert.Equal(shown + 1, InterstitialAd.shown);
+		Assert.Equal(1, PlayerPrefs.GetInt("admobRespawn"));
+	}
+
+	[Fact]
+	public void AnalyticsSessionFollowsTheAppGoingToBackgroundAndBack()
+	{
+		IgaworksUnityPluginAOS.recorded.Clear();
+		Play("pause", "resume", "quit");
+		Assert.Equal(new[] { "endSession", "startSession", "endSession" }, IgaworksUnityPluginAOS.recorded.ToArray());
+	}
+
+	[Fact]
+	public void ExplosionSoundCooldownWaitsOnScaledTime()
+	{
+		Play("wait 0.1");
+		SoundManager sound = SoundManager.instanceSoundManager;
+		Time.timeScale = 0f;
+		sound.PlayExplosionSoundLarge(0);
+		Play("wait 0.5");
+		sound.PlayExplosionSoundLarge(0);
+		Assert.Equal(1, sound.explosionLarge[0].playCount);
+		Time.timeScale = 1f;
+		Play("wait 0.25");
+		sound.PlayExplosionSoundLarge(0);
+		Assert.Equal(2, sound.explosionLarge[0].playCount);
+	}
+}
