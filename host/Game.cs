@@ -16,6 +16,12 @@ namespace Host
 			Engine.Reset();
 			PlayerPrefs.Reload();
 			Engine.Register("1_Intro", IntroScene.Build);
+			Engine.Register("2_Lobby", LobbyScene.Build);
+			Engine.Register("3_inGame", GameScene.Build);
+			Engine.Register("5_Shop", ShopScene.Build);
+			Engine.Register("6_Help", HelpScene.Build);
+			Engine.Register("7_Tutorial", TutorialScene.Build);
+			Engine.Register("StageCreator", ToolScene.Build);
 			Engine.Load("1_Intro");
 			Engine.Step();
 		}
@@ -60,6 +66,9 @@ namespace Host
 				case "pause":
 				case "resume":
 					Engine.SendToAll("OnApplicationPause", p[0] == "pause");
+					break;
+				case "load":
+					Application.LoadLevel(p[1]);
 					break;
 				case "quit":
 					Application.Quit();
