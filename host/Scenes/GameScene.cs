@@ -4,10 +4,16 @@ using static Host.Kit;
 
 namespace Host
 {
-	public static class GameScene
+	public static partial class GameScene
 	{
 		public static void Build()
 		{
+			Arsenal();
+			Tutorial();
 		}
+
+		// Parts added in GameScene.*.cs; they run last and find what they need with Engine.Find.
+		static partial void Arsenal();
+		static partial void Tutorial();
 	}
 }

@@ -4,10 +4,14 @@ using static Host.Kit;
 
 namespace Host
 {
-	public static class LobbyScene
+	public static partial class LobbyScene
 	{
 		public static void Build()
 		{
+			Panels();
 		}
+
+		// The lobby panels (LobbyScene.Panels.cs) run last and find what they need with Engine.Find.
+		static partial void Panels();
 	}
 }
