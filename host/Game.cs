@@ -76,7 +76,10 @@ namespace Host
 				default:
 					return "unknown command " + p[0];
 			}
+			string scene = Engine.loadedScene;
 			Engine.Step();
+			// A newly loaded scene shows its first frame before the player can touch it.
+			if (Engine.loadedScene != scene) Engine.Step();
 			return result;
 		}
 

@@ -1066,6 +1066,12 @@ public class GameManager : MonoBehaviour
 			{
 				amountDestroyFighter++;
 			}
+			// The relay to another owned fighter until every one is lost, then the result.
+			if (amountDestroyFighter < amountTakenFighter)
+			{
+				ReadyRelayGame();
+				return;
+			}
 			GameOverInfinity();
 			SoundManager.instanceSoundManager.SendMessage("UiSoundGameResult", "gameOver");
 		}

@@ -1809,7 +1809,7 @@ public class ShopManager : MonoBehaviour
 		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 
 		ProjectData.reinforceFighter += countUpgradeFighter;
-		SecurityPlayerPrefs.SetString("reinforceWingman", ProjectData.reinforceFighter.ToString(), result);
+		SecurityPlayerPrefs.SetString("reinforceFighter", ProjectData.reinforceFighter.ToString(), result);
 	} // SaveCountUpgradeFighter()
 
 	/// <summary>

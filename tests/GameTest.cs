@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,6 +16,13 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("GAME_PREFS", prefs);
+		Launch();
+	}
+
+	// A new process starts with no store connection: IAPManager keeps it in static fields.
+	static void Launch()
+	{
+		foreach (FieldInfo f in typeof(IAPManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) f.SetValue(null, null);
 		Host.Game.Boot();
 	}
 
@@ -30,7 +38,7 @@ public abstract class GameTest : IDisposable
 	protected void Relaunch()
 	{
 		Application.Quit();
-		Host.Game.Boot();
+		Launch();
 	}
 
 	public void Dispose()

@@ -15,7 +15,7 @@ public class IntroTests : GameTest
 		Assert.Equal(10, ProjectData.fighterLevel.Length);
 		Assert.Equal(10, ProjectData.wingmanLevel.Length);
 		Assert.Equal(1, ProjectData.fighterLevel[0]);
-		Assert.Equal(-1, ProjectData.wingmanLevel[9]);
+		Assert.Equal(-2, ProjectData.wingmanLevel[9]);
 		Assert.Equal(1, ProjectData.currentConstellation);
 		Assert.Equal(1, ProjectData.currentStage);
 		Assert.Equal(5, ProjectData.countInfinityMode);

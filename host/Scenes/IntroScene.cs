@@ -50,8 +50,8 @@ namespace Host
 				s.statusWingman = new StatusWingman[10];
 				for (int i = 0; i < 10; i++)
 				{
-					s.statusFighter[i] = new StatusFighter { level = i == 0 ? 1 : -1 };
-					s.statusWingman[i] = new StatusWingman { level = i == 0 ? 1 : -1 };
+					s.statusFighter[i] = new StatusFighter { level = i == 0 ? 1 : -2 };
+					s.statusWingman[i] = new StatusWingman { level = i == 0 ? 1 : -2, bulletPower = 1 };
 				}
 				s.amountWingmanByLevel = new[] { 1, 1, 2, 2, 3, 4, 4, 4, 4, 4, 4 };
 			});

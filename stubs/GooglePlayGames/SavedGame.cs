@@ -54,6 +54,9 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	{
 		static readonly Dictionary<string, SavedGameMetadata> store = new Dictionary<string, SavedGameMetadata>();
 
+		// The plug-in answers asynchronously: the reply comes on the next frame.
+		static void Later(Delegate callback, Action reply) { if (callback != null) UnityEngine.Engine.Reply(callback.Target as UnityEngine.Object, reply); }
+
 		// Not signed in, or saved games not enabled in the configuration: the call cannot be served.
 		static SavedGameRequestStatus? Refusal(string what)
 		{
@@ -69,19 +72,19 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		{
 			SavedGameRequestStatus? refusal = Refusal("open " + filename);
 			if (refusal == null && string.IsNullOrEmpty(filename)) refusal = SavedGameRequestStatus.BadInputError;
-			if (refusal != null) { callback?.Invoke(refusal.Value, null); return; }
+			if (refusal != null) { Later(callback, () => callback(refusal.Value, null)); return; }
 			SavedGameMetadata saved;
 			if (!store.TryGetValue(filename, out saved))
 				store[filename] = saved = new SavedGameMetadata { Filename = filename, Description = string.Empty, LastModifiedTimestamp = DateTime.Now };
 			PlayGamesPlatform.Trace("open " + filename + " (" + saved.data.Length + " bytes)");
-			callback?.Invoke(SavedGameRequestStatus.Success, saved.Snapshot());
+			Later(callback, () => callback(SavedGameRequestStatus.Success, saved.Snapshot()));
 		}
 
 		public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
 		{
 			SavedGameRequestStatus? refusal = Refusal("commit");
 			if (refusal == null && (!(metadata is SavedGameMetadata) || updateForMetadata == null || updatedBinaryData == null)) refusal = SavedGameRequestStatus.BadInputError;
-			if (refusal != null) { callback?.Invoke(refusal.Value, null); return; }
+			if (refusal != null) { Later(callback, () => callback(refusal.Value, null)); return; }
 			SavedGameMetadata saved;
 			if (!store.TryGetValue(metadata.Filename, out saved)) store[metadata.Filename] = saved = ((SavedGameMetadata)metadata).Snapshot();
 			saved.data = (byte[])updatedBinaryData.Clone();
@@ -89,7 +92,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 			if (updateForMetadata.playedTime != null) saved.TotalTimePlayed = updateForMetadata.playedTime.Value;
 			saved.LastModifiedTimestamp = DateTime.Now;
 			PlayGamesPlatform.Trace("commit " + saved.Filename + " (" + saved.data.Length + " bytes)");
-			callback?.Invoke(SavedGameRequestStatus.Success, saved.Snapshot());
+			Later(callback, () => callback(SavedGameRequestStatus.Success, saved.Snapshot()));
 		}
 
 		public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
@@ -97,11 +100,11 @@ namespace GooglePlayGames.BasicApi.SavedGame
 			SavedGameRequestStatus? refusal = Refusal("read");
 			if (refusal == null && !(metadata is SavedGameMetadata)) refusal = SavedGameRequestStatus.BadInputError;
 			// The game reads the array's length before it looks at the status, so a failure still hands over an empty array.
-			if (refusal != null) { completedCallback?.Invoke(refusal.Value, new byte[0]); return; }
+			if (refusal != null) { Later(completedCallback, () => completedCallback(refusal.Value, new byte[0])); return; }
 			SavedGameMetadata saved;
 			byte[] data = store.TryGetValue(metadata.Filename, out saved) ? (byte[])saved.data.Clone() : new byte[0];
 			PlayGamesPlatform.Trace("read " + metadata.Filename + " (" + data.Length + " bytes)");
-			completedCallback?.Invoke(SavedGameRequestStatus.Success, data);
+			Later(completedCallback, () => completedCallback(SavedGameRequestStatus.Success, data));
 		}
 
 		public void Delete(ISavedGameMetadata metadata)

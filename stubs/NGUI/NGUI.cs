@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 // Widgets: they only hold the values the scripts set and read.
@@ -73,7 +72,7 @@ public class EventDelegate {
 			MethodInfo m = t.GetMethod(methodName, flags, null, Type.EmptyTypes, null);
 			if (m == null) continue;
 			try { m.Invoke(target, null); }
-			catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException ?? e).Throw(); }
+			catch (TargetInvocationException e) { Debug.LogError("Exception in " + this + ": " + (e.InnerException ?? e)); }
 			return true;
 		}
 		Debug.Log("EventDelegate: " + target.GetType().Name + " has no method " + methodName + "()");
@@ -94,7 +93,8 @@ public static class UICamera {
 	public static bool Click(GameObject go) {
 		if (go == null || !go.activeInHierarchy) return false;
 		UIButton button = go.GetComponent<UIButton>();
-		if (button != null && !button.isEnabled) return false;
+		// A button whose component is disabled does not respond, as in NGUI.
+		if (button != null && (!button.isEnabled || !button.enabled)) return false;
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		if (button != null) EventDelegate.Execute(button.onClick);
 		return true;

@@ -33,6 +33,10 @@ namespace UnityEngine
 
 		internal class Invocation { public MonoBehaviour target; public string method; public float due, repeat; }
 
+		// Replies of plug-ins that answer asynchronously (saved games): run on the next frame.
+		static readonly List<KeyValuePair<Object, Action>> replies = new List<KeyValuePair<Object, Action>>();
+		internal static void Reply(Object target, Action reply) { replies.Add(new KeyValuePair<Object, Action>(target, reply)); }
+
 		public static void Register(string scene, Action builder) { builders[scene] = builder; }
 
 		// Builds objects outside any scene (prefabs): no lifecycle calls, never found by tag or name.
@@ -71,7 +75,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject g in objects.ToList()) if (!g.destroyed && g.transform.parentTransform == null) DestroyNow(g);
-			objects.Clear(); destroyQueue.Clear(); invokes.Clear(); coroutines.Clear(); errors.Clear();
+			objects.Clear(); destroyQueue.Clear(); invokes.Clear(); coroutines.Clear(); errors.Clear(); replies.Clear();
 			pendingScene = null; quitRequested = false; loadedScene = string.Empty; fixedAccumulator = 0f;
 			Time.Reset(); Input.Clear();
 		}
@@ -93,7 +97,9 @@ namespace UnityEngine
 			foreach (Behaviour b in Live()) if (b.live) Messages.Call(b, "Update", null);
 			RunInvokes();
 			RunCoroutines();
-			foreach (Behaviour b in Live()) if (b.live) Messages.Call(b, "LateUpdate", null);
+			foreach (var r in replies.ToList()) { replies.Remove(r); try { r.Value(); } catch (Exception e) when (r.Key != null) { Report(e, r.Key, "reply"); } }
+			// A behaviour made during this frame waits for its Start before its first LateUpdate.
+			foreach (Behaviour b in Live()) if (b.live && b.started) Messages.Call(b, "LateUpdate", null);
 			ProcessDestroys();
 			if (pendingScene != null) Load(pendingScene);
 			Input.EndFrame();
@@ -397,6 +403,7 @@ namespace UnityEngine
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
 				n.owner = g;
 				if (c is Behaviour b) ((Behaviour)n).enabledFlag = b.enabledFlag;
+				if (c is Collider col) ((Collider)n).enabledFlag = col.enabledFlag;
 				g.components.Add(n);
 				map[c] = n;
 			}
@@ -463,9 +470,17 @@ namespace UnityEngine
 		}
 	}
 
-	internal static class Physics
+	// The project's layer collision matrix: layers set to ignore each other never touch.
+	public static class Physics
 	{
 		static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+		static readonly HashSet<int> ignoredLayers = new HashSet<int>();
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
+			if (ignore) ignoredLayers.Add(key); else ignoredLayers.Remove(key);
+		}
 
 		internal static void Step()
 		{
@@ -482,6 +497,8 @@ namespace UnityEngine
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					if (colliders[i].gameObject == colliders[j].gameObject) continue;
+					int li = colliders[i].gameObject.layer, lj = colliders[j].gameObject.layer;
+					if (ignoredLayers.Contains(Math.Min(li, lj) * 32 + Math.Max(li, lj))) continue;
 					Vector3 cj; float rj;
 					colliders[j].WorldSphere(out cj, out rj);
 					if ((ci - cj).sqrMagnitude < (ri + rj) * (ri + rj)) now.Add(new KeyValuePair<Collider, Collider>(colliders[i], colliders[j]));
