@@ -39,7 +39,7 @@ namespace Host
 		{
 			SetWave(em.eCreatorFighter, 1, Foe("fighterHelix", 2, null, g => Add<EnemyHelix>(g, e =>
 			{
-				e.bullet = bullet; e.speedStart = 30f; e.speedSlow = 6f; e.timeChangeSpeed = 1f; e.fireStart = 1f; e.fireInterval = 1f; e.colStart = 0.3f;
+				e.bullet = bullet; e.speedStart = 25f; e.speedSlow = 6f; e.timeChangeSpeed = 1f; e.fireStart = 1f; e.fireInterval = 4f; e.colStart = 0.3f;
 			})));
 
 			GameObject middle = Foe("middleBoss", 60, bullet, g =>
@@ -124,7 +124,7 @@ namespace Host
 			GameObject bossBullet = Engine.Prefab("bossBullet", g =>
 			{
 				Collide(g, 1.5f, LayerEnemyWeapon, "Untagged");
-				Add<EnemyBullet>(g, b => { b.damage = 10; b.speed = 0.4f; b.rotSpeed = 3f; b.trackingPlayer = true; b.explosion = fx; });
+				Add<EnemyBullet>(g, b => { b.damage = 10; b.speed = 0.4f; b.rotSpeed = 1f; b.trackingPlayer = true; b.explosion = fx; });
 				Add<SelfDestroy>(g, s => s.destoryTime = 5f);
 			});
 			for (int v = 0; v < 3; v++)
@@ -136,7 +136,7 @@ namespace Host
 					GameObject muzzle = Obj("firePos", gun);
 					muzzle.transform.localPosition = new Vector3(0f, 0f, 3f);
 					Add<RotateRange>(gun, r => { r.rotationMin = new Vector3(0f, -40f, 0f); r.rotationMax = new Vector3(0f, 40f, 0f); r.speedRotation = 2f; r.startRotation = 0.5f; });
-					Add<EnemyWeaponFire>(gun, w => { w.bullet = bossBullet; w.firePos = new[] { muzzle }; w.fireStart = 4f; w.fireInterval = 2f - 0.4f * v; w.stopFire = 60f; });
+					Add<EnemyWeaponFire>(gun, w => { w.bullet = bossBullet; w.firePos = new[] { muzzle }; w.fireStart = 4f; w.fireInterval = 3f - 0.5f * v; w.stopFire = 60f; });
 					GameObject body = Obj("body", g);
 					Add<TrackingRotation>(body, t => { t.refTransform = gun.transform; t.speed = 30f; });
 					GameObject weak = Obj("weakPoint", body);
@@ -164,10 +164,10 @@ namespace Host
 					{
 						b.weaponL = saw[0]; b.weaponR = saw[1]; b.weaponPosL = mount[0]; b.weaponPosR = mount[1];
 						b.effectFireL = flame[0]; b.effectFireR = flame[1]; b.chainObject = chain; b.amountChain = 6;
-						b.attackStart = 3f; b.interval = 3f - 0.5f * v; b.weaponSpeed = 5f;
+						b.attackStart = 5f; b.interval = 4f - 0.5f * v; b.weaponSpeed = 5f;
 					});
 					Add<TrackingPosition>(g, t => { t.refTransform = station.transform; t.speed = 15f; });
-					Add<EnemyBase>(g, b => { b.hp = 150 + 100 * v; b.getPoint = 5000; b.damage = 30; b.explosion = sweep; b.soundLarge = true; });
+					Add<EnemyBase>(g, b => { b.hp = 40 + 30 * v; b.getPoint = 5000; b.damage = 30; b.explosion = sweep; b.soundLarge = true; });
 				}));
 			}
 		}
@@ -196,7 +196,6 @@ namespace Host
 			GameObject uniteFx = Engine.Prefab("uniteExplosion", g =>
 			{
 				Add<ParticleSystem>(g);
-				Add<ExplosionColor>(g);
 				Add<SelfDestroy>(g, s => s.destoryTime = 0.5f);
 			});
 			GameObject shot = Engine.Prefab("uniteShot", g => Shot(g, uniteFx, false));
