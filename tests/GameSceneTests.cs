@@ -413,5 +413,8 @@ public class GameSceneTests : GameTest
 		Assert.Equal(caught * 2 + "[666666]/5", Text("PopupGameClear/Label_GetGem"));
 		Play("click PopupGameClear/ButtonHome", "wait 1");
 		Assert.Equal(gems + caught * 2, ProjectData.gemSum);
+		// GameManager saved them under the key SetupData reads on the next launch.
+		Relaunch();
+		Assert.Equal(gems + caught * 2, ProjectData.gemSum);
 	}
 }

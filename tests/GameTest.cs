@@ -45,7 +45,7 @@ public abstract class GameTest : IDisposable
 	{
 		// WeaponUnite asks for a receiver of its explosion tint that this code has none of (gaps.md):
 		// Unity logs that and plays on.
-		Assert.Empty(Engine.errors.Where(e => !e.StartsWith("SendMessage SetColor has no receiver")));
+		Assert.DoesNotContain(Engine.errors, e => !e.StartsWith("SendMessage SetColor has no receiver"));
 		Engine.Reset();
 		File.Delete(prefs);
 	}
