@@ -77,7 +77,7 @@ namespace UnityEngine
 			foreach (GameObject g in objects.ToList()) if (!g.destroyed && g.transform.parentTransform == null) DestroyNow(g);
 			objects.Clear(); destroyQueue.Clear(); invokes.Clear(); coroutines.Clear(); errors.Clear(); replies.Clear();
 			pendingScene = null; quitRequested = false; loadedScene = string.Empty; fixedAccumulator = 0f;
-			Time.Reset(); Input.Clear();
+			Time.Reset(); Input.Clear(); Random.InitState(0);
 		}
 
 		public static void Step()
