@@ -30,7 +30,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float deltaTime { get { return inFixedStep ? Engine.FixedStep : frameDelta; } }
-		public static float fixedDeltaTime { get { return Engine.FixedStep; } }
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static float timeScale { get { return scale; } set { scale = Mathf.Max(0f, value); } }
 		static float frameDelta;
@@ -48,9 +47,7 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -62,20 +59,19 @@ namespace UnityEngine
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 
 		public static void Press(Vector2 position) { touches.Clear(); touches.Add(new Touch { position = position, phase = TouchPhase.Began }); }
 		public static void Move(Vector2 position)
 		{
 			if (touches.Count == 0) { Press(position); return; }
 			Touch t = touches[0];
-			t.deltaPosition = position - t.position; t.position = position; t.phase = TouchPhase.Moved;
+			t.position = position; t.phase = TouchPhase.Moved;
 			touches[0] = t;
 		}
 		public static void Release()
 		{
 			if (touches.Count == 0) return;
-			Touch t = touches[0]; t.phase = TouchPhase.Ended; t.deltaPosition = Vector2.zero; touches[0] = t;
+			Touch t = touches[0]; t.phase = TouchPhase.Ended; touches[0] = t;
 		}
 		public static void PressKey(KeyCode key) { keys.Add(key); }
 		internal static void EndFrame()
@@ -84,7 +80,7 @@ namespace UnityEngine
 			if (touches.Count == 0) return;
 			Touch t = touches[0];
 			if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) { touches.Clear(); return; }
-			t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; touches[0] = t;
+			t.phase = TouchPhase.Stationary; touches[0] = t;
 		}
 		internal static void Clear() { touches.Clear(); keys.Clear(); }
 	}
@@ -102,7 +98,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static string loadedLevelName { get { return Engine.loadedScene; } }
 		public static readonly List<string> openedURLs = new List<string>();
 
 		public static void LoadLevel(string name) { Engine.pendingScene = name; }
@@ -120,7 +115,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine(message); }
 		public static void LogError(object message) { Engine.errors.Add(Convert.ToString(message)); Console.Error.WriteLine(message); }
 	}
 
@@ -133,7 +127,7 @@ namespace UnityEngine
 	// Kept in a JSON file: the path comes from GAME_PREFS, default playerprefs.json in the working folder.
 	public static class PlayerPrefs
 	{
-		class Store { public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>(); public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>(); public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>(); }
+		class Store { public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>(); public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>(); }
 		static Store store;
 
 		public static string FilePath { get { return Environment.GetEnvironmentVariable("GAME_PREFS") ?? Path.Combine(Directory.GetCurrentDirectory(), "playerprefs.json"); } }
@@ -148,16 +142,14 @@ namespace UnityEngine
 		// Forgets what is in memory, so the next read comes from the file (as a new launch would).
 		public static void Reload() { store = null; }
 
-		public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
+		public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key); }
 		public static void SetInt(string key, int value) { DeleteKey(key); Data.ints[key] = value; }
-		public static void SetFloat(string key, float value) { DeleteKey(key); Data.floats[key] = value; }
 		public static void SetString(string key, string value) { DeleteKey(key); Data.strings[key] = value; }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { int v; return Data.ints.TryGetValue(key, out v) ? v : defaultValue; }
-		public static float GetFloat(string key) { float v; return Data.floats.TryGetValue(key, out v) ? v : 0f; }
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { string v; return Data.strings.TryGetValue(key, out v) ? v : defaultValue; }
-		public static void DeleteKey(string key) { Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key); }
+		public static void DeleteKey(string key) { Data.ints.Remove(key); Data.strings.Remove(key); }
 		public static void DeleteAll() { store = new Store(); }
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Data)); }
 	}
@@ -217,7 +209,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		internal bool enabledFlag = true;
-		public bool isTrigger = true;
 		public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
 		internal virtual void WorldSphere(out Vector3 centre, out float r) { centre = transform.position; r = 0f; }
 	}
@@ -297,9 +288,6 @@ namespace UnityEngine
 		public Color startColor = Color.white;
 		public float startSize = 1f;
 		public bool loop = true;
-		public bool isPlaying = true;
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 }
 
