@@ -969,13 +969,11 @@ public class GameManager : MonoBehaviour
 		SaveAsset("gem", ProjectData.countGetGem);
 
 		popupGameClearInfinityAndBonus.transform.Find("Label_GetWingmanStone").gameObject.transform.localPosition = new Vector3(-270, -40, 0);
-		// The wingman label is divided by totalFighterStone and the fighter label by
-		// totalWingmanStone.
-		popupGameClearInfinityAndBonus.transform.Find("Label_GetWingmanStone").gameObject.GetComponent<UILabel>().text = getWingmanStone + "[666666]/" + totalFighterStone;
+		popupGameClearInfinityAndBonus.transform.Find("Label_GetWingmanStone").gameObject.GetComponent<UILabel>().text = getWingmanStone + "[666666]/" + totalWingmanStone;
 		SaveAsset("wStone", getWingmanStone);
 
 		popupGameClearInfinityAndBonus.transform.Find("Label_GetFighterStone").gameObject.transform.localPosition = new Vector3(270, -40, 0);
-		popupGameClearInfinityAndBonus.transform.Find("Label_GetFighterStone").gameObject.GetComponent<UILabel>().text = getFighterStone + "[666666]/" + totalWingmanStone;
+		popupGameClearInfinityAndBonus.transform.Find("Label_GetFighterStone").gameObject.GetComponent<UILabel>().text = getFighterStone + "[666666]/" + totalFighterStone;
 		SaveAsset("fStone", getFighterStone);
 
 		popupGameClearInfinityAndBonus.transform.Find ("InfinityMode").gameObject.SetActive(false);

@@ -313,6 +313,7 @@ public class PlayerController : MonoBehaviour {
 		// A relay restart re-creates the fighter and formation with the current selection and
 		// resets charge, shield, lives and effects the same way Start does.
 		GameObject relayObject = Instantiate (wingmanClearEnemy);
+		gameClear = false;
 
 		wingmanNo = ProjectData.wingmanSelect - 1;
 

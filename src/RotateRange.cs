@@ -21,7 +21,7 @@ public class RotateRange : MonoBehaviour {
 	}
 	
 	private void ChangeDirection () {
-		if(randomSpeed) {
+		if(!randomSpeed) {
 			_speedRotation = speedRotation;
 		} else {
 			_speedRotation = speedRotation + Random.Range(-speedRotation*0.8f, speedRotation*0.8f);

@@ -71,9 +71,8 @@ public class TutorialManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Rebuilds the tab state and returns the pager to page 1 by position and label. Only case 1
-	/// resets pageNo, so the other tabs keep the old page count. An unknown HelpType keeps the
-	/// previous amountPanel.
+	/// Rebuilds the tab state and returns the pager to page 1 by position, label and pageNo.
+	/// An unknown HelpType keeps the previous amountPanel.
 	/// </summary>
 	void GetHelpType()
 	{
@@ -82,7 +81,6 @@ public class TutorialManager : MonoBehaviour {
 			case 1:
 				amountPanel = amountPanelByType[0];
 				selectMark.transform.localPosition = buttonControl.transform.localPosition;
-				pageNo = 1;
 				panelControl.SetActive(true);
 				panelItems.SetActive(false);
 				break;
@@ -102,6 +100,7 @@ public class TutorialManager : MonoBehaviour {
 		//page control
 		//button and position
 		toPosX = posX = 0.0f;
+		pageNo = 1;
 		panelGroup.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 		lbPageNo.text = 1.ToString() + " / " + amountPanel.ToString();
 		

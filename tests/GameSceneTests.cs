@@ -121,8 +121,20 @@ public class GameSceneTests : GameTest
 		Assert.False(Active("PopupAppearBoss"));
 		Play("wait 1");
 		Assert.True(Active("PopupAppearBoss"));
-		Assert.Contains(Engine.FindAll<EnemyBase>(), e => e.name == Wave(Enemies.eCreatorBoss, 2).name + "(Clone)");
+		EnemyBase boss = Engine.FindAll<EnemyBase>().Single(e => e.name == Wave(Enemies.eCreatorBoss, 2).name + "(Clone)");
+		// Its gun swings at its set speed (no randomSpeed): a frame closes 2 * dt of the way to its end.
+		Transform gun = boss.transform.Find("gun");
+		Play("wait 1");
+		for (int i = 0; i < 60; i++)
+		{
+			float yaw = Yaw(gun);
+			Play("wait 0.01");
+			float step = Yaw(gun) - yaw, end = step < 0f ? -40f : 40f;
+			if (Mathf.Abs(end - yaw) > 1f) Assert.Equal(2f * Engine.FrameTime, step / (end - yaw), 3);
+		}
 	}
+
+	static float Yaw(Transform t) { float y = t.localRotation.eulerAngles.y; return y > 180f ? y - 360f : y; }
 
 	[Fact]
 	public void EveryItemTypeTakesEffectWhenTheFighterPicksItUp()
@@ -355,8 +367,7 @@ public class GameSceneTests : GameTest
 		Assert.True(Active("PopupResult"));
 		int caught = ProjectData.countGetGem, stones = GameManager.instanceGameManager.getWingmanStone;
 		Assert.Equal(caught + "[666666]/30", Text("PopupResult/Label_GetGem"));
-		// The wingman label is divided by the fighter stones, as GameManager writes it.
-		Assert.Equal(stones + "[666666]/2", Text("PopupResult/Label_GetWingmanStone"));
+		Assert.Equal(stones + "[666666]/3", Text("PopupResult/Label_GetWingmanStone"));
 		Assert.Equal(gems + caught, ProjectData.gemSum);
 		Assert.Equal(wStones + stones, ProjectData.wStoneSum);
 		Play("click PopupResult/Button_Home", "wait 1");
@@ -383,11 +394,14 @@ public class GameSceneTests : GameTest
 		Assert.True(icons[0].transform.Find("DestoriedMark").gameObject.activeSelf);
 		Play("click PopupSelectFighter/ButtonStart");
 		Assert.True(Time.timeScale < 1f);
-		UICamera.Click(icons[1]);
-		Play("click PopupSelectFighter/ButtonStart", "wait 3");
+		Play("click inventoryFighter(Clone)#2", "click PopupSelectFighter/ButtonStart", "wait 3");
 		Assert.Equal(2, ProjectData.fighterSelect);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(3, ProjectData._fighterLife);
+		// The new fighter's kills charge the bomb gauge again.
+		string bomb = Text("lbBomb");
+		Play("wait 5");
+		Assert.NotEqual(bomb, Text("lbBomb"));
 		for (int i = 0; i < 3; i++) Hit(Fighter);
 		Play("wait 1");
 		Assert.True(Active("PopupResult/InfinityMode"));
@@ -403,8 +417,9 @@ public class GameSceneTests : GameTest
 	public void RewardedVideoAtTheResultDoublesTheGemsSaved()
 	{
 		int gems = ProjectData.gemSum;
-		Stage(1);
-		Play("press TouchPad 540 500", "wait 34");
+		// Stage 1-2's item wave comes in at x -10: its gems, not stones.
+		Stage(1, 1, 2);
+		Play("press TouchPad 360 500", "wait 34");
 		int caught = ProjectData.countGetGem;
 		Assert.True(caught > 0);
 		Play("click PopupGameClear/ButtonRewardAd");

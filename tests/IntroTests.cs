@@ -80,8 +80,8 @@ public class IntroTests : GameTest
 	[Fact]
 	public void DeletingTheSaveDataQuitsAndNextLaunchIsFirstAgain()
 	{
-		Play("wait 0.1");
-		Find("SetupData").SendMessage("DeletePlayerPrefs");
+		Play("wait 0.1", "click ButtonDeleteData");
+		Assert.False(PlayerPrefs.HasKey("connectApp"));
 		Assert.True(Engine.quitRequested);
 		Host.Game.Boot();
 		Assert.Equal(1, ProjectData.connectApp);

@@ -31,8 +31,6 @@ public class LobbyPanelTests : GameTest
 		Play("click ButtonStart", "wait 1.5");
 	}
 
-	// The store as a fresh program finds it: IAPManager keeps its store connection in a static field,
-	// which outlives Boot in one test process and would answer to an earlier launch's IAPManager.
 	// The live children of a panel group (the store's or the achievements').
 	static Transform[] Panels(string group)
 	{
@@ -241,18 +239,18 @@ public class LobbyPanelTests : GameTest
 		try
 		{
 			Play("click ButtonPurchaseCash", "wait 0.5");
-			Click(Panels("PopupPurchase/PanelGroup")[5], "ButtonPurchase");
+			Play("click ItemPurchase(Clone)#6/ButtonPurchase", "wait 0.3");
 			Assert.Equal(cash + 7000, ProjectData.cashSum);
 			Assert.Equal((cash + 7000).ToString(), Saved("cashSum"));
 
 			Play("click TabItem", "wait 0.1");
-			Click(Panels("PopupPurchase/PanelGroup")[4], "ButtonPurchase");
+			Play("click ItemPurchaseUnique(Clone)#1/ButtonPurchase", "wait 0.3");
 			Assert.Equal(1, ProjectData.noAds);
 			Assert.Equal("1", Saved("noAds"));
 			Assert.Equal(gems + 500, ProjectData.gemSum);
 			Transform[] panels = Panels("PopupPurchase/PanelGroup");
 			Assert.Equal(5, panels.Length);
-			Click(panels[4], "ButtonPurchase");
+			Play("click ItemPurchaseUnique(Clone)/ButtonPurchase", "wait 0.3");
 			Assert.Equal(1, ProjectData.rookiePackage);
 			Assert.Equal(gems + 15500, ProjectData.gemSum);
 			Assert.Equal(stones + 50, ProjectData.fStoneSum);

@@ -18,8 +18,7 @@ public class ShopTests : GameTest
 
 	void ClickMark(int i)
 	{
-		UICamera.Click(Find("PageMarkGroup").transform.GetChild(i).gameObject);
-		Play("wait 0.5");
+		Play("click PageMark(Clone)#" + (i + 1), "wait 0.5");
 	}
 
 	[Fact]

@@ -52,6 +52,8 @@ public class TutorialTests : GameTest
 		Assert.Equal("2 / 4", Text("LabelPageNo"));
 		Swipe(300, 500);
 		Assert.Equal("2 / 4", Text("LabelPageNo"));
+		Play("click ButtonRules", "click ButtonNext");
+		Assert.Equal("2 / 3", Text("LabelPageNo"));
 
 		Play("click ButtonBack");
 		Assert.Equal("ui12", UiSound());

@@ -44,7 +44,7 @@ namespace Host
 			Add<AdMobManager>(Obj("AdMobManager"));
 			Add<IGAWBootstrap>(Obj("IGAWBootstrap"));
 
-			Add<SetupData>(Obj("SetupData"), s =>
+			SetupData setup = Add<SetupData>(Obj("SetupData"), s =>
 			{
 				s.statusFighter = new StatusFighter[10];
 				s.statusWingman = new StatusWingman[10];
@@ -62,7 +62,9 @@ namespace Host
 				m.scene1 = "2_Lobby";
 				m.colliderObject = Obj("BlockCollider", intro, false);
 			});
-			Button(Obj("UI Root"), "ButtonStart", manager, "StartToTouchSound", "GotoScene1");
+			GameObject root = Obj("UI Root");
+			Button(root, "ButtonStart", manager, "StartToTouchSound", "GotoScene1");
+			Button(root, "ButtonDeleteData", setup, "DeletePlayerPrefs");
 		}
 	}
 }

@@ -117,13 +117,16 @@ namespace UnityEngine
 				if (g.activeInHierarchy) Messages.Send(g, message, value, false);
 		}
 
-		// Finds a scene object by name or by a path "root/child/…" (inactive ones too).
+		// Finds a scene object by name or by a path "root/child/…" (inactive ones too); "name#N" is
+		// the N-th object of that name in scene order.
 		public static GameObject Find(string path)
 		{
 			string[] parts = path.Split(new[] { '/' }, 2);
-			foreach (GameObject g in SceneObjects().OrderBy(o => o.activeInHierarchy ? 0 : 1))
+			string[] named = parts[0].Split('#');
+			IEnumerable<GameObject> found = SceneObjects().Where(o => o.name == named[0]);
+			found = named.Length > 1 ? found.Skip(int.TryParse(named[1], out int n) ? n - 1 : int.MaxValue).Take(1) : found.OrderBy(o => o.activeInHierarchy ? 0 : 1);
+			foreach (GameObject g in found)
 			{
-				if (g.name != parts[0]) continue;
 				if (parts.Length == 1) return g;
 				Transform t = g.transform.Find(parts[1]);
 				if (t != null) return t.gameObject;
