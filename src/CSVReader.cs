@@ -1,12 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Text;
 
 /// <summary>
 /// Reads a table from Resources (path without extension, e.g. "DataTable/enemyInfo"). The first
-/// line holds the keys; each cell becomes an int if it parses as one, else a float, else a string.
-/// A cell in double quotes may hold commas, and "" inside it stands for one quote.
+/// line holds the keys; cells are split on commas and trimmed, and each becomes an int if it parses
+/// as one, else a float, else a string.
 /// </summary>
 public static class CSVReader
 {
@@ -44,22 +43,7 @@ public static class CSVReader
 	static List<string> SplitLine(string line)
 	{
 		List<string> cells = new List<string>();
-		StringBuilder cell = new StringBuilder();
-		bool quoted = false;
-		for (int i = 0; i < line.Length; i++)
-		{
-			char c = line[i];
-			if (quoted)
-			{
-				if (c == '"' && i + 1 < line.Length && line[i + 1] == '"') { cell.Append('"'); i++; }
-				else if (c == '"') quoted = false;
-				else cell.Append(c);
-			}
-			else if (c == '"') quoted = true;
-			else if (c == ',') { cells.Add(cell.ToString().Trim()); cell.Length = 0; }
-			else cell.Append(c);
-		}
-		cells.Add(cell.ToString().Trim());
+		foreach (string cell in line.Split(',')) cells.Add(cell.Trim());
 		return cells;
 	}
 }

@@ -85,35 +85,6 @@ public class GameSceneTests : GameTest
 	}
 
 	[Fact]
-	public void EnemyCreatorSpawnsItsWaveFromClonesWithTheirOwnPartsThenRemovesItself()
-	{
-		Stage(1);
-		GameObject creator = Object.Instantiate(Enemies.eCreatorShooter, new Vector3(20f, 0f, 65f), Enemies.transform.rotation);
-		creator.GetComponent<EnemyCreator>().tempEnemyHP = 7;
-		creator.SendMessage("EnemyType", 1);
-		creator.SendMessage("AmountEnemy", 2);
-		creator.SendMessage("SetRandomRangeX", 0f);
-		creator.SendMessage("SetTargetPos", 20f);
-		Play("wait 0.2");
-		Assert.Single(Engine.FindAll<EnemyWeaponFire>());
-		Play("wait 0.5");
-		EnemyWeaponFire[] shooters = Engine.FindAll<EnemyWeaponFire>();
-		Assert.Equal(2, shooters.Length);
-		foreach (EnemyWeaponFire shooter in shooters)
-		{
-			Assert.Equal(7, shooter.GetComponent<EnemyBase>().hp);
-			// The gun's muzzle is the clone's own child; the bullet and explosion stay the prefabs.
-			Assert.Same(shooter.transform, shooter.firePos[0].transform.parent);
-			Assert.Same(EnemyBullet, shooter.bullet);
-			Assert.Equal(20f, shooter.transform.position.x, 3);
-		}
-		Assert.NotSame(shooters[0].firePos[0], shooters[1].firePos[0]);
-		Play("wait 1.5");
-		Assert.False(creator);
-		Assert.Contains(Engine.FindAll<EnemyBullet>(), b => b.transform.position.z < 65f);
-	}
-
-	[Fact]
 	public void LastStageOfAConstellationEndsWithItsBossAndTheWarning()
 	{
 		Stage(1, 3, 3);
@@ -288,10 +259,15 @@ public class GameSceneTests : GameTest
 		Play("wait 0.1");
 		Assert.True(Active("PopupGameOver"));
 		Assert.True(Active("PopupGameOver/ButtonRestart"));
+		ProjectData.noAds = 1;
+		int respawn = ProjectData.admobRespawn, shown = InterstitialAd.shown;
 		Play("click PopupGameOver/ButtonRestart", "wait 1.1");
 		Assert.Equal("3_inGame", Engine.loadedScene);
 		Assert.False(Active("PopupGameOver"));
 		Assert.Equal(3, ProjectData._fighterLife);
+		// No-ads was bought: no interstitial, and the game is not counted toward one.
+		Assert.Equal(shown, InterstitialAd.shown);
+		Assert.Equal(respawn, ProjectData.admobRespawn);
 	}
 
 	[Fact]

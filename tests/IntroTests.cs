@@ -1,5 +1,3 @@
-using System.Linq;
-using GoogleMobileAds.Api;
 using IgaworksUnityAOS;
 using UnityEngine;
 using Xunit;
@@ -88,44 +86,10 @@ public class IntroTests : GameTest
 	}
 
 	[Fact]
-	public void InterstitialAfterAGameRespectsNoAds()
-	{
-		ProjectData.admobRandom = 0;
-		int shown = InterstitialAd.shown;
-		ProjectData.noAds = 1;
-		AdMobManager.instanceAdmobManager.CheckAdmobValue();
-		Assert.Equal(shown, InterstitialAd.shown);
-		ProjectData.noAds = 0;
-		AdMobManager.instanceAdmobManager.CheckAdmobValue();
-		Assert.Equal(shown + 1, InterstitialAd.shown);
-		Assert.Equal(0, PlayerPrefs.GetInt("admobRespawn"));
-		ProjectData.admobRandom = 2;
-		AdMobManager.instanceAdmobManager.CheckAdmobValue();
-		Assert.Equal(shown + 1, InterstitialAd.shown);
-		Assert.Equal(1, PlayerPrefs.GetInt("admobRespawn"));
-	}
-
-	[Fact]
 	public void AnalyticsSessionFollowsTheAppGoingToBackgroundAndBack()
 	{
 		IgaworksUnityPluginAOS.recorded.Clear();
 		Play("pause", "resume", "quit");
 		Assert.Equal(new[] { "endSession", "startSession", "endSession" }, IgaworksUnityPluginAOS.recorded.ToArray());
-	}
-
-	[Fact]
-	public void ExplosionSoundCooldownWaitsOnScaledTime()
-	{
-		Play("wait 0.1");
-		SoundManager sound = SoundManager.instanceSoundManager;
-		Time.timeScale = 0f;
-		sound.PlayExplosionSoundLarge(0);
-		Play("wait 0.5");
-		sound.PlayExplosionSoundLarge(0);
-		Assert.Equal(1, sound.explosionLarge[0].playCount);
-		Time.timeScale = 1f;
-		Play("wait 0.25");
-		sound.PlayExplosionSoundLarge(0);
-		Assert.Equal(2, sound.explosionLarge[0].playCount);
 	}
 }

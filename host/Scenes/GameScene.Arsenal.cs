@@ -184,15 +184,10 @@ namespace Host
 			});
 		}
 
-		// Fighter n's united weapon is weaponUnited[n - 1]; the first keeps the scene's thunder bolt,
-		// which carries an EMP field.
+		// Fighter n's united weapon is weaponUnited[n - 1]; the first is a thunder bolt that carries an
+		// EMP field.
 		static void United(PlayerData data)
 		{
-			GameObject thunder = data.weaponUnited[0].weaponObject;
-			GameObject emp = Obj("emp", thunder);
-			Collide(emp, 6f, LayerStopWeapon, "Untagged");
-			Add<WeaponEmp>(emp, w => { w.dotPower = 1; w.powerIncrement = 1; w.destoryTime = 1f; w.effectForEnemy = fx; });
-
 			GameObject uniteFx = Engine.Prefab("uniteExplosion", g =>
 			{
 				Add<ParticleSystem>(g);
@@ -219,6 +214,14 @@ namespace Host
 
 			Action<GameObject>[] weapons =
 			{
+				g =>
+				{
+					Collide(g, 4f, LayerBullet, "Untagged");
+					Add<WeaponThunder>(g, w => { w.power = 5; w.powerIncrement = 1; w.speed = 60f; w.destoryTime = 1.5f; w.effectExplosion = fx; w.particleObj = new ParticleSystem[0]; });
+					GameObject emp = Obj("emp", g);
+					Collide(emp, 6f, LayerStopWeapon, "Untagged");
+					Add<WeaponEmp>(emp, w => { w.dotPower = 1; w.powerIncrement = 1; w.destoryTime = 1f; w.effectForEnemy = fx; });
+				},
 				g => Add<WeaponMultiFire>(g, w => { w.weapon = shot; w.levelUpAmount = true; w.power = 30; w.powerIncrement = 5; w.fireInterval = 0.15f; }),
 				g =>
 				{
@@ -279,7 +282,7 @@ namespace Host
 				},
 			};
 			for (int i = 0; i < weapons.Length; i++)
-				data.weaponUnited[i + 1].weaponObject = Engine.Prefab("weaponUnited" + (i + 2), weapons[i]);
+				data.weaponUnited[i].weaponObject = Engine.Prefab("weaponUnited" + (i + 1), weapons[i]);
 		}
 	}
 }

@@ -20,10 +20,6 @@ namespace Host
 
 		static GameObject fx;
 
-		// Enemy variants per type string of the stage tables (the "no" column picks one).
-		static readonly string[] enemyTypes = { "tracker", "fighter", "shooter", "bomb", "rotate", "sShooter", "unique", "boss", "middleBoss" };
-		static readonly int[] variants = { 2, 2, 2, 1, 1, 1, 2, 3, 1 };
-
 		public static void Build()
 		{
 			for (int a = 8; a <= 15; a++)
@@ -287,15 +283,8 @@ namespace Host
 				data.fighter[i] = Engine.Prefab("fighter" + n, g => { });
 				data.bombStartValue[i] = 0.2f;
 				data.intervalRatioForLevel[i] = 1f - 0.05f * i;
-				data.weaponUnited[i] = new weaponUnited
-				{
-					markObject = mark, soundNo = i, interval = 1f,
-					weaponObject = Engine.Prefab("weaponUnited" + n, g =>
-					{
-						Collide(g, 4f, LayerBullet, "Untagged");
-						Add<WeaponThunder>(g, w => { w.power = 5; w.powerIncrement = 1; w.speed = 60f; w.destoryTime = 1.5f; w.effectExplosion = fx; w.particleObj = new ParticleSystem[0]; });
-					})
-				};
+				// Its weaponObject comes from United (GameScene.Arsenal.cs).
+				data.weaponUnited[i] = new weaponUnited { markObject = mark, soundNo = i, interval = 1f };
 				GameObject bullet = Engine.Prefab("bullet" + n, g =>
 				{
 					Collide(g, 1f, LayerBullet, "Untagged");
@@ -343,12 +332,12 @@ namespace Host
 
 		// An enemy: its mover (a plain Enemy flying at the fighter's line when none is given), its
 		// status, a gun when given a bullet; it leaves after 12 s.
-		static GameObject Enemy(string name, int hp, int point, GameObject bullet, int layer = LayerEnemy, Action<GameObject> mover = null, float speed = 15f)
+		static GameObject Enemy(string name, int hp, int point, GameObject bullet, int layer = LayerEnemy, Action<GameObject> mover = null)
 		{
 			return Engine.Prefab(name, g =>
 			{
 				Collide(g, 2.5f, layer, "Enemy");
-				if (mover != null) mover(g); else Add<Enemy>(g, e => { e.speed = speed; e.colStart = 0.2f; });
+				if (mover != null) mover(g); else Add<Enemy>(g, e => { e.speed = 15f; e.colStart = 0.2f; });
 				Add<EnemyBase>(g, b => { b.hp = hp; b.getPoint = point; b.explosion = fx; b.damage = 10; b.countEnemy = mover == null; });
 				Add<SelfDestroy>(g, s => s.destoryTime = 12f);
 				if (bullet != null)
@@ -377,24 +366,17 @@ namespace Host
 				Add<EnemyBullet>(g, b => { b.damage = 10; b.speed = 0.5f; b.explosion = fx; });
 				Add<SelfDestroy>(g, s => s.destoryTime = 5f);
 			});
-			GameObject[][] prefabs = new GameObject[enemyTypes.Length][];
-			for (int t = 0; t < enemyTypes.Length; t++)
-			{
-				prefabs[t] = new GameObject[variants[t]];
-				bool boss = enemyTypes[t].EndsWith("oss");
-				for (int v = 0; v < variants[t]; v++)
-					prefabs[t][v] = Enemy(enemyTypes[t] + v, boss ? 40 + 20 * v : 1, boss ? 5000 : 200,
-						enemyTypes[t].Contains("hooter") || boss ? enemyBullet : null, LayerEnemy, null, boss ? 6f : 15f);
-			}
-			em.eCreatorTracker = Creator("eCreatorTracker", 0.3f, prefabs[0]);
-			em.eCreatorFighter = Creator("eCreatorFighter", 0.3f, prefabs[1]);
-			em.eCreatorShooter = Creator("eCreatorShooter", 0.5f, prefabs[2]);
-			em.eCreatorBomb = Creator("eCreatorBomb", 0.5f, prefabs[3]);
-			em.eCreatorRotate = Creator("eCreatorRotate", 0.3f, prefabs[4]);
-			em.eCreatorStopShooter = Creator("eCreatorStopShooter", 0.5f, prefabs[5]);
-			em.eCreatorUnique = Creator("eCreatorUnique", 0.5f, prefabs[6]);
-			em.eCreatorBoss = Creator("eCreatorBoss", 0.5f, prefabs[7]);
-			em.eCreatorMiddleBoss = Creator("eCreatorMiddleBoss", 0.5f, prefabs[8]);
+			// Enemy variants per type string of the stage tables (the "no" column picks one): the plain
+			// ones here, the waves' own movers and the bosses from Arsenal (GameScene.Arsenal.cs).
+			em.eCreatorTracker = Creator("eCreatorTracker", 0.3f, Enemy("tracker0", 1, 200, null), Enemy("tracker1", 1, 200, null));
+			em.eCreatorFighter = Creator("eCreatorFighter", 0.3f, Enemy("fighter0", 1, 200, null), null);
+			em.eCreatorShooter = Creator("eCreatorShooter", 0.5f, Enemy("shooter0", 1, 200, enemyBullet), Enemy("shooter1", 1, 200, enemyBullet));
+			em.eCreatorBomb = Creator("eCreatorBomb", 0.5f, new GameObject[1]);
+			em.eCreatorRotate = Creator("eCreatorRotate", 0.3f, new GameObject[1]);
+			em.eCreatorStopShooter = Creator("eCreatorStopShooter", 0.5f, new GameObject[1]);
+			em.eCreatorUnique = Creator("eCreatorUnique", 0.5f, new GameObject[2]);
+			em.eCreatorBoss = Creator("eCreatorBoss", 0.5f, new GameObject[3]);
+			em.eCreatorMiddleBoss = Creator("eCreatorMiddleBoss", 0.5f, new GameObject[1]);
 
 			// Item waves: 0 a gem meteor (its gems drop when shot), 1 and 2 the stones, 3 the cash mob.
 			GameObject gem = Gem(true);

@@ -54,9 +54,9 @@ namespace Host
 
 		public static void Build()
 		{
-			GameObject ui = Engine.Find("UI Root") ?? Obj("UI Root");
-			StageManager sm = Engine.FindAll<StageManager>().FirstOrDefault();
-			GameObject smo = sm != null ? sm.gameObject : null;
+			GameObject ui = Engine.Find("UI Root");
+			StageManager sm = Engine.FindAll<StageManager>()[0];
+			GameObject smo = sm.gameObject;
 			GameObject root = Obj("LobbyPanels", ui);
 			GameObject effectGet = Engine.Prefab("EffectGetReward", p => Add<SelfDestroy>(p, s => s.destoryTime = 1f));
 			LanguageManager language = Add<LanguageManager>(Obj("LanguageManager", root));
@@ -156,7 +156,7 @@ namespace Host
 			Icons(getReward);
 			Label(getReward, "amountReward");
 
-			int constellations = sm != null ? sm.consteletion.Length : 3;
+			int constellations = sm.consteletion.Length;
 			rm.stageManager = smo;
 			rm.languageManager = lm;
 			rm.popupReward = popupReward;
@@ -322,7 +322,6 @@ namespace Host
 			Regex indexed = new Regex("&[0-9]+$");
 			language.labelLarge = Engine.FindAll<UILabel>().Where(l => indexed.IsMatch(l.text)).Select(l => l.gameObject).ToArray();
 
-			if (sm == null) return;
 			sm.gpgManager = gpg.gameObject;
 			sm.purchaseManager = pmo;
 			sm.purchaseProgressPanel = progress;
@@ -335,8 +334,6 @@ namespace Host
 			sm.gachaManager = window;
 			sm.popupGacha = gacha;
 			sm.buttonAchievement = achievement;
-			if (sm.rewardMeteor == null || sm.rewardMeteor.Length < 2 || sm.rewardMeteor[0] == null)
-				sm.rewardMeteor = new[] { new StageManager.RewardSimple { rewardType = "gem", reward = 50 }, new StageManager.RewardSimple { rewardType = "cash", reward = 5 } };
 		}
 	}
 }

@@ -6,29 +6,22 @@ using System.Collections.Generic;
 namespace GooglePlayGames.BasicApi.SavedGame
 {
 	public enum ConflictResolutionStrategy { UseLongestPlaytime }
-	public enum SavedGameRequestStatus { Success = 1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
+	public enum SavedGameRequestStatus { Success = 1, InternalError = -2, AuthenticationError = -3 }
 
 	public interface ISavedGameMetadata
 	{
 		string Filename { get; }
-		string Description { get; }
-		TimeSpan TotalTimePlayed { get; }
 		DateTime LastModifiedTimestamp { get; }
 	}
 
 	public class SavedGameMetadataUpdate
 	{
-		internal string description;
-		internal TimeSpan? playedTime;
-
 		public class Builder
 		{
-			string description;
-			TimeSpan? playedTime;
 			public Builder() {}
-			public Builder WithUpdatedDescription(string description) { this.description = description; return this; }
-			public Builder WithUpdatedPlayedTime(TimeSpan playedTime) { this.playedTime = playedTime; return this; }
-			public SavedGameMetadataUpdate Build() { return new SavedGameMetadataUpdate { description = description, playedTime = playedTime }; }
+			public Builder WithUpdatedDescription(string description) { return this; }
+			public Builder WithUpdatedPlayedTime(TimeSpan playedTime) { return this; }
+			public SavedGameMetadataUpdate Build() { return new SavedGameMetadataUpdate(); }
 		}
 	}
 
@@ -43,8 +36,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	class SavedGameMetadata : ISavedGameMetadata
 	{
 		public string Filename { get; set; }
-		public string Description { get; set; }
-		public TimeSpan TotalTimePlayed { get; set; }
 		public DateTime LastModifiedTimestamp { get; set; }
 		public byte[] data = new byte[0];
 		public SavedGameMetadata Snapshot() { return (SavedGameMetadata)MemberwiseClone(); }
@@ -71,11 +62,10 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		public void OpenWithAutomaticConflictResolution(string filename, DataSource source, ConflictResolutionStrategy resolutionStrategy, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
 		{
 			SavedGameRequestStatus? refusal = Refusal("open " + filename);
-			if (refusal == null && string.IsNullOrEmpty(filename)) refusal = SavedGameRequestStatus.BadInputError;
 			if (refusal != null) { Later(callback, () => callback(refusal.Value, null)); return; }
 			SavedGameMetadata saved;
 			if (!store.TryGetValue(filename, out saved))
-				store[filename] = saved = new SavedGameMetadata { Filename = filename, Description = string.Empty, LastModifiedTimestamp = DateTime.Now };
+				store[filename] = saved = new SavedGameMetadata { Filename = filename, LastModifiedTimestamp = DateTime.Now };
 			PlayGamesPlatform.Trace("open " + filename + " (" + saved.data.Length + " bytes)");
 			Later(callback, () => callback(SavedGameRequestStatus.Success, saved.Snapshot()));
 		}
@@ -83,13 +73,10 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata, byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
 		{
 			SavedGameRequestStatus? refusal = Refusal("commit");
-			if (refusal == null && (!(metadata is SavedGameMetadata) || updateForMetadata == null || updatedBinaryData == null)) refusal = SavedGameRequestStatus.BadInputError;
 			if (refusal != null) { Later(callback, () => callback(refusal.Value, null)); return; }
 			SavedGameMetadata saved;
 			if (!store.TryGetValue(metadata.Filename, out saved)) store[metadata.Filename] = saved = ((SavedGameMetadata)metadata).Snapshot();
 			saved.data = (byte[])updatedBinaryData.Clone();
-			if (updateForMetadata.description != null) saved.Description = updateForMetadata.description;
-			if (updateForMetadata.playedTime != null) saved.TotalTimePlayed = updateForMetadata.playedTime.Value;
 			saved.LastModifiedTimestamp = DateTime.Now;
 			PlayGamesPlatform.Trace("commit " + saved.Filename + " (" + saved.data.Length + " bytes)");
 			Later(callback, () => callback(SavedGameRequestStatus.Success, saved.Snapshot()));
@@ -98,7 +85,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
 		public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
 		{
 			SavedGameRequestStatus? refusal = Refusal("read");
-			if (refusal == null && !(metadata is SavedGameMetadata)) refusal = SavedGameRequestStatus.BadInputError;
 			// The game reads the array's length before it looks at the status, so a failure still hands over an empty array.
 			if (refusal != null) { Later(completedCallback, () => completedCallback(refusal.Value, new byte[0])); return; }
 			SavedGameMetadata saved;
@@ -109,7 +95,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 		public void Delete(ISavedGameMetadata metadata)
 		{
-			if (Refusal("delete") != null || !(metadata is SavedGameMetadata)) return;
+			if (Refusal("delete") != null) return;
 			store.Remove(metadata.Filename);
 			PlayGamesPlatform.Trace("delete " + metadata.Filename);
 		}

@@ -6,7 +6,7 @@ using UnityEngine;
 
 // Widgets: they only hold the values the scripts set and read.
 public class UIWidget : MonoBehaviour {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { Center }
 	public Color color = Color.white;
 	public Pivot pivot = Pivot.Center;
 	public int depth;
@@ -28,9 +28,7 @@ public class UI2DSprite : UIWidget {
 	public Sprite sprite2D;
 }
 
-public class UITexture : UIWidget {
-	public Texture mainTexture;
-}
+public class UITexture : UIWidget { }
 
 public class UIProgressBar : MonoBehaviour {
 	[SerializeField] private float mValue = 1f;

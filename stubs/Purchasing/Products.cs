@@ -4,9 +4,9 @@ using System.Collections.Generic;
 namespace UnityEngine.Purchasing
 {
 	public enum ProductType { Consumable }
-	public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
+	public enum PurchaseFailureReason { PaymentDeclined }
 	public enum PurchaseProcessingResult { Complete }
-	public enum InitializationFailureReason { NoProductsAvailable }
+	public enum InitializationFailureReason { }
 
 	public class ProductDefinition
 	{
@@ -19,8 +19,8 @@ namespace UnityEngine.Purchasing
 	public class Product
 	{
 		public ProductDefinition definition { get; private set; }
-		public bool availableToPurchase { get; private set; }
-		internal Product(ProductDefinition definition) { this.definition = definition; availableToPurchase = true; }
+		public bool availableToPurchase { get { return true; } }
+		internal Product(ProductDefinition definition) { this.definition = definition; }
 	}
 
 	public class ProductCollection
@@ -30,7 +30,6 @@ namespace UnityEngine.Purchasing
 		{
 			foreach (ProductDefinition d in definitions) byId[d.id] = new Product(d);
 		}
-		internal int count { get { return byId.Count; } }
 		public Product WithID(string id)
 		{
 			Product p;

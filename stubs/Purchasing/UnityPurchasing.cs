@@ -36,12 +36,7 @@ namespace UnityEngine.Purchasing
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
 			var products = new ProductCollection(builder.products);
-			if (products.count == 0) {
-				Debug.Log("[billing] initialize failed: no products");
-				listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-				return;
-			}
-			Debug.Log("[billing] initialized with " + products.count + " products");
+			Debug.Log("[billing] initialized with " + builder.products.Count + " products");
 			listener.OnInitialized(new Store(listener, products), new Extensions());
 		}
 
@@ -53,11 +48,8 @@ namespace UnityEngine.Purchasing
 
 			public void InitiatePurchase(Product product)
 			{
-				string id = product != null && product.definition != null ? product.definition.id : null;
-				if (id == null || products.WithID(id) != product || !product.availableToPurchase) {
-					Debug.Log("[billing] purchase " + (id ?? "(none)") + ": failed, product unavailable");
-					listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-				} else if (!paysForTests) {
+				string id = product.definition.id;
+				if (!paysForTests) {
 					Debug.Log("[billing] purchase " + id + ": failed, payment declined (unpaid)");
 					listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
 				} else {

@@ -14,11 +14,11 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum KeyCode { None, Escape }
+	public enum KeyCode { Escape }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer, LinuxPlayer }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { English, Korean, ChineseSimplified, ChineseTraditional, Japanese, Spanish, Russian, Portuguese, Turkish, Thai, Vietnamese, German, French }
+	public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+	public enum SystemLanguage { English }
 
 	public static class Time
 	{
@@ -165,7 +165,6 @@ namespace UnityEngine
 		static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		static Object Load(string path, Type type)
 		{
 			string dir = Path.GetDirectoryName(Path.Combine(Root, path));
@@ -227,7 +226,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		[SerializeField] Material shared;
 		bool instanced;
 		public Material material
@@ -276,7 +274,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public float pitch = 1f;
-		public bool loop;
 		public bool isPlaying;
 		public int playCount;
 		public void Play() { isPlaying = true; playCount++; }
