@@ -233,8 +233,15 @@ public class FighterMain : MonoBehaviour
             {
                 // Activated first so DestroyBullet runs on an active object.
                 _bullet[x].SetActive(true);
-                // Assumes every pooled bullet has BulletObjectFull.
-                _bullet[x].GetComponent<BulletObjectFull>().DestroyBullet();
+                // Bullets without BulletObjectFull are destroyed directly, as ChangeBullet tells them apart.
+                if (_bullet[x].GetComponent<BulletObjectFull>())
+                {
+                    _bullet[x].GetComponent<BulletObjectFull>().DestroyBullet();
+                }
+                else
+                {
+                    Destroy(_bullet[x]);
+                }
             }
         }
     }

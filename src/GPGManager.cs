@@ -134,7 +134,8 @@ public class GPGManager : MonoBehaviour {
 	private string saveData = string.Empty;
 	private IEnumerator Save(string _data) {
 		logData += "\ntry Save data...";
-		while(!CheckLogin()) {
+		// One sign-in try: a save without it is refused, and the failure shows.
+		if(!CheckLogin()) {
 			Login();
 			yield return new WaitForSeconds(2.0f);
 		}
@@ -155,12 +156,12 @@ public class GPGManager : MonoBehaviour {
 		if(_saved) {
 			logData += "\nSave Start";
 			
-			savedGameClient.OpenWithAutomaticConflictResolution(_fileName, GooglePlayGames.BasicApi.DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, OnSavedGameOpenedToSave);
+			savedGameClient.OpenWithAutomaticConflictResolution(_fileName, GooglePlayGames.BasicApi.DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseMostRecentlySaved, OnSavedGameOpenedToSave);
 		}
 		else {
 			logData += "\nLoad Start";
 			
-			savedGameClient.OpenWithAutomaticConflictResolution(_fileName, GooglePlayGames.BasicApi.DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, OnSavedGameOpenedToRead);
+			savedGameClient.OpenWithAutomaticConflictResolution(_fileName, GooglePlayGames.BasicApi.DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseMostRecentlySaved, OnSavedGameOpenedToRead);
 		}
 	}
 
@@ -217,7 +218,8 @@ public class GPGManager : MonoBehaviour {
 	private IEnumerator Load() {
 		logData += "\nLoad Start  ";
 		onLoading = true;
-		while(!CheckLogin()) {
+		// One sign-in try: a load without it is refused, and the failure shows.
+		if(!CheckLogin()) {
 			Login();
 			yield return new WaitForSeconds(2.0f);
 		}
@@ -243,6 +245,9 @@ public class GPGManager : MonoBehaviour {
 		else {
 			StopWaiting(false);
 			logData += "\nFail load - 1 ";
+			// A failed check of the saved time leaves loading to the player.
+			checkSavedTime = false;
+			buttonLoadDataPopupOpen.isEnabled = true;
 		}
 	}
 
@@ -255,7 +260,8 @@ public class GPGManager : MonoBehaviour {
 
 	private void OnSavedGameDataRead(SavedGameRequestStatus _status, byte[] _byte) {
 		logData += "\nDisplay Load Data";
-		int byteLength = _byte.Length;
+		// A failed read may hand over no array at all.
+		int byteLength = _byte != null ? _byte.Length : 0;
 		logData += "\nLength: "+ byteLength.ToString();
 
 		if(_status == SavedGameRequestStatus.Success) {
@@ -307,6 +313,8 @@ public class GPGManager : MonoBehaviour {
 		else {
 			StopWaiting(false);
 			logData += "\nLoad Fail ================= ";
+			checkSavedTime = false;
+			buttonLoadDataPopupOpen.isEnabled = true;
 		}
 	}
 
@@ -653,7 +661,7 @@ public class GPGManager : MonoBehaviour {
 	
 	private void DeleteSavedGame(string filename) {
 		ISavedGameClient savedGameClient = GooglePlayGames.PlayGamesPlatform.Instance.SavedGame;
-		savedGameClient.OpenWithAutomaticConflictResolution(filename, GooglePlayGames.BasicApi.DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, OnDeleteSavedGame);
+		savedGameClient.OpenWithAutomaticConflictResolution(filename, GooglePlayGames.BasicApi.DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseMostRecentlySaved, OnDeleteSavedGame);
 	}
 	
 	
@@ -763,6 +771,7 @@ public class GPGManager : MonoBehaviour {
 					Social.ShowAchievementsUI();
 				}
 			});
+			return;
 		}
 		
 		Social.ShowAchievementsUI();
@@ -813,6 +822,7 @@ public class GPGManager : MonoBehaviour {
 					Social.ShowLeaderboardUI();
 				}
 			});
+			return;
 		}
 		
 		PlayGamesPlatform.Instance.ShowLeaderboardUI();

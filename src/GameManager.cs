@@ -846,6 +846,8 @@ public class GameManager : MonoBehaviour
 				// Cleared
 				string clearedYn = "0";
 				float beforRatio = 0;
+				// The record keeps the best score and the best stars, each on its own.
+				int recordScore = score, recordA = starA, recordB = starB, recordC = starC;
 				
 				switch(ProjectData.currentStatus)
 				{
@@ -865,9 +867,14 @@ public class GameManager : MonoBehaviour
 					int starBsk = System.Convert.ToInt16(beforLogDataPart[3]);
 					int starCsk = System.Convert.ToInt16(beforLogDataPart[4]);
 					
-					// Only the change in stars is added to the lifetime total. For example, going
-					// from 1 to 3 stars adds 2, not 3, so replays do not count stars twice.
-					ProjectData.starSum += (starSum - (starAsk + starBsk + starCsk));
+					recordScore = System.Math.Max(score, System.Convert.ToInt32(beforLogDataPart[1]));
+					recordA = System.Math.Max(starA, starAsk);
+					recordB = System.Math.Max(starB, starBsk);
+					recordC = System.Math.Max(starC, starCsk);
+					// Only the stars gained are added to the lifetime total. For example, going
+					// from 1 to 3 stars adds 2, not 3, and fewer stars than before add none, so
+					// replays neither count stars twice nor take them away.
+					ProjectData.starSum += (recordA + recordB + recordC - (starAsk + starBsk + starCsk));
 					
 					// The cleared flag goes from "0" to "1" once all three stars are earned, and
 					// after that the stored value is kept.
@@ -889,7 +896,7 @@ public class GameManager : MonoBehaviour
 				// so the stored ratio never drops.
 				float ratio = Mathf.Max(beforRatio, currentRatio);
 				
-				logPlayData = System.DateTime.Now.ToShortDateString() + "&" + score + "&" + starA + "&" + starB + "&" + starC + "&" + clearedYn + "&" + ratio.ToString("n1");
+				logPlayData = System.DateTime.Now.ToShortDateString() + "&" + recordScore + "&" + recordA + "&" + recordB + "&" + recordC + "&" + clearedYn + "&" + ratio.ToString("n1");
 				
 				SecurityPlayerPrefs.SetString("starSum", ProjectData.starSum.ToString(), md5Data);
 				

@@ -40,15 +40,17 @@ public class ItemCreatorBonus : MonoBehaviour {
 		Invoke("RandomCreateEnemy", 3);
 		
 		// Gems per wingman stone, e.g. 50 gems and 5 stones give 10; the stones are then spread
-		// over roughly the gem stream.
-		stoneInterval = (float)amountGem/amountWingmanStone;
+		// over roughly the gem stream. A stage without wingman stones counts as one.
+		stoneInterval = (float)amountGem/Mathf.Max(amountWingmanStone, 1);
 		
 		// Each stone stream starts between 1.2 s and 2 s plus one interval of ticks, e.g. 2 + 10 *
-		// 0.2 = 4 s.
+		// 0.2 = 4 s. A stage without stones of a kind starts no stream of it.
 		float verf = Random.Range(1.2f, 2 + stoneInterval * createTick);
-		Invoke("CreateFighterStone" ,verf);
+		if(amountFighterStone > 0)
+			Invoke("CreateFighterStone" ,verf);
 		verf = Random.Range(1.2f, 2 + stoneInterval * createTick);
-		Invoke("CreateWingmanStone" ,verf);
+		if(amountWingmanStone > 0)
+			Invoke("CreateWingmanStone" ,verf);
 	}
 	
 	void SetAmountGem (int n)

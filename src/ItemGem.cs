@@ -36,7 +36,9 @@ public class ItemGem : MonoBehaviour {
 		rotateValue = new Vector3(Random.Range(-100f, 100f), Random.Range(-100f, 100f), Random.Range(-100f, 100f));
 		// Jitter uses the default speed of 10, so start speed varies by up to ±4.
 		startSpeed = startSpeed + Random.Range(-speed * 0.4f, speed * 0.4f);
-		speed = startSpeed;
+		// A gem that drifts from the start keeps the endSpeed that ChangeDirection gave it.
+		if(exp)
+			speed = startSpeed;
 		
 		mesh = thisTransform.Find("mesh").gameObject;
 		

@@ -1077,6 +1077,9 @@ public class PlayerController : MonoBehaviour {
 			ProjectData.createWingmanItem = true;
 			// プレイヤーの機体が1つ以下の場合はアイテムを呼ぶ
 			if (nowAmount < 2 && _fighterMain) {
+				// One forced-drop chain at a time: a pending one is replaced.
+				CancelInvoke ("CreateWingman");
+				CancelInvoke ("CheckAmountWingmanAgain");
 				Invoke ("CreateWingman", Random.Range (2F, 8F));
 			}
 		} else {
@@ -1467,8 +1470,10 @@ public class PlayerController : MonoBehaviour {
 
 					GameObject newBomb = Instantiate (explosionWeapon, fighterTransform.position, fighterTransform.rotation) as GameObject;
 				}
-				if (soundPlay) {					
+				// A fighter already lost drops no bomb: no sound, and it is not counted.
+				if (soundPlay && ProjectData._fighterLife > 0) {					
 					SoundManager.instanceSoundManager.weaponBomb.clip = SoundManager.instanceSoundManager.weaponBombFullPowerClip;
+					SoundManager.instanceSoundManager.weaponBomb.volume = 1F;
 					SoundManager.instanceSoundManager.weaponBomb.Play ();		
 				}
 
@@ -1477,7 +1482,8 @@ public class PlayerController : MonoBehaviour {
 				bombSlider.value = 0F;
 				labelBomb.text = "0";
 
-				ProjectData.countBomb++;
+				if (ProjectData._fighterLife > 0)
+					ProjectData.countBomb++;
 				System.GC.Collect ();
 			} else {
 				if (ProjectData._fighterLife > 0 && chargeBomb > 0.3F) {				
@@ -1545,9 +1551,10 @@ public class PlayerController : MonoBehaviour {
 					}
 				}
 
-			} else {
-				// Charging above 1 is not needed. The ready state is entered once and held until
-				// release.
+			}
+			if (chargeBomb >= 1F) {
+				// Charging above 1 is not needed. The ready state is entered once, by the charge
+				// that reaches 1, and held until release.
 				if (!readyBomb) {
 					readyBomb = true;
 					bombSlider.value = 1F;
@@ -1634,7 +1641,8 @@ public class PlayerController : MonoBehaviour {
 
 	void CameraNoise() {
 		cameraNoiseOn = true;
-		// Each shake lasts 0.25 s.
+		// Each shake lasts 0.25 s from the latest hit.
+		CancelInvoke ("CameraNoiseOff");
 		Invoke ("CameraNoiseOff", 0.25F);
 	}
 	void CameraNoiseOff() {

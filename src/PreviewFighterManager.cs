@@ -208,6 +208,8 @@ public class PreviewFighterManager : MonoBehaviour
 		fighterMain.SendMessage("StartFire", bulletInterval, SendMessageOptions.DontRequireReceiver);
 		for(int i = 0;i< amountWingman;i++)
 		{
+			// Wingmen being rebuilt are gone until CreateWingman makes them again.
+			if(!currentWingman[i]) continue;
 			currentWingman[i].SendMessage("LevelUpBullet", bulletLevel, SendMessageOptions.DontRequireReceiver);
 			currentWingman[i].SendMessage("StopFire", bulletInterval, SendMessageOptions.DontRequireReceiver);
 			currentWingman[i].SendMessage("ApplyIntervalBullet", bulletInterval, SendMessageOptions.DontRequireReceiver);
@@ -215,6 +217,7 @@ public class PreviewFighterManager : MonoBehaviour
 		}
 		for(int i = 0;i< amountTrackingWingman;i++)
 		{
+			if(!currentTrackingWingman[i]) continue;
 			currentTrackingWingman[i].SendMessage("LevelUpBullet", bulletLevel, SendMessageOptions.DontRequireReceiver);
 			currentTrackingWingman[i].SendMessage("StopFire", bulletInterval, SendMessageOptions.DontRequireReceiver);
 			currentTrackingWingman[i].SendMessage("ApplyIntervalBullet", bulletInterval, SendMessageOptions.DontRequireReceiver);
@@ -332,6 +335,9 @@ public class PreviewFighterManager : MonoBehaviour
 		{
 			AddDefensiveShield();
 		}
+		// The special-weapon mark comes back as it does for a newly selected fighter.
+		StopCoroutine("DisplayProgress");
+		StartCoroutine("DisplayProgress");
 	}
 
 	/// <summary>

@@ -123,7 +123,7 @@ public class RewardManager : MonoBehaviour {
 		}		
 		CreateAccumulateReward("ra1",wingmanCollector,System.Convert.ToUInt32(_ownedWingman));
 		//for gpg achievement
-		uint _gpgNumWing = ProjectData.countPlayGame/3;
+		uint _gpgNumWing = ProjectData.countPlayGame%3;
 		if(_gpgNumWing == 0){
 			gpgManager.SendMessage("UnlockAchievement",_ownedWingman,SendMessageOptions.DontRequireReceiver);
 		}

@@ -223,6 +223,9 @@ public class SetupData : MonoBehaviour {
 		for (int i = 0; i < statusFighter.Length; i++) {
 			string tempKey = "statusFighter" + (i + 1).ToString ();
 			string tempValue = SecurityPlayerPrefs.GetString (tempKey, secret);
+			// A fighter added since the save was made starts with its first-launch status.
+			if (tempValue == null)
+				tempValue = statusFighter[i].level.ToString () + "&" + statusFighter[i].defensive.ToString ();
 			
 			string[] tempArray = tempValue.Split ('&');
 			
@@ -237,6 +240,8 @@ public class SetupData : MonoBehaviour {
 		for (int i = 0; i < statusWingman.Length; i++) {
 			string tempKey = "statusWingman" + (i + 1).ToString ();
 			string tempValue = SecurityPlayerPrefs.GetString (tempKey, secret);
+			if (tempValue == null)
+				tempValue = statusWingman[i].level.ToString () + "&" + statusWingman[i].bulletPower.ToString ();
 			
 			string[] tempArray = tempValue.Split ('&');
 			

@@ -1500,6 +1500,9 @@ public class ShopManager : MonoBehaviour
 		popupFighter.transform.Find("RentGroup").gameObject.SetActive(true);
 
 		int n = ProjectData.fighterSelect-1;
+		// The rent shows no cost: nothing is charged, whatever the last popup priced.
+		assetType = "gem";
+		assetValue = 0;
 		
 		popupFighter.transform.Find("CostCash").gameObject.SetActive(false);
 		popupFighter.transform.Find("CostGem").gameObject.SetActive(false);

@@ -1134,8 +1134,9 @@ public class StageManager : MonoBehaviour {
 				// Zero in either coordinate means no target has been picked yet.
 				if(ProjectData.cashMobConstellationNo == 0 || ProjectData.cashMobStageNo == 0){
 					// The integer Random.Range excludes its maximum. With currentConstellation 3
-					// this picks 1, 2 or 3, and the stage is picked the same way.
-					ProjectData.cashMobConstellationNo = UnityEngine.Random.Range(1, ProjectData.currentConstellation + 1);
+					// this picks 1, 2 or 3, and the stage is picked the same way. Past the last
+					// constellation, the pick stays within the array.
+					ProjectData.cashMobConstellationNo = UnityEngine.Random.Range(1, System.Math.Min(ProjectData.currentConstellation, consteletion.Length) + 1);
 					ProjectData.cashMobStageNo = UnityEngine.Random.Range(1, consteletion[ProjectData.cashMobConstellationNo - 1].amountStage + 1);
 						
 					PlayerPrefs.SetInt("constellationNoForCashMob",ProjectData.cashMobConstellationNo);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// One weighted entry of the spawn pool: enemyType indexes enemyTypeName, enemyNo is an offset
@@ -112,7 +113,7 @@ public class ToolStageCreator : MonoBehaviour {
 			+ "," + posX
 			+ "," + rangeXrangeXname
 			+ "," + targetX
-			+ "," + playTime.ToString() + "\n";
+			+ "," + playTime.ToString(CultureInfo.InvariantCulture) + "\n";
 		
 		ratioSum = 0.0f;
 		ratioMin = 0.0f;
@@ -139,9 +140,9 @@ public class ToolStageCreator : MonoBehaviour {
 		for(int i = 0; i < 600; i++)
 		{
 			countLine += 1;
-			// The draw can exceed ratioSum by up to 1. A draw above the last band, or one landing
-			// exactly on a band edge, falls back to entry 0.
-			ratioRandom = Random.Range(0.0f, ratioSum + 1.0f);
+			// The draw falls within the summed weights. One landing exactly on a band edge falls back
+			// to entry 0.
+			ratioRandom = Random.Range(0.0f, ratioSum);
 
 			int typeNo = CaculateType();
 			string cType = enemyTypeName[enemy[typeNo].enemyType];
@@ -262,16 +263,17 @@ public class ToolStageCreator : MonoBehaviour {
 		,float _targetX		//追跡機敵検出距離
 		)
 	{		
-		// One comma-separated line per spawn, with the trailing comma kept. Floats use "n2", which
-		// is culture-formatted and adds thousands separators at 1000 or more.
+		// One comma-separated line per spawn, with the trailing comma kept. Floats use "n2" in the
+		// invariant culture (a decimal point whatever the system's locale), which adds thousands
+		// separators at 1000 or more.
 		log.text += ""
 			+ _type
 			+ "," + _no.ToString()
 			+ "," + _amount.ToString()
-			+ "," + _interval.ToString("n2")
-			+ "," + _posX.ToString("n2")
-			+ "," + _posZ.ToString("n2")
-			+ "," + _targetX.ToString("n2")
+			+ "," + _interval.ToString("n2", CultureInfo.InvariantCulture)
+			+ "," + _posX.ToString("n2", CultureInfo.InvariantCulture)
+			+ "," + _posZ.ToString("n2", CultureInfo.InvariantCulture)
+			+ "," + _targetX.ToString("n2", CultureInfo.InvariantCulture)
 			+ ",\n";
 	}
 }

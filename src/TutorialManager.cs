@@ -150,7 +150,7 @@ public class TutorialManager : MonoBehaviour {
 		// キー入力
 		//
 		//------------------------------------------------------------
-		if (Input.GetKey(KeyCode.Escape)) 
+		if (Input.GetKeyDown(KeyCode.Escape)) 
 		{
 			GotoLobby();
 		}

@@ -15,6 +15,7 @@ public class WeaponUnitedBomb : MonoBehaviour {
 	
 	Transform thisTransform;
 	bool stopMove = false;
+	bool detonated = false;
 	public float ratioLevel = 0.2f;
 
 	// Use this for initialization
@@ -44,6 +45,7 @@ public class WeaponUnitedBomb : MonoBehaviour {
 	}
 
 	void DestroyWeapon(){
+		detonated = true;
 		GameObject obj = (GameObject)Instantiate(bomb,thisTransform.position,thisTransform.rotation);
 		obj.GetComponent<WeaponBomb>().power = power;
 		Destroy(gameObject);
@@ -57,6 +59,8 @@ public class WeaponUnitedBomb : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider Coll){
+		// Destroy waits for the frame's end: a second contact before then finds it detonated.
+		if(detonated) return;
 		if(Coll.gameObject.GetComponent<EnemyBase>()){
 			Coll.gameObject.GetComponent<EnemyBase>().ApplyDamage(power);
 		}else{

@@ -165,9 +165,13 @@ public class Wingman : MonoBehaviour {
 		CancelInvoke("Fire");
 		for(int i = 0; i < amountBullet; i++){
 			if(_bullet[i]){
-				// Every pooled bullet is reactivated, then must carry BulletObjectFull.
+				// Every pooled bullet is reactivated; one without BulletObjectFull is destroyed directly.
 				_bullet[i].SetActive(true);
-				_bullet[i].GetComponent<BulletObjectFull>().DestroyBullet();
+				if(_bullet[i].GetComponent<BulletObjectFull>()){
+					_bullet[i].GetComponent<BulletObjectFull>().DestroyBullet();
+				}else{
+					Destroy(_bullet[i]);
+				}
 			}
 		}
 	}

@@ -2,6 +2,7 @@
 // (3_inGame) and the stage maker tool (StageCreator).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -139,7 +140,13 @@ public class TutorialTests : GameTest
 	public void StageMakerWritesAStageTableEnemyManagerCanRead()
 	{
 		UnityEngine.Random.InitState(1);
-		Play("load StageCreator", "wait 0.1", "click ButtonMake");
+		// On a system whose locale writes a decimal comma, the table still uses points.
+		CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try { Play("load StageCreator", "wait 0.1", "click ButtonMake"); }
+		finally { CultureInfo.CurrentCulture = culture; }
 		string table = Text("LabelLog");
 		Assert.StartsWith("type,no,amount,interval,posX,rangeX,targetX,30\n", table);
 		string file = Path.Combine(AppContext.BaseDirectory, "Resources", "DataTable", "stageMadeByTool.csv");

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-	public enum ConflictResolutionStrategy { UseLongestPlaytime }
+	public enum ConflictResolutionStrategy { UseMostRecentlySaved }
 	public enum SavedGameRequestStatus { Success = 1, InternalError = -2, AuthenticationError = -3 }
 
 	public interface ISavedGameMetadata
@@ -84,13 +84,16 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 		public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
 		{
-			SavedGameRequestStatus? refusal = Refusal("read");
-			// The game reads the array's length before it looks at the status, so a failure still hands over an empty array.
-			if (refusal != null) { Later(completedCallback, () => completedCallback(refusal.Value, new byte[0])); return; }
-			SavedGameMetadata saved;
-			byte[] data = store.TryGetValue(metadata.Filename, out saved) ? (byte[])saved.data.Clone() : new byte[0];
-			PlayGamesPlatform.Trace("read " + metadata.Filename + " (" + data.Length + " bytes)");
-			Later(completedCallback, () => completedCallback(SavedGameRequestStatus.Success, data));
+			// Served when the reply comes, by the session as it is then; a refused read hands over no data.
+			Later(completedCallback, () =>
+			{
+				SavedGameRequestStatus? refusal = Refusal("read");
+				if (refusal != null) { completedCallback(refusal.Value, null); return; }
+				SavedGameMetadata saved;
+				byte[] data = store.TryGetValue(metadata.Filename, out saved) ? (byte[])saved.data.Clone() : new byte[0];
+				PlayGamesPlatform.Trace("read " + metadata.Filename + " (" + data.Length + " bytes)");
+				completedCallback(SavedGameRequestStatus.Success, data);
+			});
 		}
 
 		public void Delete(ISavedGameMetadata metadata)

@@ -59,6 +59,8 @@ namespace UnityEngine
 		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+		// A key is held for one frame only, so the frame it goes down is the frame it is held.
+		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 
 		public static void Press(Vector2 position) { touches.Clear(); touches.Add(new Touch { position = position, phase = TouchPhase.Began }); }
 		public static void Move(Vector2 position)
