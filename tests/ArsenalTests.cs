@@ -298,12 +298,13 @@ public class ArsenalTests : GameTest
 		Assert.False(hole);
 
 		// The bomb detonates on the first enemy: its own hit and the blast, 20 + 2 * 4 = 28 each.
+		// A second enemy met in the same step is only in the blast.
 		Stage(1, 1, 8);
 		Unite();
 		Vector3 at = Ahead(0f, 10f);
-		EnemyBase target = Target(at.x, at.z);
+		EnemyBase target = Target(at.x, at.z), second = Target(at.x, at.z);
 		Play("wait 0.6");
-		Assert.Equal(1000 - 56, target.hp);
+		Assert.Equal(new[] { 1000 - 56, 1000 - 28 }, new[] { target.hp, second.hp }.OrderBy(hp => hp));
 		Assert.Empty(Engine.FindAll<WeaponUnitedBomb>());
 
 		// The laser burns what stands in it, 100 + 2 * 10 = 120, then 1 every 0.1 s.

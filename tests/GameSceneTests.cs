@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
@@ -72,6 +74,29 @@ public class GameSceneTests : GameTest
 		Assert.Equal(InterstitialAd.shown > shown ? 0 : respawn + 1, PlayerPrefs.GetInt("admobRespawn"));
 	}
 
+	[Fact]
+	public void AReplayKeepsTheBestScoreAndTheBestStarsOfTheRecord()
+	{
+		// Fewer stars (78.6%: two) for a higher score: the three stars stay, and so does the total.
+		PlayerPrefs.SetString("STAGE 1-1", "2026.12.01&10&1&1&1&1&95.0");
+		ProjectData.beforeScore = 10;
+		ProjectData.beforeStar = 3;
+		ProjectData.starSum = 3;
+		Stage(2);
+		Play("press TouchPad 540 500", "wait 33", "click PopupGameClear/ButtonHome", "wait 1");
+		Assert.Equal(new[] { "6630", "1", "1", "1", "1" }, PlayerPrefs.GetString("STAGE 1-1").Split('&').Skip(1).Take(5));
+		Assert.Equal(3, ProjectData.starSum);
+
+		// More stars (100%: three) for a lower score: the score stays.
+		PlayerPrefs.SetString("STAGE 1-1", "2026.12.01&20000&1&1&0&0&80.0");
+		ProjectData.beforeScore = 20000;
+		ProjectData.beforeStar = 2;
+		Stage(2);
+		Play("wait 33", "click PopupGameClear/ButtonHome", "wait 1");
+		Assert.Equal(new[] { "20000", "1", "1", "1", "1" }, PlayerPrefs.GetString("STAGE 1-1").Split('&').Skip(1).Take(5));
+		Assert.Equal(4, ProjectData.starSum);
+	}
+
 	static PlayerController Player { get { return Engine.FindAll<PlayerController>()[0]; } }
 	static EnemyManager Enemies { get { return Engine.FindAll<EnemyManager>()[0]; } }
 	static GameObject Wave(GameObject creator, int no) { return creator.GetComponent<EnemyCreator>().enemy[no]; }
@@ -111,6 +136,7 @@ public class GameSceneTests : GameTest
 	public void EveryItemTypeTakesEffectWhenTheFighterPicksItUp()
 	{
 		ProjectData.fighterDefensive[0] = 0;
+		int picked = ProjectData.countGetItem;
 		Stage(1);
 		Play("press TouchPad 1000 500", "wait 3");
 		Assert.InRange(Fighter.transform.position.x, 24f, 27f);
@@ -171,7 +197,7 @@ public class GameSceneTests : GameTest
 		Assert.NotEmpty(Engine.FindAll<WeaponInvincibleMissile>());
 		Play("wait 11");
 		Assert.False(Fighter.GetComponent<FighterMain>().invincible);
-		Assert.Equal(9, ProjectData.countGetItem);
+		Assert.Equal(picked + 9, ProjectData.countGetItem);
 	}
 
 	[Fact]
@@ -226,6 +252,13 @@ public class GameSceneTests : GameTest
 		Play("press TouchPad 540 500", "wait 0.1", "release", "wait 0.1");
 		Assert.Empty(Engine.FindAll<WeaponBomb>());
 		Assert.Equal("5", Text("lbBomb"));
+		// Points that take the charge past full in one go ready the full bomb.
+		GameManager.instanceGameManager.GetPoint(20000);
+		Assert.Equal("100", Text("lbBomb"));
+		Play("press TouchPad 540 500", "wait 0.1", "release", "wait 0.1");
+		Assert.Equal(0.6f, Engine.FindAll<WeaponBomb>().Single().destoryTime, 3);
+		Assert.Equal(2, ProjectData.countBomb);
+		Play("wait 0.6");
 
 		// The united band: the gauge fills over the fighter's interval, then its weapon fires.
 		Play("press TouchPad 540 760", "wait 0.5");
@@ -255,9 +288,14 @@ public class GameSceneTests : GameTest
 		Hit(Fighter);
 		Assert.Equal(1, ProjectData._fighterLife);
 		Assert.False(Active("PopupGameOver"));
+		// A full bomb charge is ready when the last life goes: no bomb is dropped, none counted.
+		GameManager.instanceGameManager.GetPoint(25000);
+		int bombs = ProjectData.countBomb;
 		Hit(Fighter);
 		Play("wait 0.1");
 		Assert.True(Active("PopupGameOver"));
+		Assert.Empty(Engine.FindAll<WeaponBomb>());
+		Assert.Equal(bombs, ProjectData.countBomb);
 		Assert.True(Active("PopupGameOver/ButtonRestart"));
 		ProjectData.noAds = 1;
 		int respawn = ProjectData.admobRespawn, shown = InterstitialAd.shown;
@@ -337,7 +375,11 @@ public class GameSceneTests : GameTest
 		Assert.False(Find("objectNormalGame"));
 		Play("press TouchPad 540 500", "wait 5");
 		Assert.NotEmpty(Engine.FindAll<EnemyMeteor>());
-		Assert.NotEmpty(Engine.FindAll<ItemGem>());
+		// The bonus gems drift toward the fighter at their end speed (30) from the start.
+		Transform gem = Engine.FindAll<ItemGem>().First().transform;
+		float z = gem.position.z;
+		Play("wait 0.1");
+		Assert.Equal(-3f, gem.position.z - z, 1);
 		int gems = ProjectData.gemSum, wStones = ProjectData.wStoneSum;
 		Play("wait 25");
 		Assert.True(Active("PopupResult"));
@@ -348,6 +390,30 @@ public class GameSceneTests : GameTest
 		Assert.Equal(wStones + stones, ProjectData.wStoneSum);
 		Play("click PopupResult/Button_Home", "wait 1");
 		Assert.Equal("2_Lobby", Engine.loadedScene);
+	}
+
+	// The stones a bonus stage streams when its table (gems, wingman stones, fighter stones) holds these.
+	string[] BonusStones(string table)
+	{
+		string file = Path.Combine(System.AppContext.BaseDirectory, "Resources", "DataTable", "stage1bonus.csv");
+		string shipped = File.ReadAllText(file);
+		File.WriteAllText(file, table);
+		try { Stage(3, 2); }
+		finally { File.WriteAllText(file, shipped); }
+		HashSet<GameObject> stones = new HashSet<GameObject>();
+		for (int i = 0; i < 50; i++)
+		{
+			Play("wait 0.2");
+			stones.UnionWith(Engine.FindAll<Item>().Select(s => s.gameObject).Where(g => g.name.Contains("Stone")));
+		}
+		return stones.Select(g => g.name).OrderBy(n => n).ToArray();
+	}
+
+	[Fact]
+	public void BonusStageWithoutStonesOfOneKindStreamsOnlyTheOtherKind()
+	{
+		Assert.Equal(new[] { "itemFighterStone(Clone)", "itemFighterStone(Clone)" }, BonusStones("amount\n20\n0\n2\n"));
+		Assert.Equal(new[] { "itemWingmanStone(Clone)", "itemWingmanStone(Clone)" }, BonusStones("amount\n20\n2\n0\n"));
 	}
 
 	[Fact]

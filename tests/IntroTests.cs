@@ -1,3 +1,5 @@
+using System.Security.Cryptography;
+using System.Text;
 using IgaworksUnityAOS;
 using UnityEngine;
 using Xunit;
@@ -29,6 +31,15 @@ public class IntroTests : GameTest
 		Assert.Equal(1000, ProjectData.gemSum);
 		Relaunch();
 		Assert.Equal(3, ProjectData.connectApp);
+
+		// A save made before the tenth fighter and wingman existed: they start as on a first launch.
+		int fighter = ProjectData.fighterLevel[9], wingman = ProjectData.wingmanLevel[9];
+		PlayerPrefs.DeleteKey(Encoding.UTF8.GetString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes("statusFighter10"))));
+		PlayerPrefs.DeleteKey(Encoding.UTF8.GetString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes("statusWingman10"))));
+		Relaunch();
+		Assert.Equal(4, ProjectData.connectApp);
+		Assert.Equal(fighter, ProjectData.fighterLevel[9]);
+		Assert.Equal(wingman, ProjectData.wingmanLevel[9]);
 	}
 
 	[Fact]

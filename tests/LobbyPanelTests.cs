@@ -339,7 +339,12 @@ public class LobbyPanelTests : GameTest
 	{
 		PlayGamesPlatform.Instance.SignOut();
 		ProjectData.appStart = false;
+		// Every third game played reports the wingmen collected (three) to Play Games.
+		ProjectData.countPlayGame = 3;
+		ProjectData.wingmanLevel[1] = ProjectData.wingmanLevel[2] = 1;
+		PlayGamesPlatform.recorded.Clear();
 		Lobby();
+		Assert.Contains("progress ACHIEVEMENT_ID_PLACEHOLDER_1 200", PlayGamesPlatform.recorded);
 		Assert.True(Social.localUser.authenticated);
 		Assert.Equal(Social.localUser.id, PlayerPrefs.GetString("userName"));
 		PlayGamesPlatform.Instance.SignOut();
@@ -378,7 +383,7 @@ public class LobbyPanelTests : GameTest
 		Assert.True(Find("PopupWaiting/successCloud").activeSelf);
 		Assert.False(Shown("PopupWaiting"));
 		Assert.StartsWith("LAST SAVED: ", Text("LabelSavedTime").text);
-		Assert.EndsWith("enabled", Play("show ButtonLoadCloud"));
+		Assert.EndsWith(" enabled", Play("show ButtonLoadCloud"));
 
 		Save("gemSum", "7");
 		ProjectData.gemSum = 7;
@@ -391,6 +396,21 @@ public class LobbyPanelTests : GameTest
 		Assert.Equal("1000", Saved("gemSum"));
 		Assert.Equal(1, PlayerPrefs.GetInt("currentStage"));
 		Assert.True(PlayerPrefs.HasKey("STAGE 1-1"));
+
+		// A read that fails, the sign-in lost on the way, shows the failure and changes nothing.
+		ProjectData.gemSum = 7;
+		Play("click ButtonPGS", "wait 0.5", "click ButtonLoadCloud", "wait 0.3", "click buttonLoadData");
+		PlayGamesPlatform.Instance.SignOut();
+		Play("wait 1");
+		Assert.True(Find("PopupWaiting/failedCloud").activeSelf);
+		Assert.Equal(7, ProjectData.gemSum);
+
+		// The saved-time check fails while signed out: loading stays open to the player, and restores.
+		Play("load 2_Lobby", "wait 1", "click ButtonPGS", "wait 0.5");
+		Assert.False(Social.localUser.authenticated);
+		Assert.EndsWith(" enabled", Play("show ButtonLoadCloud"));
+		Play("click ButtonLoadCloud", "wait 0.3", "click buttonLoadData", "wait 3");
+		Assert.Equal(1000, ProjectData.gemSum);
 
 		Play("click ButtonPGS", "wait 0.5", "click ButtonDeleteCloud");
 		Relaunch();

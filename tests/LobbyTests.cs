@@ -345,6 +345,14 @@ public class LobbyTests : GameTest
 		Assert.Equal(ProjectData.intervalCashMob, ProjectData.statusCashMob);
 		Assert.Equal(ProjectData.intervalCashMob.ToString(), SecurityPlayerPrefs.GetString("statusForCashMob", key));
 		Assert.Equal(0, PlayerPrefs.GetInt("constellationNoForCashMob"));
+
+		// Every constellation cleared: the target is still picked on the map (this seed drew past it).
+		ProjectData.currentConstellation = 4;
+		ProjectData.statusCashMob = 0;
+		ProjectData.cashMobConstellationNo = 0;
+		UnityEngine.Random.InitState(2);
+		Play("load 2_Lobby", "wait 0.5");
+		Assert.InRange(ProjectData.cashMobConstellationNo, 1, 3);
 	}
 
 	static void MeteorDue() { SecurityPlayerPrefs.SetString("timeMeteorReward", DateTime.Now.AddMinutes(-30).ToBinary().ToString(), key); }
