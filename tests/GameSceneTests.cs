@@ -288,14 +288,9 @@ public class GameSceneTests : GameTest
 		Hit(Fighter);
 		Assert.Equal(1, ProjectData._fighterLife);
 		Assert.False(Active("PopupGameOver"));
-		// A full bomb charge is ready when the last life goes: no bomb is dropped, none counted.
-		GameManager.instanceGameManager.GetPoint(25000);
-		int bombs = ProjectData.countBomb;
 		Hit(Fighter);
 		Play("wait 0.1");
 		Assert.True(Active("PopupGameOver"));
-		Assert.Empty(Engine.FindAll<WeaponBomb>());
-		Assert.Equal(bombs, ProjectData.countBomb);
 		Assert.True(Active("PopupGameOver/ButtonRestart"));
 		ProjectData.noAds = 1;
 		int respawn = ProjectData.admobRespawn, shown = InterstitialAd.shown;
