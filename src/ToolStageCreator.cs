@@ -58,7 +58,7 @@ public class ToolStageCreator : MonoBehaviour {
 	private string amount = "amount";
 	private string interval = "interval";
 	private string posX = "posX";
-	private string rangeXrangeXname = "rangeX";
+	private string rangeXName = "rangeX";
 	private string targetX = "targetX";
 
 	//確率
@@ -111,7 +111,7 @@ public class ToolStageCreator : MonoBehaviour {
 			+ "," + amount 
 			+ "," + interval
 			+ "," + posX
-			+ "," + rangeXrangeXname
+			+ "," + rangeXName
 			+ "," + targetX
 			+ "," + playTime.ToString(CultureInfo.InvariantCulture) + "\n";
 		
@@ -259,7 +259,7 @@ public class ToolStageCreator : MonoBehaviour {
 		,int _amount		//撃破に必要な数
 		,float _interval	//敵発生間隔
 		,float _posX		//敵発生位置
-		,float _posZ		//敵検出距離
+		,float _rangeX		//敵検出距離
 		,float _targetX		//追跡機敵検出距離
 		)
 	{		
@@ -272,7 +272,7 @@ public class ToolStageCreator : MonoBehaviour {
 			+ "," + _amount.ToString()
 			+ "," + _interval.ToString("n2", CultureInfo.InvariantCulture)
 			+ "," + _posX.ToString("n2", CultureInfo.InvariantCulture)
-			+ "," + _posZ.ToString("n2", CultureInfo.InvariantCulture)
+			+ "," + _rangeX.ToString("n2", CultureInfo.InvariantCulture)
 			+ "," + _targetX.ToString("n2", CultureInfo.InvariantCulture)
 			+ ",\n";
 	}
