@@ -49,7 +49,7 @@ public class TutorialFirst : MonoBehaviour {
 		//FingerTrackingを出す
 		for(var i = 0; i < fingerMark.Length; i++)
 		{
-			GameObject eFingerTracking = Instantiate(effectFingerTracking) as GameObject; 
+			GameObject eFingerTracking = Instantiate(effectFingerTracking); 
 			//局所的にタッチの位置がある場所に移動させる
 			eFingerTracking.transform.parent = fingerMark[i].parent;
 			eFingerTracking.transform.localPosition = fingerMark[i].localPosition;
