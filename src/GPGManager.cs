@@ -481,9 +481,9 @@ public class GPGManager : MonoBehaviour {
 		
 		// get Play Score code
 		myData += "|";
-		for(int cht = 0; cht < stageManager.GetComponent<StageManager>().consteletion.Length; cht++) {
-			for(int hsg = 0; hsg < stageManager.GetComponent<StageManager>().consteletion[cht].amountStage; hsg++) {
-				string tryKey = "STAGE "+ (cht + 1).ToString() +"-"+ (hsg + 1).ToString();
+		for(int constellation = 0; constellation < stageManager.GetComponent<StageManager>().consteletion.Length; constellation++) {
+			for(int stage = 0; stage < stageManager.GetComponent<StageManager>().consteletion[constellation].amountStage; stage++) {
+				string tryKey = "STAGE "+ (constellation + 1).ToString() +"-"+ (stage + 1).ToString();
 				if(PlayerPrefs.HasKey(tryKey)) {
 					myData += tryKey +"%"+ PlayerPrefs.GetString(tryKey);
 					myData += "|";
@@ -625,10 +625,10 @@ public class GPGManager : MonoBehaviour {
 		
 		logData += "\nSave >> Start stage...."+ "100~ "+ dataSum.Length.ToString();
 		
-		for(int ctt = 0; ctt < stageManager.GetComponent<StageManager>().consteletion.Length; ctt++) {
+		for(int constellation = 0; constellation < stageManager.GetComponent<StageManager>().consteletion.Length; constellation++) {
 			
-			for(int wht = 0; wht < stageManager.GetComponent<StageManager>().consteletion[ctt].amountStage; wht++) {
-				string findKey = "STAGE "+ (ctt + 1).ToString() +"-"+ (wht + 1).ToString();
+			for(int stage = 0; stage < stageManager.GetComponent<StageManager>().consteletion[constellation].amountStage; stage++) {
+				string findKey = "STAGE "+ (constellation + 1).ToString() +"-"+ (stage + 1).ToString();
 				
 				if(PlayerPrefs.HasKey(findKey)) {
 					PlayerPrefs.DeleteKey(findKey);
