@@ -34,20 +34,20 @@ public class PurchasePanel : MonoBehaviour {
 	/// Expects six '|'-separated fields: type|name|displayAmount|discount|amount|price; fewer throw
 	/// IndexOutOfRange and a non-numeric amount throws FormatException.
 	/// </summary>
-	private void SetProductInfo(string str) {
-		string[] str1 = str.Split('|');
+	private void SetProductInfo(string productInfo) {
+		string[] fields = productInfo.Split('|');
 
-		type = str1[0];
-		itemName = str1[1];
-		displayAmount = str1[2];
-		discount = str1[3];
-		amount = Convert.ToInt32(str1[4]);
-		price = str1[5];
+		type = fields[0];
+		itemName = fields[1];
+		displayAmount = fields[2];
+		discount = fields[3];
+		amount = Convert.ToInt32(fields[4]);
+		price = fields[5];
 	} 
 
-	private void SetProductId(string str) {
+	private void SetProductId(string productId) {
 		// Setting the id triggers drawing, so product info must already be set.
-		id = str;
+		id = productId;
 		DisplayData();
 	}
 
