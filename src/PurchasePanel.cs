@@ -70,8 +70,7 @@ public class PurchasePanel : MonoBehaviour {
 
 			// The product type doubles as the name of a child icon under LabelAmount, so each type
 			// needs a matching child.
-			string str = "LabelAmount/" + type;
-			thisTransform.Find(str).gameObject.SetActive(true);
+			thisTransform.Find("LabelAmount/" + type).gameObject.SetActive(true);
 		}
 		else {				// Unique
 			thisTransform.Find("LabelItemName").gameObject.GetComponent<UILabel>().text = itemName;
