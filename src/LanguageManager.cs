@@ -79,28 +79,28 @@ public class LanguageManager : MonoBehaviour {
 			labelComponent = obj.GetComponent<UILabel>();
 			// Label text is "English text&index". The index picks a sprite from the loaded folder
 			// by position.
-			string[] getText = labelComponent.text.Split('&');
+			string[] textParts = labelComponent.text.Split('&');
 			
 			// Index 55 keeps the plain text for both Chinese options instead of using a sprite.
-			if(getText.Length > 1 && getText[1] == "55")
+			if(textParts.Length > 1 && textParts[1] == "55")
 			{
 				if(_language == "ChineseSimplified" || _language == "ChineseTraditional" )
 				{
-					labelComponent.text = getText[0];
+					labelComponent.text = textParts[0];
 					return;
 				}
 			}
 			
-			if(getText.Length > 1)
+			if(textParts.Length > 1)
 			{
 				if(justEnglish)
 				{
-					labelComponent.text = getText[0];
+					labelComponent.text = textParts[0];
 					return;
 				}
 				// Throws on an index that is not a number. An index past the end of the sprite
 				// array throws when the sprite is created.
-				int index = System.Convert.ToInt16( getText[1]);
+				int index = System.Convert.ToInt16( textParts[1]);
 			    
 				//1.position..
                 pos = obj.transform.localPosition;
@@ -147,17 +147,17 @@ public class LanguageManager : MonoBehaviour {
 		if(obj != null)
 		{
 			labelComponent = obj.GetComponent<UILabel>();
-			string[] getText = labelComponent.text.Split('&');
+			string[] textParts = labelComponent.text.Split('&');
 
-			if(getText.Length > 1)
+			if(textParts.Length > 1)
 			{
 				if(justEnglish)
 				{
-					labelComponent.text = getText[0];
+					labelComponent.text = textParts[0];
 					return;
 				}
 				
-				int index = System.Convert.ToInt16( getText[1]);
+				int index = System.Convert.ToInt16( textParts[1]);
 			    
 				//1.position..
 				pos = obj.transform.localPosition;
