@@ -240,8 +240,7 @@ public class SoundManager : MonoBehaviour {
 		if (playSoundExplosionLarge) {
 			if (playSoundExplosion) {
 				playSoundExplosion = false;
-				float rand = Random.Range (0.01f, 0.1f); 
-				Invoke ("StopSoundExplosion", rand);
+				Invoke ("StopSoundExplosion", Random.Range (0.01f, 0.1f));
 				// Pitch varies by up to 30 percent so repeated explosions do not sound identical.
 				explosion [n].pitch = Random.Range (0.7f, 1.3f);
 				explosion [n].Play ();
@@ -281,8 +280,7 @@ public class SoundManager : MonoBehaviour {
 		}
 		if (playSoundHit) {
 			playSoundHit = false;
-			float rand = Random.Range (0.03f, 0.11f); 
-			Invoke ("StopHitSound", rand);
+			Invoke ("StopHitSound", Random.Range (0.03f, 0.11f));
 			hitSound [n].pitch = Random.Range (0.7f, 1.3f);
 			hitSound [n].Play ();
 		}
