@@ -31,7 +31,7 @@ public class UiSpriteSizeForAdmob : MonoBehaviour {
 				}
 				else
 				{
-					gameObject.transform.localPosition += new Vector3(0.0f, (float)CalculateBannerHeight(), 0.0f);
+					gameObject.transform.localPosition += new Vector3(0.0f, CalculateBannerHeight(), 0.0f);
 				}
 			}
 		}
