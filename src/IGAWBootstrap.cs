@@ -182,7 +182,7 @@ public class IGAWBootstrap : MonoBehaviour {
 
 
     /// <summary>
-    /// Sends the four sample events one second apart. Nothing in these files starts this coroutine.
+    /// Sends the four sample events one second apart. Nothing in the game starts this coroutine.
     /// </summary>
     IEnumerator TestSession()
     {
