@@ -262,7 +262,7 @@ public class GameManager : MonoBehaviour
 			backgroundWarpRenderer = backgroundWarpPanel.GetComponent<Renderer>();
 			backgroundWarpRenderer.material.mainTexture = backgroundImage[ProjectData.selectConstellation-1];
 		}
-		else if (ProjectData.currentStatus == 4)
+		else if (ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
 		{
 			GetDataInfinityGame();
 			strStageNo = "INFINITY GAME";
@@ -1248,7 +1248,7 @@ public class GameManager : MonoBehaviour
 		backkyeLock = true;
 		// When leaving endless mode, the repeating save is stopped and one final save is done so
 		// the last progress is not lost.
-		if (ProjectData.currentStatus == 4)
+		if (ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
 		{
 			CancelInvoke("SaveInfinityData");
 			CancelInvoke("TimescaleToSlow");

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Schedules each power-up on its own randomized repeating timer, with longer gaps when
-/// currentStatus is 4.
+/// the game is in infinity mode.
 /// </summary>
 public class ItemManager : MonoBehaviour {
 	public GameObject itemLife;
@@ -90,7 +90,7 @@ public class ItemManager : MonoBehaviour {
 		Vector3 createPos = new Vector3(Random.Range(-createRangeX,createRangeX), 0, 65);
 		GameObject obj = Instantiate (itemWeapon, createPos, Quaternion.identity) as GameObject;
 		
-		if(ProjectData.currentStatus == 4)
+		if(ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
 		{
 			Invoke("CreateWeapon" , Random.Range(30f,80f));
 		}
@@ -113,7 +113,7 @@ public class ItemManager : MonoBehaviour {
 		Vector3 createPos = new Vector3(Random.Range(-createRangeX,createRangeX), 0, 65);
 		GameObject obj = Instantiate (itemShield, createPos, Quaternion.identity) as GameObject;
 		
-		if(ProjectData.currentStatus == 4)
+		if(ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
 		{
 			Invoke("CreateShield" , Random.Range(40f,100f));
 		}
@@ -136,7 +136,7 @@ public class ItemManager : MonoBehaviour {
 			GameObject obj = Instantiate (itemWingman, createPos, Quaternion.identity) as GameObject;
 		}
 		
-		if(ProjectData.currentStatus == 4)
+		if(ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
 		{
 			Invoke("CreateWingman" , Random.Range(60f,150f));
 		}
@@ -160,7 +160,7 @@ public class ItemManager : MonoBehaviour {
 		Vector3 createPos = new Vector3(Random.Range(-createRangeX,createRangeX), 0, 65);
 		GameObject obj = Instantiate (itemInvincible, createPos, Quaternion.identity) as GameObject;
 		
-		if(ProjectData.currentStatus == 4)
+		if(ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
 		{
 			Invoke("CreateInvincible" , Random.Range(60f,180f));
 		}
@@ -175,7 +175,7 @@ public class ItemManager : MonoBehaviour {
 		Vector3 createPos = new Vector3(Random.Range(-createRangeX,createRangeX), 0, 65);
 		GameObject obj = Instantiate (itemChargeBomb, createPos, Quaternion.identity) as GameObject;
 		
-		if(ProjectData.currentStatus == 4)
+		if(ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
 		{
 			Invoke("CreateChargeBomb" , Random.Range(90f,200f));
 		}
@@ -190,7 +190,7 @@ public class ItemManager : MonoBehaviour {
 		Vector3 createPos = new Vector3(Random.Range(-createRangeX,createRangeX), 0, 65);
 		GameObject obj = Instantiate (itemStopEnemy, createPos, Quaternion.identity) as GameObject;
 		
-		if(ProjectData.currentStatus == 4)
+		if(ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
 		{
 			Invoke("CreateStopEnemy" , Random.Range(80f,180f));
 		}
@@ -215,7 +215,7 @@ public class ItemManager : MonoBehaviour {
 			CreateWeapon();
 		}
 		
-		if(ProjectData.currentStatus == 4)
+		if(ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
 		{
 			Invoke("CreateLife" , Random.Range(100f,300f));
 		}
