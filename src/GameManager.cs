@@ -162,25 +162,25 @@ public class GameManager : MonoBehaviour
 	// for tutorialStage
 	public void tempInvincible()
 	{
-		GameObject[] p = GameObject.FindGameObjectsWithTag("Player");
-		for (int i=0; i < p.Length; i++)
+		GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+		for (int i=0; i < players.Length; i++)
 		{
-			if (p[i].GetComponent<SphereCollider>())
+			if (players[i].GetComponent<SphereCollider>())
 			{
 				// Moving the collider 50 units up takes it out of the hit plane, so it works as
 				// temporary invincibility.
-				p[i].GetComponent<SphereCollider>().center = new Vector3 (0.0f, 50.0f, 0.0f);
+				players[i].GetComponent<SphereCollider>().center = new Vector3 (0.0f, 50.0f, 0.0f);
 			}
 		}
 	}
 	public void tempNoInvincible()
 	{
-		GameObject[] p = GameObject.FindGameObjectsWithTag("Player");
-		for (int i=0; i < p.Length; i++)
+		GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+		for (int i=0; i < players.Length; i++)
 		{
-			if (p[i].GetComponent<SphereCollider>())
+			if (players[i].GetComponent<SphereCollider>())
 			{
-				p[i].GetComponent<SphereCollider>().center = new Vector3 (0.0f, 0.0f, 0.0f);
+				players[i].GetComponent<SphereCollider>().center = new Vector3 (0.0f, 0.0f, 0.0f);
 			}
 		}
 	}
@@ -519,10 +519,10 @@ public class GameManager : MonoBehaviour
 	
 	void ProgressGamePlay()
 	{
-		float p = Time.timeSinceLevelLoad * progressRatio;
-		if (p < 1.0f)
+		float progress = Time.timeSinceLevelLoad * progressRatio;
+		if (progress < 1.0f)
 		{
-			sliderProgress.value = p;
+			sliderProgress.value = progress;
 		}
 		else
 		{
@@ -863,18 +863,18 @@ public class GameManager : MonoBehaviour
 					// built below. Mode 2 expects an entry for this stage to exist already. A
 					// missing or shorter entry makes these index reads throw.
 					string[] beforLogDataPart = PlayerPrefs.GetString(stageNo).Split('&');
-					int starAsk = System.Convert.ToInt16(beforLogDataPart[2]);
-					int starBsk = System.Convert.ToInt16(beforLogDataPart[3]);
-					int starCsk = System.Convert.ToInt16(beforLogDataPart[4]);
+					int storedStarA = System.Convert.ToInt16(beforLogDataPart[2]);
+					int storedStarB = System.Convert.ToInt16(beforLogDataPart[3]);
+					int storedStarC = System.Convert.ToInt16(beforLogDataPart[4]);
 					
 					recordScore = System.Math.Max(score, System.Convert.ToInt32(beforLogDataPart[1]));
-					recordA = System.Math.Max(starA, starAsk);
-					recordB = System.Math.Max(starB, starBsk);
-					recordC = System.Math.Max(starC, starCsk);
+					recordA = System.Math.Max(starA, storedStarA);
+					recordB = System.Math.Max(starB, storedStarB);
+					recordC = System.Math.Max(starC, storedStarC);
 					// Only the stars gained are added to the lifetime total. For example, going
 					// from 1 to 3 stars adds 2, not 3, and fewer stars than before add none, so
 					// replays neither count stars twice nor take them away.
-					ProjectData.starSum += (recordA + recordB + recordC - (starAsk + starBsk + starCsk));
+					ProjectData.starSum += (recordA + recordB + recordC - (storedStarA + storedStarB + storedStarC));
 					
 					// The cleared flag goes from "0" to "1" once all three stars are earned, and
 					// after that the stored value is kept.
@@ -1071,7 +1071,7 @@ public class GameManager : MonoBehaviour
 			{
 				amountDestroyFighter++;
 			}
-			// The relay to another owned fighter until every one is lost, then the result.
+			// Relay to another owned fighter until every one is lost, then show the result.
 			if (amountDestroyFighter < amountTakenFighter)
 			{
 				ReadyRelayGame();
@@ -1258,13 +1258,13 @@ public class GameManager : MonoBehaviour
 		playerControl.SendMessage("SetBaseColor", SendMessageOptions.DontRequireReceiver);
 		enemyManager.SendMessage("CancelInvokeEnemyCreate");
 		// Player colliders are switched off so nothing is hit during the 0.6 s scene transition.
-		GameObject[] p = GameObject.FindGameObjectsWithTag("Player");
-		for (int i=0; i < p.Length; i++)
+		GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+		for (int i=0; i < players.Length; i++)
 		{
-			if (p[i].GetComponent<SphereCollider>())
+			if (players[i].GetComponent<SphereCollider>())
 			{
-				p[i].SendMessage("StopFire", SendMessageOptions.DontRequireReceiver);
-				p[i].GetComponent<SphereCollider>().enabled = false;
+				players[i].SendMessage("StopFire", SendMessageOptions.DontRequireReceiver);
+				players[i].GetComponent<SphereCollider>().enabled = false;
 			}
 		}
 		
