@@ -169,27 +169,27 @@ public class PlayerController : MonoBehaviour {
 
 		float  checkScreenX = Screen.width;
 		float checkScreenY = Screen.height;
-		float checkResult = checkScreenY / checkScreenX;
+		float screenRatio = checkScreenY / checkScreenX;
 
 		// 1.778 is the 16:9 height-to-width ratio. Screens taller than that get the vertical touch
 		// band remapped, screens wider get the horizontal touch range widened.
-		if (checkResult > 1.778F) {
-			// Example at 1080x2160 (ratio 2.0): check1 = (2.0 - 1.778) * 0.5 = 0.111, so
+		if (screenRatio > 1.778F) {
+			// Example at 1080x2160 (ratio 2.0): shiftY = (2.0 - 1.778) * 0.5 = 0.111, so
 			// limitRatioMaxY = 0.4 * 1.778 + 0.111 = 0.822. Dividing by 2.0 gives about 0.411, and
 			// limitRatioMinY works out the same way to about 0.233.
-			float check1 = (checkResult - 1.778F) * 0.5F;
-			limitRatioMaxY = limitRatioMaxY * 1.778F + check1;
-			limitRatioMinY = limitRatioMinY * 1.778F + check1;
+			float shiftY = (screenRatio - 1.778F) * 0.5F;
+			limitRatioMaxY = limitRatioMaxY * 1.778F + shiftY;
+			limitRatioMinY = limitRatioMinY * 1.778F + shiftY;
 
-			limitRatioMaxY = limitRatioMaxY * (1F / checkResult);
-			limitRatioMinY = limitRatioMinY * (1F / checkResult);
+			limitRatioMaxY = limitRatioMaxY * (1F / screenRatio);
+			limitRatioMinY = limitRatioMinY * (1F / screenRatio);
 
 
 			// The finger marker's vertical scale grows with the extra height. For ratio 2.0 it is
 			// 1920 * 2.0 / 1.778, about 2160.
-			fingerPosSupportY = 1920F * (checkResult / 1.778F);
+			fingerPosSupportY = 1920F * (screenRatio / 1.778F);
 		}
-		if (checkResult < 1.778F) {
+		if (screenRatio < 1.778F) {
 			// Example at 1536x2048 (ratio 1.333): controlRatioPosX = 0.75 / 0.5625 = 1.333. On
 			// 16:9 and taller screens it stays 1.
 			controlRatioPosX = (checkScreenX / checkScreenY) / 0.5625F;
@@ -388,9 +388,9 @@ public class PlayerController : MonoBehaviour {
 							
 							// uWeaponSliderRatio is 1 / intervalUweapon, so the sliders fill from
 							// 0 to 1 over exactly one interval.
-							float sv = _tickUniteWeapon * uWeaponSliderRatio;
-							uWeaponSlider.value = sv;
-							uWeaponSliderR.value = sv;
+							float sliderValue = _tickUniteWeapon * uWeaponSliderRatio;
+							uWeaponSlider.value = sliderValue;
+							uWeaponSliderR.value = sliderValue;
 						} else {
 							// The boss stage charges the gauge but never spawns the united weapon.
 							if (ProjectData.currentStatus != 3) {
@@ -506,17 +506,17 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	void SetUweaponInterval() {
-		int check1;
+		int levelIndex;
 		// Levels 0 and below, including the -1 written for a first rental, use the level 1 ratio.
 		if (ProjectData.fighterLevel [ProjectData.fighterSelect - 1] < 1) {
-			check1 = 0;
+			levelIndex = 0;
 		} else {
-			check1 = ProjectData.fighterLevel [ProjectData.fighterSelect - 1] - 1;
+			levelIndex = ProjectData.fighterLevel [ProjectData.fighterSelect - 1] - 1;
 		}
 		
-		float checkLevel = playerData.GetComponent<PlayerData> ().intervalRatioForLevel [check1];
+		float levelRatio = playerData.GetComponent<PlayerData> ().intervalRatioForLevel [levelIndex];
 		
-		intervalUweapon = playerData.GetComponent<PlayerData> ().weaponUnited[ProjectData.fighterSelect - 1].interval * checkLevel;
+		intervalUweapon = playerData.GetComponent<PlayerData> ().weaponUnited[ProjectData.fighterSelect - 1].interval * levelRatio;
 		
 		SoundManager.instanceSoundManager.SendMessage("SetWeaponSound",playerData.GetComponent<PlayerData> ().weaponUnited[ProjectData.fighterSelect - 1].soundNo,SendMessageOptions.DontRequireReceiver );
 		
@@ -547,13 +547,13 @@ public class PlayerController : MonoBehaviour {
 				//レベル１に設定
 				MD5 md5 = new MD5CryptoServiceProvider ();
 				// The key bytes for SecurityPlayerPrefs are the MD5 digest of this string.
-				byte[] data = md5.ComputeHash (System.Text.Encoding.UTF8.GetBytes ("SECURITY_KEY_PLACEHOLDER"));
+				byte[] md5Data = md5.ComputeHash (System.Text.Encoding.UTF8.GetBytes ("SECURITY_KEY_PLACEHOLDER"));
 
 				string fighterPlayerPrefs = "statusFighter" + (ProjectData.fighterSelect).ToString ();
 
 				ProjectData.fighterLevel [ProjectData.fighterSelect - 1] = -1;
 				string encryptText = ProjectData.fighterLevel [ProjectData.fighterSelect - 1].ToString () + "&" + ProjectData.fighterDefensive [ProjectData.fighterSelect - 1].ToString ();
-				SecurityPlayerPrefs.SetString (fighterPlayerPrefs, encryptText, data);
+				SecurityPlayerPrefs.SetString (fighterPlayerPrefs, encryptText, md5Data);
 
 				checkRent = true;
 			}
@@ -628,14 +628,14 @@ public class PlayerController : MonoBehaviour {
 			if (wingmanLevelingUp == 0) {
 				//レベル１に設定
 				MD5 md5 = new MD5CryptoServiceProvider ();
-				byte[] data2 = md5.ComputeHash (System.Text.Encoding.UTF8.GetBytes ("SECURITY_KEY_PLACEHOLDER"));
+				byte[] md5Data = md5.ComputeHash (System.Text.Encoding.UTF8.GetBytes ("SECURITY_KEY_PLACEHOLDER"));
 				
 				string wingmanPlayerPrefs = "statusWingman" + (ProjectData.wingmanSelect).ToString ();
 				
 				ProjectData.wingmanLevel [ProjectData.wingmanSelect - 1] = -1;
 				ProjectData.wingmanBulletPower [ProjectData.wingmanSelect - 1] = 1;
 				string encryptText = "-1" + "&" + (1).ToString ();
-				SecurityPlayerPrefs.SetString (wingmanPlayerPrefs, encryptText, data2);
+				SecurityPlayerPrefs.SetString (wingmanPlayerPrefs, encryptText, md5Data);
 				
 				checkRent = true;
 			}
@@ -889,12 +889,12 @@ public class PlayerController : MonoBehaviour {
 			}
 		}
 
-		bool stopBoolean = true;
+		bool searching = true;
 
 		for (int i=maxTrackingWingman-1; i>=0; i--) {
 			if (currentTrackingWingman[i].activeSelf) {
-				if (stopBoolean) {
-					stopBoolean = false;
+				if (searching) {
+					searching = false;
 					currentTrackingWingman [i].GetComponent<SphereCollider> ().enabled = true;
 					break;
 				}
@@ -904,8 +904,8 @@ public class PlayerController : MonoBehaviour {
 		for (int i=maxWingman-1; i>=0; i--) {
 
 			if (currentWingman[i].activeSelf) {
-				if (stopBoolean) {
-					stopBoolean = false;
+				if (searching) {
+					searching = false;
 					currentWingman [i].GetComponent<SphereCollider> ().enabled = true;
 					break;
 				}
@@ -978,9 +978,9 @@ public class PlayerController : MonoBehaviour {
 			break;
 		case 1: // LifeUP
 			// The newest mark sits at index life - 1 and pops in. This assumes life is at least 1.
-			int checkStatus = ProjectData._fighterLife - 1;
-			lifeMark [checkStatus].GetComponent<TweenScale> ().ResetToBeginning ();
-			lifeMark [checkStatus].GetComponent<TweenScale> ().PlayForward ();
+			int newestIndex = ProjectData._fighterLife - 1;
+			lifeMark [newestIndex].GetComponent<TweenScale> ().ResetToBeginning ();
+			lifeMark [newestIndex].GetComponent<TweenScale> ().PlayForward ();
 			break;
 		case 2: // LifeDamage
 			if (ProjectData._fighterLife < 3) {
@@ -993,11 +993,11 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	// プレイヤーへのダメージ算出
-	void HitShield(int h) {
+	void HitShield(int damage) {
 	// shield
 		
 		if (ProjectData._fighterDefensive > 0) {
-			ProjectData._fighterDefensive -= h;
+			ProjectData._fighterDefensive -= damage;
 			
 			if (soundPlay) {
 				SoundManager.instanceSoundManager.hitShield.Play ();	
@@ -1106,13 +1106,13 @@ public class PlayerController : MonoBehaviour {
 		Invoke ("CheckAmountWingmanAgain", Random.Range (11F, 16F));
 	}
 
-	void GetItem(int i) {
+	void GetItem(int itemType) {
 		// Gems are not counted as items.
-		if (i != 0) {
+		if (itemType != 0) {
 			ProjectData.countGetItem++;
 		}
 
-		switch(i) {
+		switch(itemType) {
 		case 0:
 		// アイテムジェムの場合はジェムを増やす
 			GetGem ();
@@ -1159,7 +1159,7 @@ public class PlayerController : MonoBehaviour {
 
 		if (soundPlay) {
 			// 各タイプごとのsoundの再生に変更
-			switch (i) {
+			switch (itemType) {
 				case 0:
 				// ジェムなどの場合を再生
 					SoundManager.instanceSoundManager.getItemGem.Play();
@@ -1322,12 +1322,12 @@ public class PlayerController : MonoBehaviour {
 		effectCountFStone.SetActive (true);
 	}
 
-	void AddDefensiveShield(float _v) {
+	void AddDefensiveShield(float ratio) {
 		
 
 		if (defensiveShield == null) {
 			// A new shield starts at the item's share of the maximum. Example: 0.15 * 100 = 15.
-			ProjectData._fighterDefensive = (int)(maxDefensiveShield * _v);
+			ProjectData._fighterDefensive = (int)(maxDefensiveShield * ratio);
 			defensiveShield = Instantiate (defensiveShieldPrefab, fighterMain.transform.position, Quaternion.identity) as GameObject;
 			defensiveShield.transform.parent = _fighterMain.transform;
 			defensiveShield.transform.localPosition = Vector3.zero;
@@ -1338,7 +1338,7 @@ public class PlayerController : MonoBehaviour {
 				defensiveShield.SendMessage ("ReflashShieldColor");
 			}
 		} else {
-			ProjectData._fighterDefensive += (int)(maxDefensiveShield * _v);
+			ProjectData._fighterDefensive += (int)(maxDefensiveShield * ratio);
 			// Adding to an existing shield is capped at 100.
 			if (ProjectData._fighterDefensive > maxDefensiveShield) {
 				ProjectData._fighterDefensive =  maxDefensiveShield;
@@ -1490,12 +1490,12 @@ public class PlayerController : MonoBehaviour {
 					// たまってる分だけボンを出す
 					GameObject newBomb = Instantiate (explosionWeapon, fighterTransform.position, fighterTransform.rotation) as GameObject;
 					// 強制の調整と表示比率 少し長めに調整
-					float toComParent = chargeBomb * 0.8F;
-					newBomb.GetComponent<WeaponBomb> ().destoryTime *= toComParent;
+					float bombScale = chargeBomb * 0.8F;
+					newBomb.GetComponent<WeaponBomb> ().destoryTime *= bombScale;
 					newBomb.GetComponent<WeaponBomb> ().effectRay = null;
-					newBomb.GetComponent<TweenScale> ().delay *= toComParent;
+					newBomb.GetComponent<TweenScale> ().delay *= bombScale;
 					newBomb.GetComponent<TweenScale> ().duration *= chargeBomb;
-					newBomb.GetComponent<TweenScale> ().to *= toComParent;
+					newBomb.GetComponent<TweenScale> ().to *= bombScale;
 
 					if (soundPlay) {
 						SoundManager.instanceSoundManager.weaponBomb.clip = SoundManager.instanceSoundManager.weaponBombSmallClip;
