@@ -237,7 +237,7 @@ public class PlayerController : MonoBehaviour {
 			cameraMain.transform.localRotation = new Quaternion (0.3F, 0F, 0F, 1F);
 		}
 		// cameraPos is the rest position that camera shake offsets from and returns to, so it must
-		// be read after the boss-stage override.
+		// be read after the bonus-stage override.
 		cameraPos = cameraMain.transform.localPosition;
 
 		gameObject.transform.position = new Vector3 (0F, 0F, -15F);
@@ -366,7 +366,7 @@ public class PlayerController : MonoBehaviour {
 				playrSubRatioPos = 1F - (posY - limitRatioMinY) * multiplyY;
 				
 				float fighterX = stageLimitX * posX;
-				// Hard limit of ±35 whatever stageLimitX is, so on the boss stage (stageLimitX 45)
+				// Hard limit of ±35 whatever stageLimitX is, so on the bonus stage (stageLimitX 45)
 				// the ship stops short of the full range.
 				fighterX = Mathf.Clamp (fighterX, -35F, 35F);
 				float fighterZ = playerLimitY * posY;
@@ -392,7 +392,7 @@ public class PlayerController : MonoBehaviour {
 							uWeaponSlider.value = sliderValue;
 							uWeaponSliderR.value = sliderValue;
 						} else {
-							// The boss stage charges the gauge but never spawns the united weapon.
+							// The bonus stage charges the gauge but never spawns the united weapon.
 							if (ProjectData.currentStatus != 3) {
 								GameObject newBomb = Instantiate (playerData.GetComponent<PlayerData> ().weaponUnited [ProjectData.fighterSelect - 1].weaponObject, fighterTransform.localPosition, Quaternion.identity) as GameObject;
 
@@ -585,7 +585,7 @@ public class PlayerController : MonoBehaviour {
 
 			SoundManager.instanceSoundManager.SendMessage ("SetBulletSound", playerData.GetComponent<PlayerData> ().wingman [ProjectData.wingmanSelect - 1].soundNo, SendMessageOptions.DontRequireReceiver);
 		} else {
-			// The boss stage always shows the first fighter model, laid flat, and sets up no guns,
+			// The bonus stage always shows the first fighter model, laid flat, and sets up no guns,
 			// bombs or shield.
 			currentFighter = Instantiate (playerData.GetComponent<PlayerData> ().fighter [0], _fighterMain.transform.position, playerData.GetComponent<PlayerData> ().fighter [ProjectData.fighterSelect - 1].transform.rotation) as GameObject;
 			currentFighter.transform.localRotation = Quaternion.Euler (-90F, 0F, 0F);
@@ -1459,7 +1459,7 @@ public class PlayerController : MonoBehaviour {
 		pressPad = false;
 
 
-		// While paused (time scale 0) or on the boss stage, releasing never drops a bomb.
+		// While paused (time scale 0) or on the bonus stage, releasing never drops a bomb.
 		if (Time.timeScale > 0F && ProjectData.currentStatus != 3) {
 
 			// A full charge drops the full-size bomb. A partial charge above 0.3 drops a
@@ -1600,7 +1600,7 @@ public class PlayerController : MonoBehaviour {
 			_unitedMark.SetActive (false);
 		}
 
-		// The boss stage starts the fly-off sooner.
+		// The bonus stage starts the fly-off sooner.
 		if (ProjectData.currentStatus < 3) {
 			Invoke ("GameClearPosZero",4F);
 		} else {
