@@ -27,10 +27,10 @@ public class ItemCreatorBonus : MonoBehaviour {
 		GameObject obj = Instantiate(enemyMeteor, createPos, thisTransform.rotation) as GameObject;
 		obj.transform.localScale *= 0.7f;
 		
-		float verf = Random.Range(0.2f, 1.2f);
+		float delay = Random.Range(0.2f, 1.2f);
 		
 		// Re-schedules itself every 0.2 to 1.2 seconds until CreateGem cancels it.
-		Invoke("RandomCreateEnemy", verf);
+		Invoke("RandomCreateEnemy", delay);
 	}
 
 	void Start () { 
@@ -45,12 +45,12 @@ public class ItemCreatorBonus : MonoBehaviour {
 		
 		// Each stone stream starts between 1.2 s and 2 s plus one interval of ticks, e.g. 2 + 10 *
 		// 0.2 = 4 s. A stage without stones of a kind starts no stream of it.
-		float verf = Random.Range(1.2f, 2 + stoneInterval * createTick);
+		float delay = Random.Range(1.2f, 2 + stoneInterval * createTick);
 		if(amountFighterStone > 0)
-			Invoke("CreateFighterStone" ,verf);
-		verf = Random.Range(1.2f, 2 + stoneInterval * createTick);
+			Invoke("CreateFighterStone" ,delay);
+		delay = Random.Range(1.2f, 2 + stoneInterval * createTick);
 		if(amountWingmanStone > 0)
-			Invoke("CreateWingmanStone" ,verf);
+			Invoke("CreateWingmanStone" ,delay);
 	}
 	
 	void SetAmountGem (int n)
@@ -86,21 +86,21 @@ public class ItemCreatorBonus : MonoBehaviour {
 		// Cancelling first guarantees only one pending RandomPos, so the spawner jumps every 0.3
 		// to 2 seconds.
 		CancelInvoke("RandomPos");
-		float verf = Random.Range(0.3f, 2);
-		Invoke("RandomPos" ,verf);
+		float delay = Random.Range(0.3f, 2);
+		Invoke("RandomPos" ,delay);
 	}
 
 	void CreateGem () {
 		if(amountGem > 0)
 		{
-			int verf = Random.Range(0, 10);
+			int roll = Random.Range(0, 10);
 			
 			// About 80% of ticks drop a gem, so the run lasts longer than amountGem ticks.
-			if (verf < 8)
+			if (roll < 8)
 			{
 				amountGem--;
-				float posVerf = Random.Range(-1f ,1f);
-				Vector3 createPos = new Vector3(this.createPos.position.x + posVerf, this.createPos.position.y, this.createPos.position.z);
+				float offsetX = Random.Range(-1f ,1f);
+				Vector3 createPos = new Vector3(this.createPos.position.x + offsetX, this.createPos.position.y, this.createPos.position.z);
 				GameObject obj = Instantiate(itemBonusGem, createPos, Quaternion.identity) as GameObject;
 			}
 			// Random.Range accepts reversed bounds, so the delay lies between half a tick and a
@@ -126,8 +126,8 @@ public class ItemCreatorBonus : MonoBehaviour {
 
 	void CreateWingmanStone () {
 		
-		float verf = Random.Range(-0.5f, 0.5f);
-		Vector3 createPos = new Vector3(this.createPos.position.x + verf, this.createPos.position.y, this.createPos.position.z);
+		float offsetX = Random.Range(-0.5f, 0.5f);
+		Vector3 createPos = new Vector3(this.createPos.position.x + offsetX, this.createPos.position.y, this.createPos.position.z);
 		// Decremented before the check, so exactly the set count spawns as long as it started
 		// above zero.
 		amountWingmanStone--;
@@ -144,15 +144,15 @@ public class ItemCreatorBonus : MonoBehaviour {
 		
 		if(amountWingmanStone > 0)
 		{
-			verf = createTick * stoneInterval + Random.Range(-createTick, createTick);
+			float delay = createTick * stoneInterval + Random.Range(-createTick, createTick);
 			// Next stone about one gem interval later with a tick of jitter, shortened by 15%.
-			Invoke("CreateWingmanStone", verf * 0.85f);
+			Invoke("CreateWingmanStone", delay * 0.85f);
 		}
 	}
 	
 	void CreateFighterStone () {
-		float verf = Random.Range(-0.5f, 0.5f);
-		Vector3 createPos = new Vector3(this.createPos.position.x + verf, this.createPos.position.y, this.createPos.position.z);
+		float offsetX = Random.Range(-0.5f, 0.5f);
+		Vector3 createPos = new Vector3(this.createPos.position.x + offsetX, this.createPos.position.y, this.createPos.position.z);
 		amountFighterStone--;
 
 		GameObject go_item = Instantiate(itemBonusFighterStone, createPos, thisTransform.localRotation) as GameObject;
@@ -165,8 +165,8 @@ public class ItemCreatorBonus : MonoBehaviour {
 		
 		if(amountFighterStone > 0)
 		{
-			verf = createTick * stoneInterval + Random.Range(-createTick, createTick);
-			Invoke("CreateFighterStone", verf * 0.85f);
+			float delay = createTick * stoneInterval + Random.Range(-createTick, createTick);
+			Invoke("CreateFighterStone", delay * 0.85f);
 		}
 	}
 }
