@@ -47,7 +47,7 @@ public class EnemyManager : MonoBehaviour
         // plays the table for the selected constellation and stage.
         if (ProjectData.currentStatus != 3)
         {
-            if (ProjectData.currentStatus == 4)
+            if (ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
             {
                 this.GetEnemyInfo();
                 // introTime is read once here, so it must be set through SetIntroTime before
