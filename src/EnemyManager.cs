@@ -73,8 +73,7 @@ public class EnemyManager : MonoBehaviour
                     ProjectData.statusCashMob = -2;
                     // ProjectData.playTime was just set by GetStageData; with intervals summing to
                     // 100 s and a 5 s intro it is 105, so the mob shows up between 5 and 84 s.
-                    float num = ProjectData.playTime * 0.8f;
-                    base.Invoke("CreateCashMob", Random.Range(5f, num));
+                    base.Invoke("CreateCashMob", Random.Range(5f, ProjectData.playTime * 0.8f));
                 }
                 // Extra HP ratio grows by 0.03 per stage past the first: stage 1 gives 0, stage 5
                 // gives 0.12.
@@ -113,32 +112,32 @@ public class EnemyManager : MonoBehaviour
         this.noEnemyData = new int[list.Count];
         this.hpEnemyData = new int[list.Count];
         // HP comes from a per-constellation column, e.g. "con2" for constellation 2.
-        string str2 = "con" + ProjectData.selectConstellation;
+        string hpColumn = "con" + ProjectData.selectConstellation;
         for (int i = 0; i < list.Count; i++)
         {
             this.indexEnemyData[i] = (int) list[i]["index"];
             this.typeEnemyData[i] = (string) list[i]["type"];
             this.noEnemyData[i] = (int) list[i]["no"];
-            this.hpEnemyData[i] = (int) list[i][str2];
+            this.hpEnemyData[i] = (int) list[i][hpColumn];
         }
     }
 
-    private void GetBonusStageData(int m)
+    private void GetBonusStageData(int constellation)
     {
         // Bonus tables are named from constellation minus one, and rows 0, 1 and 2 hold the gem,
         // wingman stone and fighter stone amounts in that order.
-        string path = "DataTable/stage" + (m - 1) + "bonus";
+        string path = "DataTable/stage" + (constellation - 1) + "bonus";
         List<Dictionary<string, object>> list = CSVReader.Read(path);
         Vector3 position = new Vector3(0f, 0f, 100f);
-        GameObject obj2 = Object.Instantiate<GameObject>(this.eCreatorItemBonus, position, base.transform.rotation);
-        obj2.SendMessage("SetAmountGem", (int) list[0]["amount"], SendMessageOptions.DontRequireReceiver);
-        obj2.SendMessage("SetAmountWingmanStone", (int) list[1]["amount"], SendMessageOptions.DontRequireReceiver);
-        obj2.SendMessage("SetAmountFighterStone", (int) list[2]["amount"], SendMessageOptions.DontRequireReceiver);
+        GameObject creator = Object.Instantiate<GameObject>(this.eCreatorItemBonus, position, base.transform.rotation);
+        creator.SendMessage("SetAmountGem", (int) list[0]["amount"], SendMessageOptions.DontRequireReceiver);
+        creator.SendMessage("SetAmountWingmanStone", (int) list[1]["amount"], SendMessageOptions.DontRequireReceiver);
+        creator.SendMessage("SetAmountFighterStone", (int) list[2]["amount"], SendMessageOptions.DontRequireReceiver);
     }
 
-    private void GetStageData(int m, int n)
+    private void GetStageData(int constellation, int stage)
     {
-        string path = "DataTable/stage" + m + "_" + n;
+        string path = "DataTable/stage" + constellation + "_" + stage;
         List<Dictionary<string, object>> list = CSVReader.Read(path);
         // totalAmount is the last row index, not the row count; CreateEnemyCreator stops after
         // spawning that row.
@@ -150,7 +149,7 @@ public class EnemyManager : MonoBehaviour
         this.createPosX = new float[list.Count];
         this.rangeX = new float[list.Count];
         this.targetPosX = new float[list.Count];
-        int num2 = 0;
+        int enemySum = 0;
         for (int i = 0; i < list.Count; i++)
         {
             this.enemyType[i] = (string) list[i]["type"];
@@ -167,93 +166,92 @@ public class EnemyManager : MonoBehaviour
             // GameManager.
             if (this.enemyType[i] != "item")
             {
-                num2 += this.enemyAmount[i];
+                enemySum += this.enemyAmount[i];
             }
         }
         ProjectData.playTime = this.playTime + this.introTime;
-        GameManager.instanceGameManager.SendMessage("SetEnemySum", num2, SendMessageOptions.DontRequireReceiver);
+        GameManager.instanceGameManager.SendMessage("SetEnemySum", enemySum, SendMessageOptions.DontRequireReceiver);
     }
 
     private void CreateEnemyCreator()
     {
         Vector3 position = new Vector3(this.createPosX[this.createNo], 0f, 65f);
-        GameObject obj2 = null;
-        bool flag = true;
-        string str = this.enemyType[this.createNo];
+        GameObject creator = null;
+        bool useHpTable = true;
         // Type strings must match the table exactly; only the cases below create a creator.
-        switch (str)
+        switch (this.enemyType[this.createNo])
         {
             case "tracker":
-                obj2 = Object.Instantiate<GameObject>(this.eCreatorTracker, position, base.transform.rotation);
+                creator = Object.Instantiate<GameObject>(this.eCreatorTracker, position, base.transform.rotation);
                 break;
 
             case "fighter":
-                obj2 = Object.Instantiate<GameObject>(this.eCreatorFighter, position, base.transform.rotation);
+                creator = Object.Instantiate<GameObject>(this.eCreatorFighter, position, base.transform.rotation);
                 break;
 
             case "shooter":
-                obj2 = Object.Instantiate<GameObject>(this.eCreatorShooter, position, base.transform.rotation);
+                creator = Object.Instantiate<GameObject>(this.eCreatorShooter, position, base.transform.rotation);
                 break;
 
             case "bomb":
-                obj2 = Object.Instantiate<GameObject>(this.eCreatorBomb, position, base.transform.rotation);
+                creator = Object.Instantiate<GameObject>(this.eCreatorBomb, position, base.transform.rotation);
                 break;
 
             case "rotate":
-                obj2 = Object.Instantiate<GameObject>(this.eCreatorRotate, position, base.transform.rotation);
+                creator = Object.Instantiate<GameObject>(this.eCreatorRotate, position, base.transform.rotation);
                 break;
 
             case "sShooter":
-                obj2 = Object.Instantiate<GameObject>(this.eCreatorStopShooter, position, base.transform.rotation);
+                creator = Object.Instantiate<GameObject>(this.eCreatorStopShooter, position, base.transform.rotation);
                 break;
 
             case "unique":
-                obj2 = Object.Instantiate<GameObject>(this.eCreatorUnique, position, base.transform.rotation);
+                creator = Object.Instantiate<GameObject>(this.eCreatorUnique, position, base.transform.rotation);
                 break;
 
             // Bosses spawn farther out at z 70 instead of 65 and, like items, take their HP
-            // elsewhere, so flag skips the table lookup.
+            // elsewhere, so useHpTable skips the table lookup.
             case "boss":
-                flag = false;
+                useHpTable = false;
                 position = new Vector3(this.createPosX[this.createNo], 0f, 70f);
-                obj2 = Object.Instantiate<GameObject>(this.eCreatorBoss, position, base.transform.rotation);
+                creator = Object.Instantiate<GameObject>(this.eCreatorBoss, position, base.transform.rotation);
                 GameManager.instanceGameManager.SendMessage("PopupAppearBoss");
                 break;
 
             case "middleBoss":
-                flag = false;
+                useHpTable = false;
                 position = new Vector3(this.createPosX[this.createNo], 0f, 70f);
-                obj2 = Object.Instantiate<GameObject>(this.eCreatorMiddleBoss, position, base.transform.rotation);
+                creator = Object.Instantiate<GameObject>(this.eCreatorMiddleBoss, position, base.transform.rotation);
                 GameManager.instanceGameManager.SendMessage("PopupAppearBoss");
                 break;
 
             case "item":
-                flag = false;
-                obj2 = Object.Instantiate<GameObject>(this.eCreatorItem, position, base.transform.rotation);
+                useHpTable = false;
+                creator = Object.Instantiate<GameObject>(this.eCreatorItem, position, base.transform.rotation);
                 break;
         }
-        if (flag)
+        if (useHpTable)
         {
-            // num ends as the 1-based position of the first table row with this type, so num - 1 +
-            // enemyNo picks that row offset by enemyNo. If the first "fighter" row is index 4 and
-            // enemyNo is 2, HP comes from index 6, so rows of one type must sit together in order
-            // of no.
-            int num = 0;
+            // rowNo ends as the 1-based position of the first table row with this type, so
+            // rowNo - 1 + enemyNo picks that row offset by enemyNo. If the first "fighter" row is
+            // index 4 and enemyNo is 2, HP comes from index 6, so rows of one type must sit
+            // together in order of no.
+            int rowNo = 0;
             for (int i = 0; i < this.typeEnemyData.Length; i++)
             {
-                num++;
+                rowNo++;
                 if (this.enemyType[this.createNo] == this.typeEnemyData[i])
                 {
                     break;
                 }
             }
-            num += this.enemyNo[this.createNo];
-            obj2.GetComponent<EnemyCreator>().tempEnemyHP = this.hpEnemyData[num - 1];
+            rowNo += this.enemyNo[this.createNo];
+            creator.GetComponent<EnemyCreator>().tempEnemyHP = this.hpEnemyData[rowNo - 1];
         }
-        obj2.SendMessage("EnemyType", this.enemyNo[this.createNo], SendMessageOptions.DontRequireReceiver);
-        obj2.SendMessage("AmountEnemy", this.enemyAmount[this.createNo], SendMessageOptions.DontRequireReceiver);
-        obj2.SendMessage("SetRandomRangeX", this.rangeX[this.createNo], SendMessageOptions.DontRequireReceiver);
-        obj2.SendMessage("SetTargetPos", this.targetPosX[this.createNo], SendMessageOptions.DontRequireReceiver);
+        creator.SendMessage("EnemyType", this.enemyNo[this.createNo], SendMessageOptions.DontRequireReceiver);
+        creator.SendMessage("AmountEnemy", this.enemyAmount[this.createNo], SendMessageOptions.DontRequireReceiver);
+        creator.SendMessage("SetRandomRangeX", this.rangeX[this.createNo], SendMessageOptions.DontRequireReceiver);
+        creator.SendMessage("SetTargetPos", this.targetPosX[this.createNo], SendMessageOptions.DontRequireReceiver);
         // Schedules the next row with its own interval; the last row flags its creator as
         // lastCreator instead.
         if (this.createNo < this.totalAmount)
@@ -263,7 +261,7 @@ public class EnemyManager : MonoBehaviour
         }
         else
         {
-            obj2.GetComponent<EnemyCreator>().lastCreator = true;
+            creator.GetComponent<EnemyCreator>().lastCreator = true;
             base.CancelInvoke("CreateEnemyCreator");
         }
     }
@@ -321,74 +319,70 @@ public class EnemyManager : MonoBehaviour
                 index = Random.Range(2, this.enemyNo.Length);
             }
             // When no row's createNo equals the drawn index, row 5 is used.
-            int num2 = 5;
+            int row = 5;
             for (int i = 0; i < this.createNoForInfinity.Length; i++)
             {
                 if (index == this.createNoForInfinity[i])
                 {
-                    num2 = i;
+                    row = i;
                     break;
                 }
             }
-            GameObject obj2 = null;
-            string str = this.enemyType[num2];
-            switch (str)
+            GameObject creator = null;
+            switch (this.enemyType[row])
             {
                 case "tracker":
-                    obj2 = Object.Instantiate<GameObject>(this.eCreatorTracker, position, base.transform.rotation);
+                    creator = Object.Instantiate<GameObject>(this.eCreatorTracker, position, base.transform.rotation);
                     break;
 
                 case "fighter":
-                    obj2 = Object.Instantiate<GameObject>(this.eCreatorFighter, position, base.transform.rotation);
+                    creator = Object.Instantiate<GameObject>(this.eCreatorFighter, position, base.transform.rotation);
                     break;
 
                 case "shooter":
-                    obj2 = Object.Instantiate<GameObject>(this.eCreatorShooter, position, base.transform.rotation);
+                    creator = Object.Instantiate<GameObject>(this.eCreatorShooter, position, base.transform.rotation);
                     break;
 
                 case "bomb":
-                    obj2 = Object.Instantiate<GameObject>(this.eCreatorBomb, position, base.transform.rotation);
+                    creator = Object.Instantiate<GameObject>(this.eCreatorBomb, position, base.transform.rotation);
                     break;
 
                 case "rotate":
-                    obj2 = Object.Instantiate<GameObject>(this.eCreatorRotate, position, base.transform.rotation);
+                    creator = Object.Instantiate<GameObject>(this.eCreatorRotate, position, base.transform.rotation);
                     break;
 
                 case "sShooter":
-                    obj2 = Object.Instantiate<GameObject>(this.eCreatorStopShooter, position, base.transform.rotation);
+                    creator = Object.Instantiate<GameObject>(this.eCreatorStopShooter, position, base.transform.rotation);
                     break;
 
                 case "unique":
-                    obj2 = Object.Instantiate<GameObject>(this.eCreatorUnique, position, base.transform.rotation);
+                    creator = Object.Instantiate<GameObject>(this.eCreatorUnique, position, base.transform.rotation);
                     break;
 
                 // Unknown types fall back to a fighter creator.
                 default:
-                    obj2 = Object.Instantiate<GameObject>(this.eCreatorFighter, position, base.transform.rotation);
+                    creator = Object.Instantiate<GameObject>(this.eCreatorFighter, position, base.transform.rotation);
                     break;
             }
-            obj2.SendMessage("EnemyType", this.enemyNo[num2], SendMessageOptions.DontRequireReceiver);
-            float num3 = Random.Range(-35f, 35f);
-            obj2.SendMessage("SetTargetPos", num3, SendMessageOptions.DontRequireReceiver);
-            int num4 = Random.Range(this.enemyAmountMin[num2], this.enemyAmountMax[num2] + 1);
-            obj2.SendMessage("AmountEnemy", num4, SendMessageOptions.DontRequireReceiver);
-            obj2.SendMessage("SetRandomRangeX", this.rangeX[num2], SendMessageOptions.DontRequireReceiver);
+            creator.SendMessage("EnemyType", this.enemyNo[row], SendMessageOptions.DontRequireReceiver);
+            creator.SendMessage("SetTargetPos", Random.Range(-35f, 35f), SendMessageOptions.DontRequireReceiver);
+            creator.SendMessage("AmountEnemy", Random.Range(this.enemyAmountMin[row], this.enemyAmountMax[row] + 1), SendMessageOptions.DontRequireReceiver);
+            creator.SendMessage("SetRandomRangeX", this.rangeX[row], SendMessageOptions.DontRequireReceiver);
             // 5% of waves also drop an item creator of type 0.
             if (Random.Range(0, 100) < 5)
             {
-                float num5 = Random.Range(-23f, 23f);
-                Vector3 vector2 = new Vector3(num5, 0f, 61f);
-                GameObject obj3 = Object.Instantiate<GameObject>(this.eCreatorItem, vector2, base.transform.rotation);
-                obj3.SendMessage("EnemyType", 0, SendMessageOptions.DontRequireReceiver);
-                obj3.SendMessage("AmountEnemy", 1, SendMessageOptions.DontRequireReceiver);
+                float itemX = Random.Range(-23f, 23f);
+                Vector3 itemPosition = new Vector3(itemX, 0f, 61f);
+                GameObject itemCreator = Object.Instantiate<GameObject>(this.eCreatorItem, itemPosition, base.transform.rotation);
+                itemCreator.SendMessage("EnemyType", 0, SendMessageOptions.DontRequireReceiver);
+                itemCreator.SendMessage("AmountEnemy", 1, SendMessageOptions.DontRequireReceiver);
             }
         }
         // Delay ceiling is 8.8 - ln(t - infinityCreateTiming): with a gap of 100 s it is about
         // 4.2, so the next wave comes 0.42 to 4.2 s later. This runs even when createEnemy is
         // false, so the loop keeps going while spawning is paused.
-        float num6 = 8.8f - Mathf.Log(Time.timeSinceLevelLoad - this.infinityCreateTiming);
-        float max = Random.Range(num6 * 0.1f, num6);
-        base.Invoke("CreateEnemyInfinityMode", max);
+        float delayCeiling = 8.8f - Mathf.Log(Time.timeSinceLevelLoad - this.infinityCreateTiming);
+        base.Invoke("CreateEnemyInfinityMode", Random.Range(delayCeiling * 0.1f, delayCeiling));
     }
 
     private void CreateBombInfinityMode()
@@ -397,9 +391,9 @@ public class EnemyManager : MonoBehaviour
         {
             float x = Random.Range(-27f, 27f);
             Vector3 position = new Vector3(x, 0f, 65f);
-            GameObject obj2 = Object.Instantiate<GameObject>(this.eCreatorBomb, position, base.transform.rotation);
-            obj2.SendMessage("EnemyType", 0, SendMessageOptions.DontRequireReceiver);
-            obj2.SendMessage("AmountEnemy", 1, SendMessageOptions.DontRequireReceiver);
+            GameObject creator = Object.Instantiate<GameObject>(this.eCreatorBomb, position, base.transform.rotation);
+            creator.SendMessage("EnemyType", 0, SendMessageOptions.DontRequireReceiver);
+            creator.SendMessage("AmountEnemy", 1, SendMessageOptions.DontRequireReceiver);
         }
         // Bomb gaps lengthen with time: at 300 s the delay is 11 to 22 s.
         base.Invoke("CreateBombInfinityMode", Random.Range(-5f, 6f) + 10f + (Time.timeSinceLevelLoad * 0.02f));
@@ -408,12 +402,12 @@ public class EnemyManager : MonoBehaviour
     private void CreateStone()
     {
         // Stone item type is 1 or 2; the int maximum is exclusive.
-        int num = Random.Range(1, 3);
+        int stoneType = Random.Range(1, 3);
         float x = Random.Range(-23f, 23f);
         Vector3 position = new Vector3(x, 0f, 61f);
-        GameObject obj2 = Object.Instantiate<GameObject>(this.eCreatorItem, position, base.transform.rotation);
-        obj2.SendMessage("EnemyType", num, SendMessageOptions.DontRequireReceiver);
-        obj2.SendMessage("AmountEnemy", 1, SendMessageOptions.DontRequireReceiver);
+        GameObject creator = Object.Instantiate<GameObject>(this.eCreatorItem, position, base.transform.rotation);
+        creator.SendMessage("EnemyType", stoneType, SendMessageOptions.DontRequireReceiver);
+        creator.SendMessage("AmountEnemy", 1, SendMessageOptions.DontRequireReceiver);
         base.Invoke("CreateStone", this.intervalCreateStone + Random.Range(-12f, 13f));
     }
 
@@ -421,10 +415,10 @@ public class EnemyManager : MonoBehaviour
     {
         float x = Random.Range(-23f, 23f);
         Vector3 position = new Vector3(x, 0f, 65f);
-        GameObject obj2 = Object.Instantiate<GameObject>(this.eCreatorItem, position, base.transform.rotation);
+        GameObject creator = Object.Instantiate<GameObject>(this.eCreatorItem, position, base.transform.rotation);
         // Cash mob is item type 3 and does not reschedule itself.
-        obj2.SendMessage("EnemyType", 3, SendMessageOptions.DontRequireReceiver);
-        obj2.SendMessage("AmountEnemy", 1, SendMessageOptions.DontRequireReceiver);
+        creator.SendMessage("EnemyType", 3, SendMessageOptions.DontRequireReceiver);
+        creator.SendMessage("AmountEnemy", 1, SendMessageOptions.DontRequireReceiver);
     }
 
     private void AddTiming()
