@@ -100,10 +100,10 @@ public class EnemyRandomPosFire : MonoBehaviour
             }
             case 1:
             {
-                float num2 = Quaternion.Angle(this.thisTransform.rotation, this.toRotation);
+                float angle = Quaternion.Angle(this.thisTransform.rotation, this.toRotation);
                 // Fires 0.5 s after it is within 5 degrees of the player; state 2 stops further
                 // turning meanwhile.
-                if (num2 < 5f)
+                if (angle < 5f)
                 {
                     this.currentStatus = 2;
                     base.Invoke("Fire", 0.5f);
