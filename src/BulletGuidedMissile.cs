@@ -48,7 +48,7 @@ public class BulletGuidedMissile : MonoBehaviour {
 			return;
 		}
 		if(explosion != null) {
-			GameObject _explosion = Instantiate(explosion, thisTransform.position, Quaternion.identity) as GameObject;
+			Instantiate(explosion, thisTransform.position, Quaternion.identity);
 		}
 		Destroy(this.gameObject);
 	}

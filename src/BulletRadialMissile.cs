@@ -60,7 +60,7 @@ public class BulletRadialMissile : MonoBehaviour {
 			return;
 		}
 		if(explosion != null) {
-			GameObject _explosion = Instantiate(explosion, thisTransform.position, Quaternion.identity) as GameObject;
+			Instantiate(explosion, thisTransform.position, Quaternion.identity);
 		}
 		Destroy(this.gameObject);
 	}

@@ -53,7 +53,7 @@ public class EnemyCreator : MonoBehaviour {
 			amountEnemy--;
 			float posX = thisTransform.position.x + Random.Range(-rangeX, rangeX);
 			Vector3 createPos = new Vector3(posX, thisTransform.position.y, thisTransform.position.z);
-			GameObject obj = Instantiate(enemy[enemyType], createPos, thisTransform.rotation) as GameObject;
+			GameObject obj = Instantiate(enemy[enemyType], createPos, thisTransform.rotation);
 
 			if(tempEnemyHP > 0)
 			{
