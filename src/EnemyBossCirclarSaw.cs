@@ -33,9 +33,9 @@ public class EnemyBossCirclarSaw : MonoBehaviour {
 		_chainL = new GameObject[amountChain];
 		_chainR = new GameObject[amountChain];
 		for(int k=0;k<amountChain;k++) {
-			_chainL[k] = (GameObject)Instantiate(chainObject);
+			_chainL[k] = Instantiate(chainObject);
 			_chainL[k].transform.parent = gameObject.transform;
-			_chainR[k] = (GameObject)Instantiate(chainObject);
+			_chainR[k] = Instantiate(chainObject);
 			_chainR[k].transform.parent = gameObject.transform;
 		}
 		chainObject.SetActive(false);

@@ -13,7 +13,7 @@ public class EnemyBullet : MonoBehaviour
 	public GameObject	explosion;
 	
 	void Awake () {
-		thisTransform = (Transform)gameObject.transform;
+		thisTransform = gameObject.transform;
 		// The aim is taken once, 0.2 s after spawn.
 		if(trackingPlayer) Invoke("TrackingPlayer",0.2f);
 	}
@@ -36,7 +36,7 @@ public class EnemyBullet : MonoBehaviour
 	}
 	
 	void ApplyDamageBomb () {
-		var explosionTemp = (GameObject)Instantiate(explosion,thisTransform.position,thisTransform.rotation);
+		var explosionTemp = Instantiate(explosion,thisTransform.position,thisTransform.rotation);
 		Destroy(gameObject);
 	}
 }

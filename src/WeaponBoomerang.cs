@@ -48,7 +48,7 @@ public class WeaponBoomerang : MonoBehaviour {
 		
 		// Scale uses the final power. Increment 5, power 30, level 3 gives 5/30*2+1 ≈ 1.33.
 		// Increment 0 leaves the size unchanged.
-		float _scalePlus = (float)( ( (float)powerIncrement/(float)power ) * _levelForPlus)+1;
+		float _scalePlus = ( ( (float)powerIncrement/(float)power ) * _levelForPlus)+1;
 		thisTransform.localScale *= _scalePlus;
 	}
 	

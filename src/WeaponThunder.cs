@@ -26,7 +26,7 @@ public class WeaponThunder : MonoBehaviour {
 		
 		// Scale and particle size grow by increment/power per level above 1. For example,
 		// increment 500, power 2000, level 3 gives 1.5.
-		float _scalePlus = (float)( ( (float)powerIncrement/(float)power ) * _levelForPlus)+1;
+		float _scalePlus = ( ( (float)powerIncrement/(float)power ) * _levelForPlus)+1;
 		thisTransform.localScale *= _scalePlus;
 		for(int i = 0; i < particleObj.Length; i++) {
 			particleObj[i].startSize *= _scalePlus;

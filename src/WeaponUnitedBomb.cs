@@ -46,7 +46,7 @@ public class WeaponUnitedBomb : MonoBehaviour {
 
 	void DestroyWeapon(){
 		detonated = true;
-		GameObject obj = (GameObject)Instantiate(bomb,thisTransform.position,thisTransform.rotation);
+		GameObject obj = Instantiate(bomb,thisTransform.position,thisTransform.rotation);
 		obj.GetComponent<WeaponBomb>().power = power;
 		Destroy(gameObject);
 	}

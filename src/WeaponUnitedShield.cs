@@ -46,7 +46,7 @@ public class WeaponUnitedShield : MonoBehaviour {
 
 	void OnTriggerEnter(Collider Coll){
 		Coll.gameObject.SendMessage("ApplyDamage", power, SendMessageOptions.DontRequireReceiver);
-		GameObject obj = (GameObject)Instantiate(explosion,Coll.transform.position,Quaternion.identity);
+		GameObject obj = Instantiate(explosion,Coll.transform.position,Quaternion.identity);
 		obj.transform.localScale *= explosionSize;
 		// hp counts hits; each hit still deals damage and explodes.
 		hp--;
