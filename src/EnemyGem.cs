@@ -52,7 +52,7 @@ public class EnemyGem : MonoBehaviour {
 	void DestoryObject(){//消滅時：ジュエルを生成
 		// Zero or a negative amountGem spawns no jewels.
 		for(int i = 0; i < amountGem; i++){//ジュエルの数だけ
-			GameObject particle = Instantiate (gem, thisTransform.position, Quaternion.identity) as GameObject;
+			GameObject particle = Instantiate (gem, thisTransform.position, Quaternion.identity);
 		}
 	}
 }

@@ -41,7 +41,7 @@ public class EnemyHelix : MonoBehaviour {
 	}
 
 	void Fire(){//攻撃
-		GameObject bullets = Instantiate (bullet, thisTransform.position, thisTransform.rotation) as GameObject;//弾
+		GameObject bullets = Instantiate (bullet, thisTransform.position, thisTransform.rotation);//弾
 		// The bullet above is still fired; below z 5 the start speed is restored and firing stops.
 		if (thisTransform.position.z < 5f) {
 			speed = speedStart;

@@ -13,7 +13,7 @@ public class WeaponBomb : MonoBehaviour {
 	void Start () {
 		if(effectRay != null) {
 			// Not parented, so the ray effect outlives the bomb.
-			GameObject ray = Instantiate(effectRay, transform.position, Quaternion.identity) as GameObject;
+			GameObject ray = Instantiate(effectRay, transform.position, Quaternion.identity);
 
 		}
 		Destroy(this.gameObject, destoryTime);

@@ -89,7 +89,7 @@ public class WeaponBoomerang : MonoBehaviour {
 		} else {
 			Coll.gameObject.SendMessage("ApplyDamage", power, SendMessageOptions.RequireReceiver);
 		}
-		GameObject _explosion = Instantiate(explosion, thisTransform.position, Quaternion.identity) as GameObject;
+		GameObject _explosion = Instantiate(explosion, thisTransform.position, Quaternion.identity);
 		_explosion.transform.localScale *= explosionSize;
 		
 	}

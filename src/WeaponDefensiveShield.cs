@@ -47,7 +47,7 @@ public class WeaponDefensiveShield : MonoBehaviour {
 		
 		if(invincible) return;
 		
-		GameObject effect = Instantiate(damageEffect, thisTransform.position, thisTransform.rotation) as GameObject;
+		GameObject effect = Instantiate(damageEffect, thisTransform.position, thisTransform.rotation);
 		// Parented so the hit effect follows the shield.
 		effect.transform.parent = thisTransform;
 		playerController.SendMessage("HitShield", i, SendMessageOptions.RequireReceiver);
@@ -69,7 +69,7 @@ public class WeaponDefensiveShield : MonoBehaviour {
 		} else {
 			if(Coll.gameObject.GetComponent<EnemyBase>()) {
 				if(Coll.gameObject.GetComponent<EnemyBase>().explosion != null) {
-					GameObject _explosion = Instantiate(Coll.gameObject.GetComponent<EnemyBase>().explosion, Coll.gameObject.transform.position, Coll.gameObject.transform.rotation) as GameObject;
+					GameObject _explosion = Instantiate(Coll.gameObject.GetComponent<EnemyBase>().explosion, Coll.gameObject.transform.position, Coll.gameObject.transform.rotation);
 				}
 				// The shield absorbs the enemy's full damage value. The enemy is then removed
 				// directly rather than through its own damage path.
@@ -114,7 +114,7 @@ public class WeaponDefensiveShield : MonoBehaviour {
 	
 	void DestroyShield() {
 		// The effect is unparented, so it survives the shield's destruction.
-		GameObject effect = Instantiate(damageEffect, thisTransform.position, thisTransform.rotation) as GameObject;
+		GameObject effect = Instantiate(damageEffect, thisTransform.position, thisTransform.rotation);
 		Destroy(this.gameObject);
 	}
 }

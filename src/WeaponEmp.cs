@@ -35,7 +35,7 @@ public class WeaponEmp : MonoBehaviour {
 			Coll.gameObject.SendMessage("SpeedDown", enemySpeedDownRatio, SendMessageOptions.RequireReceiver);
 			Coll.gameObject.SendMessage("StartDotDamage", dotPower, SendMessageOptions.RequireReceiver);
 			
-			GameObject _effect = Instantiate(effectForEnemy) as GameObject;
+			GameObject _effect = Instantiate(effectForEnemy);
 			float _randomDirection = Random.Range(0f,360f);
 			_effect.transform.rotation = Quaternion.Euler(_randomDirection, _randomDirection, _randomDirection);
 			

@@ -55,7 +55,7 @@ public class WeaponGuidedMissile : MonoBehaviour {
 			float _addAngle = fireAngle*amoutBullet + 90;
 			Quaternion _toRotation2 = Quaternion.Euler(0,_addAngle,0);
 
-			GameObject _bulletS = Instantiate(bullet, thisTransform.position, _toRotation2) as GameObject;
+			GameObject _bulletS = Instantiate(bullet, thisTransform.position, _toRotation2);
 			_bulletS.GetComponent<BulletGuidedMissile>().power = power;
 			
 			_bulletS.SendMessage("LockOnTarget", targetTransform, SendMessageOptions.RequireReceiver);
@@ -68,14 +68,14 @@ public class WeaponGuidedMissile : MonoBehaviour {
 			float _addAngle = fireAngle*i + 90;
 			Quaternion _toRotation2 = Quaternion.Euler(0,_addAngle,0);
 			
-			GameObject _bulletS = Instantiate(bullet, thisTransform.position, _toRotation2) as GameObject;
+			GameObject _bulletS = Instantiate(bullet, thisTransform.position, _toRotation2);
 			_bulletS.GetComponent<BulletGuidedMissile>().power = power;
 			
 			// Dummy targets at z 65 alternate sides with growing spread. The x values run 0, -3,
 			// 6, -9, and so on.
 			_changeXDirection *=-1;
 			Vector3 _tragePos = new Vector3(i*_changeXDirection*3f, 0,65f);
-			GameObject _trageNull = Instantiate( tragetNull , _tragePos, Quaternion.identity) as GameObject;
+			GameObject _trageNull = Instantiate( tragetNull , _tragePos, Quaternion.identity);
 			
 			_bulletS.SendMessage("LockOnTarget", _trageNull.transform, SendMessageOptions.RequireReceiver);
 			

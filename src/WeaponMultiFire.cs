@@ -49,7 +49,7 @@ public class WeaponMultiFire : MonoBehaviour {
 	void Fire() {
 		if(amountFire>0) {
 			amountFire--;
-			GameObject _bullet = Instantiate(weapon, thisTransform.position, thisTransform.rotation) as GameObject;
+			GameObject _bullet = Instantiate(weapon, thisTransform.position, thisTransform.rotation);
 			
 			_bullet.SendMessage("SetPower", power, SendMessageOptions.RequireReceiver);
 			

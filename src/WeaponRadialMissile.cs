@@ -46,7 +46,7 @@ public class WeaponRadialMissile : MonoBehaviour {
 			float _addAngle = fireAngle[i];
 			Quaternion _toRotation2 = Quaternion.Euler(0,_addAngle,0);
 
-			GameObject _bulletS = Instantiate(bullet, thisTransform.position, _toRotation2) as GameObject;
+			GameObject _bulletS = Instantiate(bullet, thisTransform.position, _toRotation2);
 			_bulletS.GetComponent<BulletRadialMissile>().power = power;
 			// Each missile gets two waypoints, 20 and 65 units ahead along z from the launcher.
 			targetPosStart = thisTransform.position + new Vector3(0f, 0f, 20f);

@@ -10,7 +10,7 @@ public class WeaponStopEnemy : MonoBehaviour {
 			Coll.gameObject.SendMessage("SpeedDown", 0f, SendMessageOptions.RequireReceiver);
 				// The freeze effect is shown only on enemies worth points.
 				if(Coll.GetComponent<EnemyBase>() &&Coll.GetComponent<EnemyBase>().getPoint > 0) {
-				GameObject _effect = Instantiate(effectStopEnemy) as GameObject;
+				GameObject _effect = Instantiate(effectStopEnemy);
 				float _randomDirection = Random.Range(0f,360f);
 				_effect.transform.rotation = Quaternion.Euler(_randomDirection, _randomDirection, _randomDirection);
 			

@@ -46,6 +46,6 @@ public class WeaponThunder : MonoBehaviour {
 		} else {
 			Coll.gameObject.SendMessage("ApplyDamage", power, SendMessageOptions.RequireReceiver);
 		}
-		GameObject _explosion = Instantiate(effectExplosion, Coll.gameObject.transform.position, Quaternion.identity) as GameObject;
+		GameObject _explosion = Instantiate(effectExplosion, Coll.gameObject.transform.position, Quaternion.identity);
 	}
 }

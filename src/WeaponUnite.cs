@@ -92,7 +92,7 @@ public class WeaponUnite : MonoBehaviour {
 		} else {
 			Coll.gameObject.SendMessage("ApplyDamage", power, SendMessageOptions.RequireReceiver);
 		}
-		GameObject _explosion = Instantiate(explosion, thisTransform.position, Quaternion.identity) as GameObject;
+		GameObject _explosion = Instantiate(explosion, thisTransform.position, Quaternion.identity);
 		
 		_explosion.SendMessage("SetColor", _color, SendMessageOptions.RequireReceiver);
 		
