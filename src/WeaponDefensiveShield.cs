@@ -18,10 +18,6 @@ public class WeaponDefensiveShield : MonoBehaviour {
 	
 	float colorR, colorG, colorB;
 
-	public WeaponDefensiveShield()
-	{
-	}
-
 	void SetPlayerController(GameObject obj) {
 		playerController = obj;
 	}
