@@ -86,9 +86,8 @@ public class EnemyRandomPosFire : MonoBehaviour
             case 0:
             {
                 this.direction = this.targetPos - this.thisTransform.position;
-                float sqrMagnitude = this.direction.sqrMagnitude;
                 // Arrival radius is about 5.5 units, the square root of 30.
-                if (sqrMagnitude < 30f)
+                if (this.direction.sqrMagnitude < 30f)
                 {
                     this.currentStatus = 1;
                     // target has no null check, so SetPlayer must come before the first arrival.
