@@ -86,9 +86,8 @@ public class EnemyRandomPosFire : MonoBehaviour
             case 0:
             {
                 this.direction = this.targetPos - this.thisTransform.position;
-                float sqrMagnitude = this.direction.sqrMagnitude;
                 // Arrival radius is about 5.5 units, the square root of 30.
-                if (sqrMagnitude < 30f)
+                if (this.direction.sqrMagnitude < 30f)
                 {
                     this.currentStatus = 1;
                     // target has no null check, so SetPlayer must come before the first arrival.
@@ -100,10 +99,10 @@ public class EnemyRandomPosFire : MonoBehaviour
             }
             case 1:
             {
-                float num2 = Quaternion.Angle(this.thisTransform.rotation, this.toRotation);
+                float angle = Quaternion.Angle(this.thisTransform.rotation, this.toRotation);
                 // Fires 0.5 s after it is within 5 degrees of the player; state 2 stops further
                 // turning meanwhile.
-                if (num2 < 5f)
+                if (angle < 5f)
                 {
                     this.currentStatus = 2;
                     base.Invoke("Fire", 0.5f);
