@@ -479,7 +479,7 @@ public class ShopManager : MonoBehaviour
 		lbCashSum.GetComponent<UILabel>().text = ProjectData.cashSum.ToString("n0");
 
 		// select stage label
-		if(ProjectData.currentStatus != 4)
+		if(ProjectData.currentStatus != (int)GAME_STATUS.ENDLELSS)
 		{
 			lbStageSelection.GetComponent<UILabel>().text =  "STAGE " + ProjectData.selectConstellation.ToString() + "-" + ProjectData.selectStage.ToString();
 		}
