@@ -739,7 +739,7 @@ public class ShopManager : MonoBehaviour
 		// The MD5 hash of a fixed passphrase is the key SecurityPlayerPrefs uses. Every save in
 		// this class derives the same key, so values written here stay readable by the other
 		// methods.
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		for(int i=0; i<openWingman; i++)
 		{
@@ -751,7 +751,7 @@ public class ShopManager : MonoBehaviour
 				// Stored as "level&bulletPower". Loading code elsewhere must split on '&' in this
 				// order.
 				string value = ProjectData.wingmanLevel[i].ToString() + "&" + ProjectData.wingmanBulletPower[i].ToString() ;
-				SecurityPlayerPrefs.SetString(key, value, result);
+				SecurityPlayerPrefs.SetString(key, value, secret);
 			} // if(ProjectData.starSum >= itemPanelWingman[i].unlockStar && ProjectData.wingmanLevel[i] < -1)
 		} // for(int i=0; i<openWingman; i++)
 	} // CheckWingmanUnlockStar()
@@ -763,7 +763,7 @@ public class ShopManager : MonoBehaviour
 	void CheckFighterUnlockStar()
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		for(int i=0; i<openFighter; i++)
 		{
@@ -774,7 +774,7 @@ public class ShopManager : MonoBehaviour
 				string key = "statusFighter" + (i+1).ToString();
 				// Stored as "level&defensive".
 				string value = ProjectData.fighterLevel[i].ToString() + "&" + ProjectData.fighterDefensive[i].ToString() ;
-				SecurityPlayerPrefs.SetString(key, value, result);
+				SecurityPlayerPrefs.SetString(key, value, secret);
 			}
 		} // for(int i=0; i<openFighter; i++)
 	} // CheckFighterUnlockStar()
@@ -1809,10 +1809,10 @@ public class ShopManager : MonoBehaviour
 	void SaveCountUpgradeFighter()
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 
 		ProjectData.reinforceFighter += countUpgradeFighter;
-		SecurityPlayerPrefs.SetString("reinforceFighter", ProjectData.reinforceFighter.ToString(), result);
+		SecurityPlayerPrefs.SetString("reinforceFighter", ProjectData.reinforceFighter.ToString(), secret);
 	} // SaveCountUpgradeFighter()
 
 	/// <summary>
@@ -1838,11 +1838,11 @@ public class ShopManager : MonoBehaviour
 	private void SaveFighterStatus()
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 
 		string key = "statusFighter" + ProjectData.fighterSelect.ToString();
 		string value = ProjectData.fighterLevel[ProjectData.fighterSelect-1].ToString() + "&" + ProjectData.fighterDefensive[ProjectData.fighterSelect-1].ToString() ;
-		SecurityPlayerPrefs.SetString(key, value, result);
+		SecurityPlayerPrefs.SetString(key, value, secret);
 	}
 	#endregion
 
@@ -2329,10 +2329,10 @@ public class ShopManager : MonoBehaviour
 	void SaveCountUpgradeWingman()
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 
 		ProjectData.reinforceWingman += countUpgradeWingman;
-		SecurityPlayerPrefs.SetString("reinforceWingman", ProjectData.reinforceWingman.ToString(), result);
+		SecurityPlayerPrefs.SetString("reinforceWingman", ProjectData.reinforceWingman.ToString(), secret);
 	} // SaveCountUpgradeWingman()
 
 	/// <summary>
@@ -2360,20 +2360,20 @@ public class ShopManager : MonoBehaviour
 	void SaveWingmanStatus()
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		string key = "statusWingman" + ProjectData.wingmanSelect.ToString();
 		string value = ProjectData.wingmanLevel[ProjectData.wingmanSelect-1].ToString() + "&" + ProjectData.wingmanBulletPower[ProjectData.wingmanSelect-1].ToString() ;
-		SecurityPlayerPrefs.SetString(key, value, result);
+		SecurityPlayerPrefs.SetString(key, value, secret);
 	}
 	void SaveWingmangLevel()
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		for(int i=0; i<openWingman; i++)
 		{	
 			string key = "levelWingman" + (i+1).ToString();
-			SecurityPlayerPrefs.SetString(key, ProjectData.wingmanLevel[i].ToString(), result);
+			SecurityPlayerPrefs.SetString(key, ProjectData.wingmanLevel[i].ToString(), secret);
 		}
 	}
 	#endregion
@@ -2556,25 +2556,25 @@ public class ShopManager : MonoBehaviour
 		// Abs makes the sign of the cost irrelevant, so this method always deducts.
 		cost = Mathf.Abs(cost);
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		switch(type)
 		{
 			case "cash":
 				ProjectData.cashSum -= cost;
-				SecurityPlayerPrefs.SetString("cashSum", ProjectData.cashSum.ToString(), result);	
+				SecurityPlayerPrefs.SetString("cashSum", ProjectData.cashSum.ToString(), secret);	
 				break;
 			case "gem":
 				ProjectData.gemSum -= cost;
-				SecurityPlayerPrefs.SetString("gemSum", ProjectData.gemSum.ToString(), result);
+				SecurityPlayerPrefs.SetString("gemSum", ProjectData.gemSum.ToString(), secret);
 				break;
 			case "wStone":
 				ProjectData.wStoneSum -= cost;
-				SecurityPlayerPrefs.SetString("wStoneSum", ProjectData.wStoneSum.ToString(), result);
+				SecurityPlayerPrefs.SetString("wStoneSum", ProjectData.wStoneSum.ToString(), secret);
 				break;
 			case "fStone":
 				ProjectData.fStoneSum -= cost;
-				SecurityPlayerPrefs.SetString("fStoneSum", ProjectData.fStoneSum.ToString(), result);
+				SecurityPlayerPrefs.SetString("fStoneSum", ProjectData.fStoneSum.ToString(), secret);
 				break;
 		}
 		// effect number reflesh 
@@ -2689,8 +2689,8 @@ public class ShopManager : MonoBehaviour
 	{
 		lbGemSum.GetComponent<UILabel>().text = ProjectData.gemSum.ToString("n0");
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
-		SecurityPlayerPrefs.SetString("gemSum", ProjectData.gemSum.ToString(), result);	
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		SecurityPlayerPrefs.SetString("gemSum", ProjectData.gemSum.ToString(), secret);	
 	}
 	#endregion
 
