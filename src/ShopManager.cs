@@ -445,8 +445,8 @@ public class ShopManager : MonoBehaviour
 
 		ProjectData.buttonClick = true;
 
-		int range = Random.Range(0, SoundManager.instanceSoundManager.ambientMusicClip.Length);
-		SoundManager.instanceSoundManager.ambientMusic.clip = SoundManager.instanceSoundManager.ambientMusicClip[range];
+		int clipIndex = Random.Range(0, SoundManager.instanceSoundManager.ambientMusicClip.Length);
+		SoundManager.instanceSoundManager.ambientMusic.clip = SoundManager.instanceSoundManager.ambientMusicClip[clipIndex];
 		SoundManager.instanceSoundManager.PlayAmbientMusic();
 		SoundManager.instanceSoundManager.bulletAudio.volume = 0.4f;
 		SoundManager.instanceSoundManager.weaponAudio.volume = 0.5f;
@@ -558,9 +558,9 @@ public class ShopManager : MonoBehaviour
 		{
 			// Sliders ease toward the *LevelTo targets instead of jumping. Those targets are the
 			// only thing the upgrade buttons change on the slider.
-			float _temp = Mathf.Lerp(wingmanPanel.transform.Find("Status/SliderPower").GetComponent<UISlider>().value, 
+			float _tempPower = Mathf.Lerp(wingmanPanel.transform.Find("Status/SliderPower").GetComponent<UISlider>().value, 
 													 wingmanLevelTo, Time.deltaTime * 10.0f);
-			wingmanPanel.transform.Find("Status/SliderPower").GetComponent<UISlider>().value = _temp;
+			wingmanPanel.transform.Find("Status/SliderPower").GetComponent<UISlider>().value = _tempPower;
 		} // if(wingmanPanel.activeSelf)
 
 		// lerp slider fighter
@@ -939,22 +939,22 @@ public class ShopManager : MonoBehaviour
 			// Detail rows 0 to 4 hold the strong text for levels 1 to 5, and rows 5 to 9 hold the
 			// interval text. The clamp keeps locked or rented levels on row 0. Example: power 3
 			// reads rows 2 and 7.
-			int _n = Mathf.Clamp(ProjectData.wingmanBulletPower[ProjectData.wingmanSelect-1], 1, 10) - 1;
+			int _row = Mathf.Clamp(ProjectData.wingmanBulletPower[ProjectData.wingmanSelect-1], 1, 10) - 1;
 			string _weapon = "wingman" + ProjectData.wingmanSelect.ToString();
 			
-			statusStrong = detailData[_n][_weapon].ToString();
-			statusInterval = detailData[_n+5][_weapon].ToString();
+			statusStrong = detailData[_row][_weapon].ToString();
+			statusInterval = detailData[_row+5][_weapon].ToString();
 		} // if(panelType == "wingman")
 		else
 		{
 			string filePath = "DataTable/detailFighter";
 			detailData = CSVReader.Read(filePath);
 			// Same row layout as for wingmen, selected by fighter level.
-			int _n = Mathf.Clamp(ProjectData.fighterLevel[ProjectData.fighterSelect-1], 1, 10) - 1;
+			int _row = Mathf.Clamp(ProjectData.fighterLevel[ProjectData.fighterSelect-1], 1, 10) - 1;
 			string _weapon = "fighter" + ProjectData.fighterSelect.ToString();
 			
-			statusStrong = detailData[_n][_weapon].ToString();
-			statusInterval = detailData[_n+5][_weapon].ToString();
+			statusStrong = detailData[_row][_weapon].ToString();
+			statusInterval = detailData[_row+5][_weapon].ToString();
 		} // else
 	}
 
@@ -1606,9 +1606,9 @@ public class ShopManager : MonoBehaviour
 	public void UpgradeFighter()	
 	{
 		// if enough assets
-		bool result = CheckAssets("gem", _costFighterGemSum);
-		bool result2 = CheckAssets("fStone", _costFighterStoneSum);
-		if(result && result2)
+		bool enoughGem = CheckAssets("gem", _costFighterGemSum);
+		bool enoughStone = CheckAssets("fStone", _costFighterStoneSum);
+		if(enoughGem && enoughStone)
 		{
 			// save
 			SaveFighterStatus();
@@ -1633,15 +1633,15 @@ public class ShopManager : MonoBehaviour
 		}
 		else
 		{
-			if(!result)
+			if(!enoughGem)
 			{
 				EffectLack("gem");
 			}
-			if(!result2)
+			if(!enoughStone)
 			{
 				EffectLack("fStone");
 			}
-		} // if(result && result2)
+		} // if(enoughGem && enoughStone)
 	} // UpgradeFighter()
 
 	// power
@@ -2136,9 +2136,9 @@ public class ShopManager : MonoBehaviour
 	public void LevelUpWingman()	
 	{	
 		// if enough assets
-		bool result = CheckAssets("gem", _costWingmanGemSum);
-		bool result2 = CheckAssets("wStone", _costWingmanStoneSum);
-		if(result && result2)
+		bool enoughGem = CheckAssets("gem", _costWingmanGemSum);
+		bool enoughStone = CheckAssets("wStone", _costWingmanStoneSum);
+		if(enoughGem && enoughStone)
 		{
 			// save
 			SaveWingmanStatus();
@@ -2164,15 +2164,15 @@ public class ShopManager : MonoBehaviour
 		}
 		else
 		{
-			if(!result)
+			if(!enoughGem)
 			{
 				EffectLack("gem");
 			}
-			if(!result2)
+			if(!enoughStone)
 			{
 				EffectLack("wStone");
 			}
-		} // if(result && result2)
+		} // if(enoughGem && enoughStone)
 	} // LevelUpWingman()
 
 	// level up count
@@ -2581,16 +2581,16 @@ public class ShopManager : MonoBehaviour
 		RefleshAssets(type + "&subtract");
 	} // SaveAssets()
 
-	private void RefleshAssets(string str) // on save asset
+	private void RefleshAssets(string assetChange) // on save asset
 	{
 		// The input is "type&direction". Index 1 is read without a length check, so callers must
 		// always include the '&' part.
-		string[] strArr = str.Split('&');
-		switch(strArr[0])
+		string[] parts = assetChange.Split('&');
+		switch(parts[0])
 		{
 			case "gem":
 			lbGemSum.GetComponent<UILabel>().text = ProjectData.gemSum.ToString("n0");
-			if(strArr[1] == "add")
+			if(parts[1] == "add")
 			{
 				// Index mapping for the glow colors: 0 is gem, 1 is fStone, 2 is wStone, 3 is
 				// cash.
@@ -2599,21 +2599,21 @@ public class ShopManager : MonoBehaviour
 			break;
 			case "fStone":
 			lbfStoneSum.GetComponent<UILabel>().text = ProjectData.fStoneSum.ToString("n0");
-			if(strArr[1] == "add")
+			if(parts[1] == "add")
 			{
 				EffectAddAsset(lbfStoneSum.transform, effectAddAssetColor[1]);	
 			}
 			break;
 			case "wStone":
 			lbwStoneSum.GetComponent<UILabel>().text = ProjectData.wStoneSum.ToString("n0");
-			if(strArr[1] == "add")
+			if(parts[1] == "add")
 			{
 				EffectAddAsset(lbwStoneSum.transform, effectAddAssetColor[2]);	
 			}
 			break;
 			case "cash":
 			lbCashSum.GetComponent<UILabel>().text = ProjectData.cashSum.ToString("n0");
-			if(strArr[1] == "add")
+			if(parts[1] == "add")
 			{
 				EffectAddAsset(lbCashSum.transform, effectAddAssetColor[3]);	
 			}
@@ -2621,17 +2621,17 @@ public class ShopManager : MonoBehaviour
 		}
 	} // RefleshAssets()
 
-	private void EffectAddAsset(Transform ts, Color co)
+	private void EffectAddAsset(Transform label, Color glowColor)
 	{
-		ts.GetComponent<TweenScale>().ResetToBeginning();
-		ts.GetComponent<TweenScale>().enabled = true;
-		ts.GetComponent<TweenScale>().PlayForward();
+		label.GetComponent<TweenScale>().ResetToBeginning();
+		label.GetComponent<TweenScale>().enabled = true;
+		label.GetComponent<TweenScale>().PlayForward();
 
 		GameObject effect = (GameObject)Instantiate(effectAddAsset);
-		effect.transform.parent = ts.parent.transform;
+		effect.transform.parent = label.parent.transform;
 		effect.transform.localScale = Vector3.one;
 		effect.transform.localPosition = Vector3.zero;
-		effect.transform.Find("glowTexture").gameObject.GetComponent<UITexture>().color = co;
+		effect.transform.Find("glowTexture").gameObject.GetComponent<UITexture>().color = glowColor;
 	} // EffectAddAsset()
 	#endregion
 
