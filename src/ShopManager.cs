@@ -423,7 +423,7 @@ public class ShopManager : MonoBehaviour
 	{
 		float screenWidth = Screen.width;
 		float screenHeight = Screen.height;
-		ratioWH = (float)(screenHeight) / (float)(screenWidth);
+		ratioWH = screenHeight / screenWidth;
 		// Taller than 16:9 (about 1.778) widens the orthographic view so the UI is not cropped.
 		// Example: 1080×2160 gives ratio 2.0, so the size grows by 0.222 × 22 ≈ 4.9.
 		if (ratioWH > 1.778f)
