@@ -842,9 +842,6 @@ public class ShopManager : MonoBehaviour
 
 		}
 
-		// base on count, diplay selection position randamly
-		float spacingAlt = (float)(openWingman-1) * (-0.5f * spacingMark);
-
 		// set tab background
 		for(int i=0; i<tabBg.Length; i++)
 		{
@@ -1499,7 +1496,6 @@ public class ShopManager : MonoBehaviour
 		popupFighter.transform.Find("PurchaseGroup").gameObject.SetActive(false);
 		popupFighter.transform.Find("RentGroup").gameObject.SetActive(true);
 
-		int n = ProjectData.fighterSelect-1;
 		// The rent shows no cost: nothing is charged, whatever the last popup priced.
 		assetType = "gem";
 		assetValue = 0;
@@ -2013,7 +2009,6 @@ public class ShopManager : MonoBehaviour
 			return;
 		}
 		popupWingmanType = 3;
-		int n = ProjectData.wingmanSelect-1;
 		
 		popupWingman.GetComponent<TweenPosition>().from.x = -122.0f;
 		popupWingman.transform.Find("CostCash").gameObject.SetActive(false);
