@@ -1101,7 +1101,7 @@ public class ShopManager : MonoBehaviour
 			}
 		} // for(int i=0; i<openFighter; i++)
 
-		// base on count, diplay selection position randamly
+		// base on count, centre the page marks
 		float spacingAlt = (float)(openFighter-1) * (-0.5f * spacingMark);
 		
 		pageMarkGroup.transform.localPosition = new Vector3(spacingAlt, pageMarkGroup.transform.localPosition.y, 0);
