@@ -871,7 +871,6 @@ public class ShopManager : MonoBehaviour
 		wingmanPanel.SendMessage("SetWingmanNo", i+1);
 		// Bullet power 0 to 5 becomes a 0 to 1 slider value. Example: 3 gives 0.6.
 		float _levelPower = (float)ProjectData.wingmanBulletPower[i]*0.2f;
-		float _levelAmount = (float)ProjectData.wingmanLevel[i]*0.2f;
 		wingmanPanel.transform.Find("LabelTitle").GetComponent<UILabel>().text = itemPanelWingman[i].title; 
 		wingmanPanel.transform.Find("LabelTitle").GetComponent<TweenAlpha>().ResetToBeginning();
 		wingmanPanel.transform.Find("LabelTitle").GetComponent<TweenAlpha>().PlayForward();
