@@ -262,9 +262,9 @@ public class PreviewFighterManager : MonoBehaviour
         
         currentFighter.transform.parent = fighterMain.transform;
 
-        float Value = playerData.GetComponent<PlayerData>().bombStartValue[ProjectData.fighterSelect-1];
-		bombValueSlider.value = Value;
-		bombValue.text = ((int)(Value * 100)).ToString();
+        float bombStart = playerData.GetComponent<PlayerData>().bombStartValue[ProjectData.fighterSelect-1];
+		bombValueSlider.value = bombStart;
+		bombValue.text = ((int)(bombStart * 100)).ToString();
 
         Object.Destroy(_uniteWeapon);
 		if(_unitedMark)
@@ -409,16 +409,16 @@ public class PreviewFighterManager : MonoBehaviour
 	void CreateWingman()
 	{
 		// A level above 10 is clamped to 10; a negative level is set to 1, not 0.
-		int getLevel = Mathf.Clamp(ProjectData.wingmanLevel[wingmanNo], 0, 10);
+		int level = Mathf.Clamp(ProjectData.wingmanLevel[wingmanNo], 0, 10);
 		if(ProjectData.wingmanLevel[wingmanNo] < 0)
 		{
-			getLevel = 1;
+			level = 1;
 		}
 		string filePath = "DataTable/wingman" + (wingmanNo+1).ToString();     //wingman 순서대로 가져옴
 		List<Dictionary<string,object>> data = CSVReader.Read(filePath);    
 		
-		maxWingman = ProjectData.amountWingmanByLevel[getLevel];
-		sumWingman = ProjectData.amountWingmanByLevel[getLevel];
+		maxWingman = ProjectData.amountWingmanByLevel[level];
+		sumWingman = ProjectData.amountWingmanByLevel[level];
 		gameManager.SendMessage("CheckAmountWingman", sumWingman, SendMessageOptions.DontRequireReceiver);
 		// Bulet amount settting
 		float bulletCount = (1.0f / (playerData.GetComponent<PlayerData>().wingman[wingmanNo].intervalBullet * 0.6f)) * playerData.GetComponent<PlayerData>().wingman[wingmanNo].bulletObject.GetComponent<BulletObjectFull>().offTime;
