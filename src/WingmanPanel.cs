@@ -7,7 +7,7 @@ public class WingmanPanel : MonoBehaviour {
 	/// Found by tag in Start, so popup calls before Start would hit a null reference.
 	/// </summary>
 	GameObject gameManager;
-	int fighterNo;
+	int wingmanNo;
 
 	// Use this for initialization
 	void Start () {
@@ -15,7 +15,7 @@ public class WingmanPanel : MonoBehaviour {
 	}
 
 	void SetWingmanNo(int n){
-		fighterNo = n;
+		wingmanNo = n;
 	}
 
 	//messages sent from ui popup
