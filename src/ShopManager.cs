@@ -423,7 +423,7 @@ public class ShopManager : MonoBehaviour
 	{
 		float screenWidth = Screen.width;
 		float screenHeight = Screen.height;
-		ratioWH = (float)(screenHeight) / (float)(screenWidth);
+		ratioWH = screenHeight / screenWidth;
 		// Taller than 16:9 (about 1.778) widens the orthographic view so the UI is not cropped.
 		// Example: 1080×2160 gives ratio 2.0, so the size grows by 0.222 × 22 ≈ 4.9.
 		if (ratioWH > 1.778f)
@@ -445,8 +445,8 @@ public class ShopManager : MonoBehaviour
 
 		ProjectData.buttonClick = true;
 
-		int range = Random.Range(0, SoundManager.instanceSoundManager.ambientMusicClip.Length);
-		SoundManager.instanceSoundManager.ambientMusic.clip = SoundManager.instanceSoundManager.ambientMusicClip[range];
+		int clipIndex = Random.Range(0, SoundManager.instanceSoundManager.ambientMusicClip.Length);
+		SoundManager.instanceSoundManager.ambientMusic.clip = SoundManager.instanceSoundManager.ambientMusicClip[clipIndex];
 		SoundManager.instanceSoundManager.PlayAmbientMusic();
 		SoundManager.instanceSoundManager.bulletAudio.volume = 0.4f;
 		SoundManager.instanceSoundManager.weaponAudio.volume = 0.5f;
@@ -479,7 +479,7 @@ public class ShopManager : MonoBehaviour
 		lbCashSum.GetComponent<UILabel>().text = ProjectData.cashSum.ToString("n0");
 
 		// select stage label
-		if(ProjectData.currentStatus != 4)
+		if(ProjectData.currentStatus != (int)GAME_STATUS.ENDLELSS)
 		{
 			lbStageSelection.GetComponent<UILabel>().text =  "STAGE " + ProjectData.selectConstellation.ToString() + "-" + ProjectData.selectStage.ToString();
 		}
@@ -558,9 +558,9 @@ public class ShopManager : MonoBehaviour
 		{
 			// Sliders ease toward the *LevelTo targets instead of jumping. Those targets are the
 			// only thing the upgrade buttons change on the slider.
-			float _temp = Mathf.Lerp(wingmanPanel.transform.Find("Status/SliderPower").GetComponent<UISlider>().value, 
+			float _tempPower = Mathf.Lerp(wingmanPanel.transform.Find("Status/SliderPower").GetComponent<UISlider>().value, 
 													 wingmanLevelTo, Time.deltaTime * 10.0f);
-			wingmanPanel.transform.Find("Status/SliderPower").GetComponent<UISlider>().value = _temp;
+			wingmanPanel.transform.Find("Status/SliderPower").GetComponent<UISlider>().value = _tempPower;
 		} // if(wingmanPanel.activeSelf)
 
 		// lerp slider fighter
@@ -739,7 +739,7 @@ public class ShopManager : MonoBehaviour
 		// The MD5 hash of a fixed passphrase is the key SecurityPlayerPrefs uses. Every save in
 		// this class derives the same key, so values written here stay readable by the other
 		// methods.
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		for(int i=0; i<openWingman; i++)
 		{
@@ -751,7 +751,7 @@ public class ShopManager : MonoBehaviour
 				// Stored as "level&bulletPower". Loading code elsewhere must split on '&' in this
 				// order.
 				string value = ProjectData.wingmanLevel[i].ToString() + "&" + ProjectData.wingmanBulletPower[i].ToString() ;
-				SecurityPlayerPrefs.SetString(key, value, result);
+				SecurityPlayerPrefs.SetString(key, value, secret);
 			} // if(ProjectData.starSum >= itemPanelWingman[i].unlockStar && ProjectData.wingmanLevel[i] < -1)
 		} // for(int i=0; i<openWingman; i++)
 	} // CheckWingmanUnlockStar()
@@ -763,7 +763,7 @@ public class ShopManager : MonoBehaviour
 	void CheckFighterUnlockStar()
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		for(int i=0; i<openFighter; i++)
 		{
@@ -774,7 +774,7 @@ public class ShopManager : MonoBehaviour
 				string key = "statusFighter" + (i+1).ToString();
 				// Stored as "level&defensive".
 				string value = ProjectData.fighterLevel[i].ToString() + "&" + ProjectData.fighterDefensive[i].ToString() ;
-				SecurityPlayerPrefs.SetString(key, value, result);
+				SecurityPlayerPrefs.SetString(key, value, secret);
 			}
 		} // for(int i=0; i<openFighter; i++)
 	} // CheckFighterUnlockStar()
@@ -842,9 +842,6 @@ public class ShopManager : MonoBehaviour
 
 		}
 
-		// base on count, diplay selection position randamly
-		float spacingAlt = (float)(openWingman-1) * (-0.5f * spacingMark);
-
 		// set tab background
 		for(int i=0; i<tabBg.Length; i++)
 		{
@@ -874,7 +871,6 @@ public class ShopManager : MonoBehaviour
 		wingmanPanel.SendMessage("SetWingmanNo", i+1);
 		// Bullet power 0 to 5 becomes a 0 to 1 slider value. Example: 3 gives 0.6.
 		float _levelPower = (float)ProjectData.wingmanBulletPower[i]*0.2f;
-		float _levelAmount = (float)ProjectData.wingmanLevel[i]*0.2f;
 		wingmanPanel.transform.Find("LabelTitle").GetComponent<UILabel>().text = itemPanelWingman[i].title; 
 		wingmanPanel.transform.Find("LabelTitle").GetComponent<TweenAlpha>().ResetToBeginning();
 		wingmanPanel.transform.Find("LabelTitle").GetComponent<TweenAlpha>().PlayForward();
@@ -939,22 +935,22 @@ public class ShopManager : MonoBehaviour
 			// Detail rows 0 to 4 hold the strong text for levels 1 to 5, and rows 5 to 9 hold the
 			// interval text. The clamp keeps locked or rented levels on row 0. Example: power 3
 			// reads rows 2 and 7.
-			int _n = Mathf.Clamp(ProjectData.wingmanBulletPower[ProjectData.wingmanSelect-1], 1, 10) - 1;
+			int _row = Mathf.Clamp(ProjectData.wingmanBulletPower[ProjectData.wingmanSelect-1], 1, 10) - 1;
 			string _weapon = "wingman" + ProjectData.wingmanSelect.ToString();
 			
-			statusStrong = detailData[_n][_weapon].ToString();
-			statusInterval = detailData[_n+5][_weapon].ToString();
+			statusStrong = detailData[_row][_weapon].ToString();
+			statusInterval = detailData[_row+5][_weapon].ToString();
 		} // if(panelType == "wingman")
 		else
 		{
 			string filePath = "DataTable/detailFighter";
 			detailData = CSVReader.Read(filePath);
 			// Same row layout as for wingmen, selected by fighter level.
-			int _n = Mathf.Clamp(ProjectData.fighterLevel[ProjectData.fighterSelect-1], 1, 10) - 1;
+			int _row = Mathf.Clamp(ProjectData.fighterLevel[ProjectData.fighterSelect-1], 1, 10) - 1;
 			string _weapon = "fighter" + ProjectData.fighterSelect.ToString();
 			
-			statusStrong = detailData[_n][_weapon].ToString();
-			statusInterval = detailData[_n+5][_weapon].ToString();
+			statusStrong = detailData[_row][_weapon].ToString();
+			statusInterval = detailData[_row+5][_weapon].ToString();
 		} // else
 	}
 
@@ -1104,7 +1100,7 @@ public class ShopManager : MonoBehaviour
 			}
 		} // for(int i=0; i<openFighter; i++)
 
-		// base on count, diplay selection position randamly
+		// base on count, centre the page marks
 		float spacingAlt = (float)(openFighter-1) * (-0.5f * spacingMark);
 		
 		pageMarkGroup.transform.localPosition = new Vector3(spacingAlt, pageMarkGroup.transform.localPosition.y, 0);
@@ -1499,7 +1495,6 @@ public class ShopManager : MonoBehaviour
 		popupFighter.transform.Find("PurchaseGroup").gameObject.SetActive(false);
 		popupFighter.transform.Find("RentGroup").gameObject.SetActive(true);
 
-		int n = ProjectData.fighterSelect-1;
 		// The rent shows no cost: nothing is charged, whatever the last popup priced.
 		assetType = "gem";
 		assetValue = 0;
@@ -1606,9 +1601,9 @@ public class ShopManager : MonoBehaviour
 	public void UpgradeFighter()	
 	{
 		// if enough assets
-		bool result = CheckAssets("gem", _costFighterGemSum);
-		bool result2 = CheckAssets("fStone", _costFighterStoneSum);
-		if(result && result2)
+		bool enoughGem = CheckAssets("gem", _costFighterGemSum);
+		bool enoughStone = CheckAssets("fStone", _costFighterStoneSum);
+		if(enoughGem && enoughStone)
 		{
 			// save
 			SaveFighterStatus();
@@ -1633,15 +1628,15 @@ public class ShopManager : MonoBehaviour
 		}
 		else
 		{
-			if(!result)
+			if(!enoughGem)
 			{
 				EffectLack("gem");
 			}
-			if(!result2)
+			if(!enoughStone)
 			{
 				EffectLack("fStone");
 			}
-		} // if(result && result2)
+		} // if(enoughGem && enoughStone)
 	} // UpgradeFighter()
 
 	// power
@@ -1809,10 +1804,10 @@ public class ShopManager : MonoBehaviour
 	void SaveCountUpgradeFighter()
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 
 		ProjectData.reinforceFighter += countUpgradeFighter;
-		SecurityPlayerPrefs.SetString("reinforceFighter", ProjectData.reinforceFighter.ToString(), result);
+		SecurityPlayerPrefs.SetString("reinforceFighter", ProjectData.reinforceFighter.ToString(), secret);
 	} // SaveCountUpgradeFighter()
 
 	/// <summary>
@@ -1838,11 +1833,11 @@ public class ShopManager : MonoBehaviour
 	private void SaveFighterStatus()
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 
 		string key = "statusFighter" + ProjectData.fighterSelect.ToString();
 		string value = ProjectData.fighterLevel[ProjectData.fighterSelect-1].ToString() + "&" + ProjectData.fighterDefensive[ProjectData.fighterSelect-1].ToString() ;
-		SecurityPlayerPrefs.SetString(key, value, result);
+		SecurityPlayerPrefs.SetString(key, value, secret);
 	}
 	#endregion
 
@@ -2013,7 +2008,6 @@ public class ShopManager : MonoBehaviour
 			return;
 		}
 		popupWingmanType = 3;
-		int n = ProjectData.wingmanSelect-1;
 		
 		popupWingman.GetComponent<TweenPosition>().from.x = -122.0f;
 		popupWingman.transform.Find("CostCash").gameObject.SetActive(false);
@@ -2136,9 +2130,9 @@ public class ShopManager : MonoBehaviour
 	public void LevelUpWingman()	
 	{	
 		// if enough assets
-		bool result = CheckAssets("gem", _costWingmanGemSum);
-		bool result2 = CheckAssets("wStone", _costWingmanStoneSum);
-		if(result && result2)
+		bool enoughGem = CheckAssets("gem", _costWingmanGemSum);
+		bool enoughStone = CheckAssets("wStone", _costWingmanStoneSum);
+		if(enoughGem && enoughStone)
 		{
 			// save
 			SaveWingmanStatus();
@@ -2164,15 +2158,15 @@ public class ShopManager : MonoBehaviour
 		}
 		else
 		{
-			if(!result)
+			if(!enoughGem)
 			{
 				EffectLack("gem");
 			}
-			if(!result2)
+			if(!enoughStone)
 			{
 				EffectLack("wStone");
 			}
-		} // if(result && result2)
+		} // if(enoughGem && enoughStone)
 	} // LevelUpWingman()
 
 	// level up count
@@ -2329,10 +2323,10 @@ public class ShopManager : MonoBehaviour
 	void SaveCountUpgradeWingman()
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 
 		ProjectData.reinforceWingman += countUpgradeWingman;
-		SecurityPlayerPrefs.SetString("reinforceWingman", ProjectData.reinforceWingman.ToString(), result);
+		SecurityPlayerPrefs.SetString("reinforceWingman", ProjectData.reinforceWingman.ToString(), secret);
 	} // SaveCountUpgradeWingman()
 
 	/// <summary>
@@ -2360,20 +2354,20 @@ public class ShopManager : MonoBehaviour
 	void SaveWingmanStatus()
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		string key = "statusWingman" + ProjectData.wingmanSelect.ToString();
 		string value = ProjectData.wingmanLevel[ProjectData.wingmanSelect-1].ToString() + "&" + ProjectData.wingmanBulletPower[ProjectData.wingmanSelect-1].ToString() ;
-		SecurityPlayerPrefs.SetString(key, value, result);
+		SecurityPlayerPrefs.SetString(key, value, secret);
 	}
 	void SaveWingmangLevel()
 	{
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		for(int i=0; i<openWingman; i++)
 		{	
 			string key = "levelWingman" + (i+1).ToString();
-			SecurityPlayerPrefs.SetString(key, ProjectData.wingmanLevel[i].ToString(), result);
+			SecurityPlayerPrefs.SetString(key, ProjectData.wingmanLevel[i].ToString(), secret);
 		}
 	}
 	#endregion
@@ -2556,41 +2550,41 @@ public class ShopManager : MonoBehaviour
 		// Abs makes the sign of the cost irrelevant, so this method always deducts.
 		cost = Mathf.Abs(cost);
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		switch(type)
 		{
 			case "cash":
 				ProjectData.cashSum -= cost;
-				SecurityPlayerPrefs.SetString("cashSum", ProjectData.cashSum.ToString(), result);	
+				SecurityPlayerPrefs.SetString("cashSum", ProjectData.cashSum.ToString(), secret);	
 				break;
 			case "gem":
 				ProjectData.gemSum -= cost;
-				SecurityPlayerPrefs.SetString("gemSum", ProjectData.gemSum.ToString(), result);
+				SecurityPlayerPrefs.SetString("gemSum", ProjectData.gemSum.ToString(), secret);
 				break;
 			case "wStone":
 				ProjectData.wStoneSum -= cost;
-				SecurityPlayerPrefs.SetString("wStoneSum", ProjectData.wStoneSum.ToString(), result);
+				SecurityPlayerPrefs.SetString("wStoneSum", ProjectData.wStoneSum.ToString(), secret);
 				break;
 			case "fStone":
 				ProjectData.fStoneSum -= cost;
-				SecurityPlayerPrefs.SetString("fStoneSum", ProjectData.fStoneSum.ToString(), result);
+				SecurityPlayerPrefs.SetString("fStoneSum", ProjectData.fStoneSum.ToString(), secret);
 				break;
 		}
 		// effect number reflesh 
 		RefleshAssets(type + "&subtract");
 	} // SaveAssets()
 
-	private void RefleshAssets(string str) // on save asset
+	private void RefleshAssets(string assetChange) // on save asset
 	{
 		// The input is "type&direction". Index 1 is read without a length check, so callers must
 		// always include the '&' part.
-		string[] strArr = str.Split('&');
-		switch(strArr[0])
+		string[] parts = assetChange.Split('&');
+		switch(parts[0])
 		{
 			case "gem":
 			lbGemSum.GetComponent<UILabel>().text = ProjectData.gemSum.ToString("n0");
-			if(strArr[1] == "add")
+			if(parts[1] == "add")
 			{
 				// Index mapping for the glow colors: 0 is gem, 1 is fStone, 2 is wStone, 3 is
 				// cash.
@@ -2599,21 +2593,21 @@ public class ShopManager : MonoBehaviour
 			break;
 			case "fStone":
 			lbfStoneSum.GetComponent<UILabel>().text = ProjectData.fStoneSum.ToString("n0");
-			if(strArr[1] == "add")
+			if(parts[1] == "add")
 			{
 				EffectAddAsset(lbfStoneSum.transform, effectAddAssetColor[1]);	
 			}
 			break;
 			case "wStone":
 			lbwStoneSum.GetComponent<UILabel>().text = ProjectData.wStoneSum.ToString("n0");
-			if(strArr[1] == "add")
+			if(parts[1] == "add")
 			{
 				EffectAddAsset(lbwStoneSum.transform, effectAddAssetColor[2]);	
 			}
 			break;
 			case "cash":
 			lbCashSum.GetComponent<UILabel>().text = ProjectData.cashSum.ToString("n0");
-			if(strArr[1] == "add")
+			if(parts[1] == "add")
 			{
 				EffectAddAsset(lbCashSum.transform, effectAddAssetColor[3]);	
 			}
@@ -2621,17 +2615,17 @@ public class ShopManager : MonoBehaviour
 		}
 	} // RefleshAssets()
 
-	private void EffectAddAsset(Transform ts, Color co)
+	private void EffectAddAsset(Transform label, Color glowColor)
 	{
-		ts.GetComponent<TweenScale>().ResetToBeginning();
-		ts.GetComponent<TweenScale>().enabled = true;
-		ts.GetComponent<TweenScale>().PlayForward();
+		label.GetComponent<TweenScale>().ResetToBeginning();
+		label.GetComponent<TweenScale>().enabled = true;
+		label.GetComponent<TweenScale>().PlayForward();
 
 		GameObject effect = (GameObject)Instantiate(effectAddAsset);
-		effect.transform.parent = ts.parent.transform;
+		effect.transform.parent = label.parent.transform;
 		effect.transform.localScale = Vector3.one;
 		effect.transform.localPosition = Vector3.zero;
-		effect.transform.Find("glowTexture").gameObject.GetComponent<UITexture>().color = co;
+		effect.transform.Find("glowTexture").gameObject.GetComponent<UITexture>().color = glowColor;
 	} // EffectAddAsset()
 	#endregion
 
@@ -2689,8 +2683,8 @@ public class ShopManager : MonoBehaviour
 	{
 		lbGemSum.GetComponent<UILabel>().text = ProjectData.gemSum.ToString("n0");
 		MD5 md5 = new MD5CryptoServiceProvider();
-		byte[] result = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
-		SecurityPlayerPrefs.SetString("gemSum", ProjectData.gemSum.ToString(), result);	
+		byte[] secret = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+		SecurityPlayerPrefs.SetString("gemSum", ProjectData.gemSum.ToString(), secret);	
 	}
 	#endregion
 
