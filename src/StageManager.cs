@@ -763,12 +763,12 @@ public class StageManager : MonoBehaviour {
 		// The key bytes come from an MD5 hash of a fixed string. They must match whatever wrote
 		// the "rc" values.
 		MD5 md5 = new MD5CryptoServiceProvider();
-	    byte[] something = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+	    byte[] key = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 	     
 		int parseConstellation = ProjectData.selectConstellation - 1;
     	// One key per constellation by zero-based index, so "rc0" is the first constellation.
     	string keyName = "rc" +  parseConstellation.ToString();
-		string xackValue = SecurityPlayerPrefs.GetString(keyName,something);
+		string xackValue = SecurityPlayerPrefs.GetString(keyName,key);
 		
 		string[] accellation = consteletion[parseConstellation].consteletionObject.name.Split('_');
 		
@@ -1123,9 +1123,9 @@ public class StageManager : MonoBehaviour {
 		cashMobUi.SetActive(false);
 		
 		MD5 md5 = new MD5CryptoServiceProvider();
-	    byte[] something = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+	    byte[] key = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 	    // The status is persisted before it is acted on.
-	    SecurityPlayerPrefs.SetString("statusForCashMob",ProjectData.statusCashMob.ToString(),something);
+	    SecurityPlayerPrefs.SetString("statusForCashMob",ProjectData.statusCashMob.ToString(),key);
 		
 		// 0 shows the target, -1 pays the reward and resets, -2 resets, and any other value leaves
 		// the indicator hidden.
@@ -1160,11 +1160,11 @@ public class StageManager : MonoBehaviour {
 	
 	void ResetCashMob(){
 		MD5 md5 = new MD5CryptoServiceProvider();
-	    byte[] something = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+	    byte[] key = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		//폭탄 나오는 확률설정
 		ProjectData.statusCashMob = ProjectData.intervalCashMob;
-		SecurityPlayerPrefs.SetString("statusForCashMob",ProjectData.statusCashMob.ToString(),something);
+		SecurityPlayerPrefs.SetString("statusForCashMob",ProjectData.statusCashMob.ToString(),key);
 			
 		ProjectData.cashMobConstellationNo = 0;
 		ProjectData.cashMobStageNo = 0;
