@@ -383,12 +383,12 @@ public class StageManager : MonoBehaviour {
 		ts.GetComponent<TweenScale>().enabled = true;
 		ts.GetComponent<TweenScale>().PlayForward();	
 		
-		GameObject a = Instantiate(effectAddAsset);
-		a.transform.parent = ts.parent.transform;
-		a.transform.localScale = Vector3.one;
-		a.transform.localPosition = Vector3.zero;
+		GameObject effect = Instantiate(effectAddAsset);
+		effect.transform.parent = ts.parent.transform;
+		effect.transform.localScale = Vector3.one;
+		effect.transform.localPosition = Vector3.zero;
 		
-		a.transform.Find("glowTexture").gameObject.GetComponent<UITexture>().color = co;
+		effect.transform.Find("glowTexture").gameObject.GetComponent<UITexture>().color = co;
 	}
 	void ButtonOnAchievement(){
 		buttonAchievement.isEnabled = true;
@@ -465,8 +465,8 @@ public class StageManager : MonoBehaviour {
 		}
 		
 		if(meteorForReward.activeSelf){
-			Vector3 objectWorldPos = Camera.main.WorldToScreenPoint(meteorForReward.transform.position);
-			buttonForMeteorReward.transform.localPosition = CorrectScreenPos(objectWorldPos);
+			Vector3 objectScreenPos = Camera.main.WorldToScreenPoint(meteorForReward.transform.position);
+			buttonForMeteorReward.transform.localPosition = CorrectScreenPos(objectScreenPos);
 		}
 	}
 	
@@ -617,8 +617,8 @@ public class StageManager : MonoBehaviour {
 	}
 	void SetStage(){		
 		// Constellation object names must contain '_', with the display name after the first one.
-		string[] accellation = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
-		labelConsteletionName.text = accellation[1];
+		string[] nameParts = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
+		labelConsteletionName.text = nameParts[1];
 		
 		stageObject = new GameObject[consteletion[ProjectData.selectConstellation - 1].amountStage];
 		stageInfo = new GameObject[consteletion[ProjectData.selectConstellation - 1].amountStage];
@@ -632,8 +632,8 @@ public class StageManager : MonoBehaviour {
 			stageInfo[i].transform.parent = stageGroup.transform;
 			stageInfo[i].transform.localScale = Vector3.one;
 			
-			Vector3 objectWorldPos = Camera.main.WorldToScreenPoint(stageObject[i].transform.position);
-			stageInfo[i].transform.localPosition = CorrectScreenPos(objectWorldPos);
+			Vector3 objectScreenPos = Camera.main.WorldToScreenPoint(stageObject[i].transform.position);
+			stageInfo[i].transform.localPosition = CorrectScreenPos(objectScreenPos);
 			
 			string recordDisplay = "STAGE " + ProjectData.selectConstellation.ToString() + "-" + (i + 1).ToString();
 			stageInfo[i].transform.Find("stageName").gameObject.GetComponent<UILabel>().text = recordDisplay;
@@ -653,7 +653,7 @@ public class StageManager : MonoBehaviour {
 				string[] stageRecord = PlayerPrefs.GetString(recordDisplay).Split('&');
 				string destroyRatio = stageRecord[6];
 				int score = Convert.ToInt32(stageRecord[1]);
-				int starA = Convert.ToInt16(stageRecord[5]);
+				int rewardOption = Convert.ToInt16(stageRecord[5]);
 			
 				//destroy ratio
 				stageInfo[i].transform.Find("destroyRatio").gameObject.SetActive(true);
@@ -678,15 +678,15 @@ public class StageManager : MonoBehaviour {
 				//reward option
 				//reward
 				stageInfo[i].transform.Find(rewardType).gameObject.SetActive(false);
-				// Field 5, read into starA here, is the reward status. 0 shows the reward greyed
+				// Field 5 is the reward status. 0 shows the reward greyed
 				// out with a glow, 1 offers the claim button, and 2 hides the reward.
-				if(starA == 0){
+				if(rewardOption == 0){
 					//알별1개임
 					stageInfo[i].transform.Find(rewardType).gameObject.SetActive(true);
 					stageInfo[i].transform.Find(rewardType).gameObject.transform.localPosition = new Vector3(62,0,0);
 					stageInfo[i].transform.Find(rewardType).gameObject.GetComponent<UISprite>().color = rewardDisableColor;
 					stageInfo[i].transform.Find("glow").gameObject.SetActive(true);
-				}else if(starA == 1){
+				}else if(rewardOption == 1){
 					//알별3개임
 					stageInfo[i].transform.Find(rewardType).gameObject.SetActive(true);
 					stageInfo[i].transform.Find(rewardType).gameObject.transform.localPosition = new Vector3(-38,0,0);
@@ -768,9 +768,9 @@ public class StageManager : MonoBehaviour {
 		int parseConstellation = ProjectData.selectConstellation - 1;
     	// One key per constellation by zero-based index, so "rc0" is the first constellation.
     	string keyName = "rc" +  parseConstellation.ToString();
-		string xackValue = SecurityPlayerPrefs.GetString(keyName,key);
+		string claimedFlag = SecurityPlayerPrefs.GetString(keyName,key);
 		
-		string[] accellation = consteletion[parseConstellation].consteletionObject.name.Split('_');
+		string[] nameParts = consteletion[parseConstellation].consteletionObject.name.Split('_');
 		
 		int star = 0;
 		for(int i=0; i<consteletion[parseConstellation].amountStage; i++){
@@ -787,7 +787,7 @@ public class StageManager : MonoBehaviour {
 					star += 1;
 				}
 			}
-			string constellationRewardInfo = accellation[1] + "&" + star.ToString() + "&" + (consteletion[parseConstellation].amountStage * 3).ToString() + "&" + xackValue;
+			string constellationRewardInfo = nameParts[1] + "&" + star.ToString() + "&" + (consteletion[parseConstellation].amountStage * 3).ToString() + "&" + claimedFlag;
 			// Sent once per stage with a running total, so the last message carries the full
 			// count. Example: 10 stages with 17 flags earned ends with "name&17&30&value".
 			rewardManager.SendMessage("SetConstellationReward",constellationRewardInfo,SendMessageOptions.DontRequireReceiver);
@@ -813,8 +813,8 @@ public class StageManager : MonoBehaviour {
 			
 			ProjectData.selectConstellation++;
 			
-			string[] accellation = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
-			labelConsteletionName.text = accellation[1];
+			string[] nameParts = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
+			labelConsteletionName.text = nameParts[1];
 			
 			if(ProjectData.selectConstellation == ProjectData.currentConstellation){
 				ProjectData.selectStage = ProjectData.currentStage;
@@ -857,8 +857,8 @@ public class StageManager : MonoBehaviour {
 			ProjectData.selectStage = 1;
 			ProjectData.selectConstellation--;
 			
-			string[] accellation = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
-			labelConsteletionName.text = accellation[1];
+			string[] nameParts = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
+			labelConsteletionName.text = nameParts[1];
 			
 			toPosition = new Vector3((ProjectData.selectConstellation - 1) * -40,(ProjectData.selectConstellation - 1) * 100,0);
 			
@@ -890,8 +890,8 @@ public class StageManager : MonoBehaviour {
 		
 		ProjectData.selectConstellation = ProjectData.currentConstellation;
 		
-		string[] accellation = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
-		labelConsteletionName.text = accellation[1];
+		string[] nameParts = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
+		labelConsteletionName.text = nameParts[1];
 		
 		if(ProjectData.selectConstellation == ProjectData.currentConstellation){
 			ProjectData.selectStage = ProjectData.currentStage;
@@ -958,18 +958,18 @@ public class StageManager : MonoBehaviour {
 	//as close as possible to where you clicked is called
 	public void SelectStage(){
 		int sel = -1;
-		Vector3 pos ;
-		float min;
+		Vector3 offset ;
+		float distance;
 		
 		Vector3 screenClickPos = new Vector3(fp.x,fp.y,0f);
 		Vector3 localClickPos = CorrectScreenPos(screenClickPos);
 		
 		for(int i=0; i<consteletion[ProjectData.selectConstellation - 1].amountStage; i++){
-			pos = stageInfo[i].transform.localPosition - localClickPos;
-			min = pos.magnitude;
+			offset = stageInfo[i].transform.localPosition - localClickPos;
+			distance = offset.magnitude;
 			
 			// Any label within 80 UI units counts. When several qualify, the highest index wins.
-			if(min < 80){
+			if(distance < 80){
 				sel = i;
 			}
 		}
@@ -1190,8 +1190,8 @@ public class StageManager : MonoBehaviour {
 			string parseStage = "stage" + ProjectData.cashMobStageNo.ToString();
 			GameObject targetStage = consteletion[ProjectData.cashMobConstellationNo - 1].consteletionObject.transform.Find(parseStage).gameObject;
 
-			Vector3 objectWorldPos = Camera.main.WorldToScreenPoint(targetStage.transform.position);
-			cashMobUi.transform.localPosition = CorrectScreenPos(objectWorldPos);
+			Vector3 objectScreenPos = Camera.main.WorldToScreenPoint(targetStage.transform.position);
+			cashMobUi.transform.localPosition = CorrectScreenPos(objectScreenPos);
 			cashMobUi.transform.Find("leftArrow").gameObject.SetActive(false);
 			cashMobUi.transform.Find("rightArrow").gameObject.SetActive(false);
 			cashMobUi.transform.Find("buttonGotoCashMob").gameObject.SetActive(false);
@@ -1210,9 +1210,9 @@ public class StageManager : MonoBehaviour {
 		
 		ProjectData.selectConstellation = ProjectData.cashMobConstellationNo;
 		
-		string[] accellation = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
+		string[] nameParts = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
 		
-		labelConsteletionName.text = accellation[1];
+		labelConsteletionName.text = nameParts[1];
 		
 		if(ProjectData.selectConstellation == ProjectData.currentConstellation){
 			ProjectData.selectStage = ProjectData.currentStage;
@@ -1418,8 +1418,8 @@ public class StageManager : MonoBehaviour {
 		stageSelectionFighter.SetActive(true);
 		bonusGameObject.SetActive(true);
 		
-		Vector3 objectWorldPos = Camera.main.WorldToScreenPoint(bonusGameObject.transform.position);
-		stageSelectionUi.transform.localPosition = CorrectScreenPos(objectWorldPos);
+		Vector3 objectScreenPos = Camera.main.WorldToScreenPoint(bonusGameObject.transform.position);
+		stageSelectionUi.transform.localPosition = CorrectScreenPos(objectScreenPos);
 		
 		selectionFighterToPos = stageSelectionUi.transform.localPosition;
 		
