@@ -289,8 +289,7 @@ public class StageManager : MonoBehaviour {
 		currentDate = System.DateTime.Now;
 		string saveTime = PlayerPrefs.GetString("countdownInfinityMode");
 		// The key must hold a DateTime.ToBinary value written as a decimal string.
-		long temp = Convert.ToInt64(saveTime);
-		beforeDate = DateTime.FromBinary(temp);
+		beforeDate = DateTime.FromBinary(Convert.ToInt64(saveTime));
 		
 		differenceDate = currentDate.Subtract(beforeDate);
 		// Lives refill to 5 only after a full 24 hours, and the window then restarts from now.
@@ -595,11 +594,11 @@ public class StageManager : MonoBehaviour {
 		for(int i=0; i<consteletion.Length; i++){
 			// Constellation i is placed at (40i, -100i). This transform is moved by (-40, 100) per
 			// page, so the selected constellation lands where the first one starts.
-			GameObject newStageConsteletion = (GameObject)Instantiate(consteletion[i].consteletionObject,Vector3.zero,Quaternion.identity);
+			GameObject newStageConsteletion = Instantiate(consteletion[i].consteletionObject,Vector3.zero,Quaternion.identity);
 			newStageConsteletion.transform.parent = thisTransform;
 			newStageConsteletion.transform.localPosition = new Vector3(i * 40,i * -100,0);
 			
-			_pageMark[i] = (GameObject)Instantiate(pageMark);
+			_pageMark[i] = Instantiate(pageMark);
 			_pageMark[i].transform.parent = pageMarkGroup.transform;
 			_pageMark[i].transform.localScale = new Vector3(1F , 1F, 1F);
 			_pageMark[i].transform.localPosition = new Vector3(pageMarkInterval * i,0F,0F);
@@ -1256,7 +1255,7 @@ public class StageManager : MonoBehaviour {
 		buttonForMeteorReward.SetActive(true);
 	}
 	public void PopupOpenMeteroReward(){
-		GameObject newEffect = Instantiate(effectExplosionMeteor,meteorForReward.transform.position,Quaternion.identity) as GameObject;
+		Instantiate(effectExplosionMeteor,meteorForReward.transform.position,Quaternion.identity);
 		
 		meteorForReward.SetActive(false);
 		buttonForMeteorReward.SetActive(false);
