@@ -558,7 +558,7 @@ public class StageManager : MonoBehaviour {
 		//bonus game (success)
 		//nothing
 		break;
-		case 4:
+		case (int)GAME_STATUS.ENDLELSS:
 		//after clear level 'Infinity Mode'
 			if(ProjectData.newRecordInfinity){
 				gpgManager.SendMessage("ReportAllScore",4,SendMessageOptions.DontRequireReceiver);
@@ -1439,7 +1439,7 @@ public class StageManager : MonoBehaviour {
 	인피니티 모드
 	*/
 	public void GameStartUnlimited(){
-		ProjectData.currentStatus = 4;
+		ProjectData.currentStatus = (int)GAME_STATUS.ENDLELSS;
 		ProjectData.beforeScore = ProjectData.highScoreInfinity;
 		popupUnlimitedGame.transform.Find("panelFrame").gameObject.GetComponent<TweenAlpha>().enabled = true;
 		
