@@ -328,7 +328,7 @@ public class StageManager : MonoBehaviour {
 			
 			CheckInfinityMode();
 		}else{
-			// The gap is always under a day, so hours, minutes and seconds are enough. Example:
+			// The time left is always under a day, so hours, minutes and seconds are enough. Example:
 			// "03:05:09".
 			TimeSpan differenceTime = beforeDate.AddDays(1).Subtract(currentDate);
 			string countTime = string.Format("{0:D2}:{1:D2}:{2:D2}", differenceTime.Hours, differenceTime.Minutes, differenceTime.Seconds);
@@ -432,8 +432,8 @@ public class StageManager : MonoBehaviour {
 		
 		//page control
 		if(changePage){
-			// Each frame closes 7*dt of the remaining gap. SetStage runs one second later, when
-			// only about e^-7 (roughly 0.1%) of the gap is left, and the stage labels are
+			// Each frame closes 7*dt of the remaining distance. SetStage runs one second later, when
+			// only about e^-7 (roughly 0.1%) of the distance is left, and the stage labels are
 			// projected from that position.
 			thisTransform.position = Vector3.Lerp(thisTransform.position, toPosition, Time.deltaTime * 7.0f);
 			
@@ -1519,7 +1519,7 @@ public class StageManager : MonoBehaviour {
 		popupUnlimitedGame.transform.Find("lbHighScore").gameObject.GetComponent<UILabel>().text = ProjectData.highScoreInfinity.ToString("n0");
 		popupUnlimitedGame.transform.Find("lbLastChallengeDate").gameObject.GetComponent<UILabel>().text = ProjectData.dateInfinity;
 		
-		// Example: 125.4 seconds gives 2 minutes and 5 seconds, shown as "02:05".
+		// Example: 125 seconds gives 2 minutes and 5 seconds, shown as "02:05".
 		float getMin = Mathf.Floor (ProjectData.playTimeInfinity / 60);
 	    float getSec = Mathf.RoundToInt(ProjectData.playTimeInfinity % 60);
 		string getTimeInfinity = string.Format("{0:00}", getMin) + ":" + string.Format("{0:00}", getSec);
