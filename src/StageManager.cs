@@ -1100,8 +1100,8 @@ public class StageManager : MonoBehaviour {
 				rewardType = reward[0];
 				rewardAmount = reward[1];
 			}
-			string beforeSendingInfo = rewardType + "&" + rewardAmount;
-			rewardManager.SendMessage("GetRewardForStar",beforeSendingInfo,SendMessageOptions.DontRequireReceiver);
+			string rewardInfo = rewardType + "&" + rewardAmount;
+			rewardManager.SendMessage("GetRewardForStar",rewardInfo,SendMessageOptions.DontRequireReceiver);
 			
 			string[] stageRecord = PlayerPrefs.GetString(stageName).Split('&');
 			// Rewrites only field 5 to "2", so SetStage hides the reward from now on and it cannot
@@ -1286,8 +1286,8 @@ public class StageManager : MonoBehaviour {
 	}
 	public void GetMeteorReward(){
 		// The format is "type&amount&flag": 0 for a normal claim, 1 when the claim follows an ad.
-		string passtype = meteorRewardType + "&" + meteorRewardAmount.ToString() + "&" + "0";
-		rewardManager.SendMessage("GetReward",passtype,SendMessageOptions.DontRequireReceiver);
+		string rewardInfo = meteorRewardType + "&" + meteorRewardAmount.ToString() + "&" + "0";
+		rewardManager.SendMessage("GetReward",rewardInfo,SendMessageOptions.DontRequireReceiver);
 		rewardManager.SendMessage("GetRewardEffect",popupMeteorReward.transform.localPosition,SendMessageOptions.DontRequireReceiver);
 		
 		PopupCloseMeteorReward();
@@ -1374,8 +1374,8 @@ public class StageManager : MonoBehaviour {
 			CompleteRandomReward();
 		}else if(videoRewardType == 2){
 			// Watching the ad doubles the amount, so 10 becomes 20.
-			string passtype = meteorRewardType + "&" + (meteorRewardAmount * 2).ToString() + "&" + "1";
-			rewardManager.SendMessage("GetReward",passtype,SendMessageOptions.DontRequireReceiver);
+			string rewardInfo = meteorRewardType + "&" + (meteorRewardAmount * 2).ToString() + "&" + "1";
+			rewardManager.SendMessage("GetReward",rewardInfo,SendMessageOptions.DontRequireReceiver);
 			rewardManager.SendMessage("GetRewardEffect",popupMeteorReward.transform.localPosition,SendMessageOptions.DontRequireReceiver);
 		}
 	}
