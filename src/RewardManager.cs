@@ -202,26 +202,26 @@ public class RewardManager : MonoBehaviour {
 			SetData(index,_inData);
 			
 			
-			GameObject _getData = Instantiate(rewardPanelItem) as GameObject;
-			_getData.transform.parent = panelGroup.transform;
-			_getData.transform.localScale = Vector3.one;
+			GameObject _panel = Instantiate(rewardPanelItem);
+			_panel.transform.parent = panelGroup.transform;
+			_panel.transform.localScale = Vector3.one;
 			// Panels stack downward in creation order, each spacingPanel units below the last. For
 			// example, the third panel sits at y = -252 with the default spacing of 126.
-			_getData.transform.localPosition = new Vector3(0,(amountPanel-1)*-spacingPanel,0);
+			_panel.transform.localPosition = new Vector3(0,(amountPanel-1)*-spacingPanel,0);
 			
 			// Odd-numbered panels are brightened by 1.2 so neighbouring rows alternate in shade.
 			if(amountPanel % 2 >0){
-				_getData.transform.Find("ButtonSelect").GetComponent<UISprite>().color *= 1.2f;
+				_panel.transform.Find("ButtonSelect").GetComponent<UISprite>().color *= 1.2f;
 			}
 			
-			_getData.SendMessage("SetRewardManager",(this.gameObject),SendMessageOptions.DontRequireReceiver);
-			_getData.SendMessage("SetLanguageManager",languageManager,SendMessageOptions.DontRequireReceiver);
+			_panel.SendMessage("SetRewardManager",(this.gameObject),SendMessageOptions.DontRequireReceiver);
+			_panel.SendMessage("SetLanguageManager",languageManager,SendMessageOptions.DontRequireReceiver);
 			
 			string _SetData = _nametype+"&"+_valuetype.ToString()+"&"+_amount.ToString()+"&"+_value.ToString();
-			_getData.SendMessage("SetValue",_SetData,SendMessageOptions.DontRequireReceiver);
+			_panel.SendMessage("SetValue",_SetData,SendMessageOptions.DontRequireReceiver);
 
 			string _AccumulateStr = _no.ToString()+"&"+_complete.ToString();
-			_getData.SendMessage("SetValueAccumulate",_AccumulateStr,SendMessageOptions.DontRequireReceiver);
+			_panel.SendMessage("SetValueAccumulate",_AccumulateStr,SendMessageOptions.DontRequireReceiver);
 
 			string _rewardValueArray = string.Empty;
 			string _rewardTypeArray = string.Empty;
@@ -231,12 +231,12 @@ public class RewardManager : MonoBehaviour {
 				_rewardTypeArray += rData[i].rewardType +"&";
 			}
 			
-			_getData.SendMessage("SetRewardArray",_rewardValueArray,SendMessageOptions.DontRequireReceiver);
+			_panel.SendMessage("SetRewardArray",_rewardValueArray,SendMessageOptions.DontRequireReceiver);
 
-			_getData.SendMessage("SetRewardTypeArray",_rewardTypeArray,SendMessageOptions.DontRequireReceiver);
+			_panel.SendMessage("SetRewardTypeArray",_rewardTypeArray,SendMessageOptions.DontRequireReceiver);
 			// The panel receives the entry at the one-based completed index, the same entry the
 			// loop tested.
-			_getData.SendMessage("SetRewardData",rData[_complete-1],SendMessageOptions.DontRequireReceiver);
+			_panel.SendMessage("SetRewardData",rData[_complete-1],SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -321,22 +321,22 @@ public class RewardManager : MonoBehaviour {
 		// claims keep showing on the badge.
 		sumAttainReward += _amount;
 
-		GameObject _getData = Instantiate(rewardPanelItem) as GameObject;
-		_getData.transform.parent = panelGroup.transform;
-		_getData.transform.localScale = Vector3.one;
-		_getData.transform.localPosition = new Vector3(0,(amountPanel-1)*-spacingPanel,0);
+		GameObject _panel = Instantiate(rewardPanelItem);
+		_panel.transform.parent = panelGroup.transform;
+		_panel.transform.localScale = Vector3.one;
+		_panel.transform.localPosition = new Vector3(0,(amountPanel-1)*-spacingPanel,0);
 		//repeat achievement
-		_getData.transform.Find("ButtonSelect").GetComponent<UISprite>().color = repeatRewardPanelColor;
+		_panel.transform.Find("ButtonSelect").GetComponent<UISprite>().color = repeatRewardPanelColor;
 		
 		if(amountPanel % 2 >0){
-			_getData.transform.Find("ButtonSelect").GetComponent<UISprite>().color *= 1.2f;
+			_panel.transform.Find("ButtonSelect").GetComponent<UISprite>().color *= 1.2f;
 		}
 		
-		_getData.SendMessage("SetRewardManager",(this.gameObject),SendMessageOptions.DontRequireReceiver);
-		_getData.SendMessage("SetLanguageManager",languageManager,SendMessageOptions.DontRequireReceiver);
-		_getData.SendMessage("SetValue",_inData,SendMessageOptions.DontRequireReceiver);
+		_panel.SendMessage("SetRewardManager",(this.gameObject),SendMessageOptions.DontRequireReceiver);
+		_panel.SendMessage("SetLanguageManager",languageManager,SendMessageOptions.DontRequireReceiver);
+		_panel.SendMessage("SetValue",_inData,SendMessageOptions.DontRequireReceiver);
 		//send reward data to popup
-		_getData.SendMessage("SetRewardData",rData,SendMessageOptions.DontRequireReceiver);
+		_panel.SendMessage("SetRewardData",rData,SendMessageOptions.DontRequireReceiver);
 	}
 
 	//this function for one repeat rewarad
