@@ -485,7 +485,7 @@ public class RewardManager : MonoBehaviour {
 		perfectGame.GetComponent<UIButton>().enabled = false;
 		perfectGame.transform.Find("EffectReward").gameObject.SetActive(false);
 		
-		GameObject _effectGet = Instantiate(effectGetReward) as GameObject;
+		GameObject _effectGet = Instantiate(effectGetReward);
 		_effectGet.transform.parent = perfectGame.transform;
 		_effectGet.transform.localPosition = Vector3.zero;
 		_effectGet.transform.localScale = Vector3.one;
@@ -660,7 +660,7 @@ public class RewardManager : MonoBehaviour {
 	
 	//for fly number
 	void GetRewardEffect(Vector3 v){
-		GameObject _eff = Instantiate(effectGetReward) as GameObject;
+		GameObject _eff = Instantiate(effectGetReward);
 		_eff.transform.localPosition = v;
 		_eff.transform.localScale = Vector3.one;
 	}
@@ -832,7 +832,7 @@ public class RewardManager : MonoBehaviour {
 			AddRewardData("gem",5000);
 		}
 		
-		GameObject _eff = Instantiate(effectGetReward) as GameObject;
+		GameObject _eff = Instantiate(effectGetReward);
 		_eff.transform.parent = _rewardData.parent;
 		Vector3 _posEff = new Vector3(_rewardData.transform.Find(timeReward[_no-1].rewardType).transform.localPosition.x,_rewardData.transform.localPosition.y,0);
 		_eff.transform.localPosition = _posEff;
@@ -942,9 +942,7 @@ public class RewardManager : MonoBehaviour {
 		System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
 		byte[] key =  md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
-		string _data = SecurityPlayerPrefs.GetString(index,key);
-		
-		return _data;
+		return SecurityPlayerPrefs.GetString(index,key);
 	}
 	
 	void SetData(string index, string value){
