@@ -61,7 +61,7 @@ public class RewardManager : MonoBehaviour {
 
 	public RewardSimple[] universeConqueror = new RewardSimple[1];
 
-	private string tempType = "none";
+	private string lastRewardType = "none";
 	public RewardData[] timeReward = new RewardData[1];
 
 	void Awake(){
@@ -107,7 +107,7 @@ public class RewardManager : MonoBehaviour {
 			popupReward.transform.Find("lbAttainAmount").GetComponent<UILabel>().text = string.Empty;
 		}
 
-		stageManager.SendMessage("RewardTween",tempType);
+		stageManager.SendMessage("RewardTween",lastRewardType);
 		stageManager.SendMessage("SetProperty"); 
 
 	}
@@ -217,8 +217,8 @@ public class RewardManager : MonoBehaviour {
 			_panel.SendMessage("SetRewardManager",(this.gameObject),SendMessageOptions.DontRequireReceiver);
 			_panel.SendMessage("SetLanguageManager",languageManager,SendMessageOptions.DontRequireReceiver);
 			
-			string _SetData = _nametype+"&"+_valuetype.ToString()+"&"+_amount.ToString()+"&"+_value.ToString();
-			_panel.SendMessage("SetValue",_SetData,SendMessageOptions.DontRequireReceiver);
+			string _valueInfo = _nametype+"&"+_valuetype.ToString()+"&"+_amount.ToString()+"&"+_value.ToString();
+			_panel.SendMessage("SetValue",_valueInfo,SendMessageOptions.DontRequireReceiver);
 
 			string _AccumulateStr = _no.ToString()+"&"+_complete.ToString();
 			_panel.SendMessage("SetValueAccumulate",_AccumulateStr,SendMessageOptions.DontRequireReceiver);
@@ -588,7 +588,7 @@ public class RewardManager : MonoBehaviour {
 			break;
 		case 6:
 			AddRewardData("wStone",10);
-			// Every AddRewardData overwrites tempType, so RefleshData would tween only the last
+			// Every AddRewardData overwrites lastRewardType, so RefleshData would tween only the last
 			// type. The extra tweens show the earlier types.
 			stageManager.SendMessage("RewardTween","wStone");
 			AddRewardData("fStone",10);
@@ -898,7 +898,7 @@ public class RewardManager : MonoBehaviour {
 	void AddRewardData(string type, int value){
 		int _addSum = 0;
 		// Remembered so RefleshData can tween the last type paid.
-		tempType = type;
+		lastRewardType = type;
 
 		switch(type){
 		case "gem":
