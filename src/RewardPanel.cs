@@ -93,7 +93,7 @@ public class RewardPanel : MonoBehaviour {
 		GameObject labelProgress = thisTransform.Find ("LabelProgress").gameObject;
 		labelProgress.GetComponent<UILabel>().text = currentValue.ToString() + " / " + rData.goalScore.ToString();
 		
-		float progressValue = (float)currentValue / (float)rData.goalScore;
+		float progressValue = (float)currentValue / rData.goalScore;
 		GameObject sliderProgress = thisTransform.Find ("SliderProgress").gameObject;
 		sliderProgress.GetComponent<UISlider>().value = progressValue;
 		
@@ -194,7 +194,7 @@ public class RewardPanel : MonoBehaviour {
 			
 			thisTransform.Find ("LabelAttainSum").gameObject.GetComponent<UILabel>().text = attainSum.ToString();
 			
-			GameObject effectObject = (GameObject)Instantiate (effectGetReward);
+			GameObject effectObject = Instantiate (effectGetReward);
 			
 			effectObject.transform.parent = buttonGet.transform.parent.transform;
 			effectObject.transform.localPosition = buttonGet.transform.localPosition;

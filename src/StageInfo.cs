@@ -17,7 +17,7 @@ public class StageInfo : MonoBehaviour
 	{
 		stageManager.SendMessage("GetRewardForStar",stageNo,SendMessageOptions.DontRequireReceiver);
 		
-		GameObject objEffect = Instantiate (effectGetReward) as GameObject;
+		GameObject objEffect = Instantiate (effectGetReward);
 		objEffect.transform.parent = transform.parent.transform;
 		objEffect.transform.localPosition = transform.localPosition;
 		objEffect.transform.localScale = Vector3.one;
