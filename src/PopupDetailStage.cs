@@ -38,9 +38,9 @@ public class PopupDetailStage : MonoBehaviour
 		lbPlayDate.text = s;
 	}
 
-	void SetScore(int i)
+	void SetScore(int score)
 	{
-		lbScore.text = System.String.Format("{0:n0}",i);
+		lbScore.text = System.String.Format("{0:n0}",score);
 	}
 	
 	void SetStarA(int n)
@@ -90,11 +90,11 @@ public class PopupDetailStage : MonoBehaviour
 		}
 	}
 
-	void SetDestroyRatio(string _r)
+	void SetDestroyRatio(string ratio)
 	{
 		destroyRatio.SetActive(true);
 
-		destroyRatio.GetComponent<UILabel>().text = _r+"%";
+		destroyRatio.GetComponent<UILabel>().text = ratio+"%";
 	}
 
 	void ResetRankMark()
