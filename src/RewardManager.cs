@@ -61,7 +61,7 @@ public class RewardManager : MonoBehaviour {
 
 	public RewardSimple[] universeConqueror = new RewardSimple[1];
 
-	private string tempType = "none";
+	private string lastRewardType = "none";
 	public RewardData[] timeReward = new RewardData[1];
 
 	void Awake(){
@@ -107,7 +107,7 @@ public class RewardManager : MonoBehaviour {
 			popupReward.transform.Find("lbAttainAmount").GetComponent<UILabel>().text = string.Empty;
 		}
 
-		stageManager.SendMessage("RewardTween",tempType);
+		stageManager.SendMessage("RewardTween",lastRewardType);
 		stageManager.SendMessage("SetProperty"); 
 
 	}
@@ -202,26 +202,26 @@ public class RewardManager : MonoBehaviour {
 			SetData(index,_inData);
 			
 			
-			GameObject _getData = Instantiate(rewardPanelItem) as GameObject;
-			_getData.transform.parent = panelGroup.transform;
-			_getData.transform.localScale = Vector3.one;
+			GameObject _panel = Instantiate(rewardPanelItem);
+			_panel.transform.parent = panelGroup.transform;
+			_panel.transform.localScale = Vector3.one;
 			// Panels stack downward in creation order, each spacingPanel units below the last. For
 			// example, the third panel sits at y = -252 with the default spacing of 126.
-			_getData.transform.localPosition = new Vector3(0,(amountPanel-1)*-spacingPanel,0);
+			_panel.transform.localPosition = new Vector3(0,(amountPanel-1)*-spacingPanel,0);
 			
 			// Odd-numbered panels are brightened by 1.2 so neighbouring rows alternate in shade.
 			if(amountPanel % 2 >0){
-				_getData.transform.Find("ButtonSelect").GetComponent<UISprite>().color *= 1.2f;
+				_panel.transform.Find("ButtonSelect").GetComponent<UISprite>().color *= 1.2f;
 			}
 			
-			_getData.SendMessage("SetRewardManager",(this.gameObject),SendMessageOptions.DontRequireReceiver);
-			_getData.SendMessage("SetLanguageManager",languageManager,SendMessageOptions.DontRequireReceiver);
+			_panel.SendMessage("SetRewardManager",(this.gameObject),SendMessageOptions.DontRequireReceiver);
+			_panel.SendMessage("SetLanguageManager",languageManager,SendMessageOptions.DontRequireReceiver);
 			
-			string _SetData = _nametype+"&"+_valuetype.ToString()+"&"+_amount.ToString()+"&"+_value.ToString();
-			_getData.SendMessage("SetValue",_SetData,SendMessageOptions.DontRequireReceiver);
+			string _valueInfo = _nametype+"&"+_valuetype.ToString()+"&"+_amount.ToString()+"&"+_value.ToString();
+			_panel.SendMessage("SetValue",_valueInfo,SendMessageOptions.DontRequireReceiver);
 
 			string _AccumulateStr = _no.ToString()+"&"+_complete.ToString();
-			_getData.SendMessage("SetValueAccumulate",_AccumulateStr,SendMessageOptions.DontRequireReceiver);
+			_panel.SendMessage("SetValueAccumulate",_AccumulateStr,SendMessageOptions.DontRequireReceiver);
 
 			string _rewardValueArray = string.Empty;
 			string _rewardTypeArray = string.Empty;
@@ -231,12 +231,12 @@ public class RewardManager : MonoBehaviour {
 				_rewardTypeArray += rData[i].rewardType +"&";
 			}
 			
-			_getData.SendMessage("SetRewardArray",_rewardValueArray,SendMessageOptions.DontRequireReceiver);
+			_panel.SendMessage("SetRewardArray",_rewardValueArray,SendMessageOptions.DontRequireReceiver);
 
-			_getData.SendMessage("SetRewardTypeArray",_rewardTypeArray,SendMessageOptions.DontRequireReceiver);
+			_panel.SendMessage("SetRewardTypeArray",_rewardTypeArray,SendMessageOptions.DontRequireReceiver);
 			// The panel receives the entry at the one-based completed index, the same entry the
 			// loop tested.
-			_getData.SendMessage("SetRewardData",rData[_complete-1],SendMessageOptions.DontRequireReceiver);
+			_panel.SendMessage("SetRewardData",rData[_complete-1],SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -321,22 +321,22 @@ public class RewardManager : MonoBehaviour {
 		// claims keep showing on the badge.
 		sumAttainReward += _amount;
 
-		GameObject _getData = Instantiate(rewardPanelItem) as GameObject;
-		_getData.transform.parent = panelGroup.transform;
-		_getData.transform.localScale = Vector3.one;
-		_getData.transform.localPosition = new Vector3(0,(amountPanel-1)*-spacingPanel,0);
+		GameObject _panel = Instantiate(rewardPanelItem);
+		_panel.transform.parent = panelGroup.transform;
+		_panel.transform.localScale = Vector3.one;
+		_panel.transform.localPosition = new Vector3(0,(amountPanel-1)*-spacingPanel,0);
 		//repeat achievement
-		_getData.transform.Find("ButtonSelect").GetComponent<UISprite>().color = repeatRewardPanelColor;
+		_panel.transform.Find("ButtonSelect").GetComponent<UISprite>().color = repeatRewardPanelColor;
 		
 		if(amountPanel % 2 >0){
-			_getData.transform.Find("ButtonSelect").GetComponent<UISprite>().color *= 1.2f;
+			_panel.transform.Find("ButtonSelect").GetComponent<UISprite>().color *= 1.2f;
 		}
 		
-		_getData.SendMessage("SetRewardManager",(this.gameObject),SendMessageOptions.DontRequireReceiver);
-		_getData.SendMessage("SetLanguageManager",languageManager,SendMessageOptions.DontRequireReceiver);
-		_getData.SendMessage("SetValue",_inData,SendMessageOptions.DontRequireReceiver);
+		_panel.SendMessage("SetRewardManager",(this.gameObject),SendMessageOptions.DontRequireReceiver);
+		_panel.SendMessage("SetLanguageManager",languageManager,SendMessageOptions.DontRequireReceiver);
+		_panel.SendMessage("SetValue",_inData,SendMessageOptions.DontRequireReceiver);
 		//send reward data to popup
-		_getData.SendMessage("SetRewardData",rData,SendMessageOptions.DontRequireReceiver);
+		_panel.SendMessage("SetRewardData",rData,SendMessageOptions.DontRequireReceiver);
 	}
 
 	//this function for one repeat rewarad
@@ -485,7 +485,7 @@ public class RewardManager : MonoBehaviour {
 		perfectGame.GetComponent<UIButton>().enabled = false;
 		perfectGame.transform.Find("EffectReward").gameObject.SetActive(false);
 		
-		GameObject _effectGet = Instantiate(effectGetReward) as GameObject;
+		GameObject _effectGet = Instantiate(effectGetReward);
 		_effectGet.transform.parent = perfectGame.transform;
 		_effectGet.transform.localPosition = Vector3.zero;
 		_effectGet.transform.localScale = Vector3.one;
@@ -588,7 +588,7 @@ public class RewardManager : MonoBehaviour {
 			break;
 		case 6:
 			AddRewardData("wStone",10);
-			// Every AddRewardData overwrites tempType, so RefleshData would tween only the last
+			// Every AddRewardData overwrites lastRewardType, so RefleshData would tween only the last
 			// type. The extra tweens show the earlier types.
 			stageManager.SendMessage("RewardTween","wStone");
 			AddRewardData("fStone",10);
@@ -660,7 +660,7 @@ public class RewardManager : MonoBehaviour {
 	
 	//for fly number
 	void GetRewardEffect(Vector3 v){
-		GameObject _eff = Instantiate(effectGetReward) as GameObject;
+		GameObject _eff = Instantiate(effectGetReward);
 		_eff.transform.localPosition = v;
 		_eff.transform.localScale = Vector3.one;
 	}
@@ -832,7 +832,7 @@ public class RewardManager : MonoBehaviour {
 			AddRewardData("gem",5000);
 		}
 		
-		GameObject _eff = Instantiate(effectGetReward) as GameObject;
+		GameObject _eff = Instantiate(effectGetReward);
 		_eff.transform.parent = _rewardData.parent;
 		Vector3 _posEff = new Vector3(_rewardData.transform.Find(timeReward[_no-1].rewardType).transform.localPosition.x,_rewardData.transform.localPosition.y,0);
 		_eff.transform.localPosition = _posEff;
@@ -898,7 +898,7 @@ public class RewardManager : MonoBehaviour {
 	void AddRewardData(string type, int value){
 		int _addSum = 0;
 		// Remembered so RefleshData can tween the last type paid.
-		tempType = type;
+		lastRewardType = type;
 
 		switch(type){
 		case "gem":
@@ -942,9 +942,7 @@ public class RewardManager : MonoBehaviour {
 		System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
 		byte[] key =  md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
-		string _data = SecurityPlayerPrefs.GetString(index,key);
-		
-		return _data;
+		return SecurityPlayerPrefs.GetString(index,key);
 	}
 	
 	void SetData(string index, string value){

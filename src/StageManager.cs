@@ -289,8 +289,7 @@ public class StageManager : MonoBehaviour {
 		currentDate = System.DateTime.Now;
 		string saveTime = PlayerPrefs.GetString("countdownInfinityMode");
 		// The key must hold a DateTime.ToBinary value written as a decimal string.
-		long temp = Convert.ToInt64(saveTime);
-		beforeDate = DateTime.FromBinary(temp);
+		beforeDate = DateTime.FromBinary(Convert.ToInt64(saveTime));
 		
 		differenceDate = currentDate.Subtract(beforeDate);
 		// Lives refill to 5 only after a full 24 hours, and the window then restarts from now.
@@ -329,7 +328,7 @@ public class StageManager : MonoBehaviour {
 			
 			CheckInfinityMode();
 		}else{
-			// The gap is always under a day, so hours, minutes and seconds are enough. Example:
+			// The time left is always under a day, so hours, minutes and seconds are enough. Example:
 			// "03:05:09".
 			TimeSpan differenceTime = beforeDate.AddDays(1).Subtract(currentDate);
 			string countTime = string.Format("{0:D2}:{1:D2}:{2:D2}", differenceTime.Hours, differenceTime.Minutes, differenceTime.Seconds);
@@ -383,12 +382,12 @@ public class StageManager : MonoBehaviour {
 		ts.GetComponent<TweenScale>().enabled = true;
 		ts.GetComponent<TweenScale>().PlayForward();	
 		
-		GameObject a = Instantiate(effectAddAsset);
-		a.transform.parent = ts.parent.transform;
-		a.transform.localScale = Vector3.one;
-		a.transform.localPosition = Vector3.zero;
+		GameObject effect = Instantiate(effectAddAsset);
+		effect.transform.parent = ts.parent.transform;
+		effect.transform.localScale = Vector3.one;
+		effect.transform.localPosition = Vector3.zero;
 		
-		a.transform.Find("glowTexture").gameObject.GetComponent<UITexture>().color = co;
+		effect.transform.Find("glowTexture").gameObject.GetComponent<UITexture>().color = co;
 	}
 	void ButtonOnAchievement(){
 		buttonAchievement.isEnabled = true;
@@ -433,8 +432,8 @@ public class StageManager : MonoBehaviour {
 		
 		//page control
 		if(changePage){
-			// Each frame closes 7*dt of the remaining gap. SetStage runs one second later, when
-			// only about e^-7 (roughly 0.1%) of the gap is left, and the stage labels are
+			// Each frame closes 7*dt of the remaining distance. SetStage runs one second later, when
+			// only about e^-7 (roughly 0.1%) of the distance is left, and the stage labels are
 			// projected from that position.
 			thisTransform.position = Vector3.Lerp(thisTransform.position, toPosition, Time.deltaTime * 7.0f);
 			
@@ -465,8 +464,8 @@ public class StageManager : MonoBehaviour {
 		}
 		
 		if(meteorForReward.activeSelf){
-			Vector3 objectWorldPos = Camera.main.WorldToScreenPoint(meteorForReward.transform.position);
-			buttonForMeteorReward.transform.localPosition = CorrectScreenPos(objectWorldPos);
+			Vector3 objectScreenPos = Camera.main.WorldToScreenPoint(meteorForReward.transform.position);
+			buttonForMeteorReward.transform.localPosition = CorrectScreenPos(objectScreenPos);
 		}
 	}
 	
@@ -559,7 +558,7 @@ public class StageManager : MonoBehaviour {
 		//bonus game (success)
 		//nothing
 		break;
-		case 4:
+		case (int)GAME_STATUS.ENDLELSS:
 		//after clear level 'Infinity Mode'
 			if(ProjectData.newRecordInfinity){
 				gpgManager.SendMessage("ReportAllScore",4,SendMessageOptions.DontRequireReceiver);
@@ -595,11 +594,11 @@ public class StageManager : MonoBehaviour {
 		for(int i=0; i<consteletion.Length; i++){
 			// Constellation i is placed at (40i, -100i). This transform is moved by (-40, 100) per
 			// page, so the selected constellation lands where the first one starts.
-			GameObject newStageConsteletion = (GameObject)Instantiate(consteletion[i].consteletionObject,Vector3.zero,Quaternion.identity);
+			GameObject newStageConsteletion = Instantiate(consteletion[i].consteletionObject,Vector3.zero,Quaternion.identity);
 			newStageConsteletion.transform.parent = thisTransform;
 			newStageConsteletion.transform.localPosition = new Vector3(i * 40,i * -100,0);
 			
-			_pageMark[i] = (GameObject)Instantiate(pageMark);
+			_pageMark[i] = Instantiate(pageMark);
 			_pageMark[i].transform.parent = pageMarkGroup.transform;
 			_pageMark[i].transform.localScale = new Vector3(1F , 1F, 1F);
 			_pageMark[i].transform.localPosition = new Vector3(pageMarkInterval * i,0F,0F);
@@ -617,8 +616,8 @@ public class StageManager : MonoBehaviour {
 	}
 	void SetStage(){		
 		// Constellation object names must contain '_', with the display name after the first one.
-		string[] accellation = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
-		labelConsteletionName.text = accellation[1];
+		string[] nameParts = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
+		labelConsteletionName.text = nameParts[1];
 		
 		stageObject = new GameObject[consteletion[ProjectData.selectConstellation - 1].amountStage];
 		stageInfo = new GameObject[consteletion[ProjectData.selectConstellation - 1].amountStage];
@@ -632,8 +631,8 @@ public class StageManager : MonoBehaviour {
 			stageInfo[i].transform.parent = stageGroup.transform;
 			stageInfo[i].transform.localScale = Vector3.one;
 			
-			Vector3 objectWorldPos = Camera.main.WorldToScreenPoint(stageObject[i].transform.position);
-			stageInfo[i].transform.localPosition = CorrectScreenPos(objectWorldPos);
+			Vector3 objectScreenPos = Camera.main.WorldToScreenPoint(stageObject[i].transform.position);
+			stageInfo[i].transform.localPosition = CorrectScreenPos(objectScreenPos);
 			
 			string recordDisplay = "STAGE " + ProjectData.selectConstellation.ToString() + "-" + (i + 1).ToString();
 			stageInfo[i].transform.Find("stageName").gameObject.GetComponent<UILabel>().text = recordDisplay;
@@ -653,7 +652,7 @@ public class StageManager : MonoBehaviour {
 				string[] stageRecord = PlayerPrefs.GetString(recordDisplay).Split('&');
 				string destroyRatio = stageRecord[6];
 				int score = Convert.ToInt32(stageRecord[1]);
-				int starA = Convert.ToInt16(stageRecord[5]);
+				int rewardOption = Convert.ToInt16(stageRecord[5]);
 			
 				//destroy ratio
 				stageInfo[i].transform.Find("destroyRatio").gameObject.SetActive(true);
@@ -678,15 +677,15 @@ public class StageManager : MonoBehaviour {
 				//reward option
 				//reward
 				stageInfo[i].transform.Find(rewardType).gameObject.SetActive(false);
-				// Field 5, read into starA here, is the reward status. 0 shows the reward greyed
+				// Field 5 is the reward status. 0 shows the reward greyed
 				// out with a glow, 1 offers the claim button, and 2 hides the reward.
-				if(starA == 0){
+				if(rewardOption == 0){
 					//알별1개임
 					stageInfo[i].transform.Find(rewardType).gameObject.SetActive(true);
 					stageInfo[i].transform.Find(rewardType).gameObject.transform.localPosition = new Vector3(62,0,0);
 					stageInfo[i].transform.Find(rewardType).gameObject.GetComponent<UISprite>().color = rewardDisableColor;
 					stageInfo[i].transform.Find("glow").gameObject.SetActive(true);
-				}else if(starA == 1){
+				}else if(rewardOption == 1){
 					//알별3개임
 					stageInfo[i].transform.Find(rewardType).gameObject.SetActive(true);
 					stageInfo[i].transform.Find(rewardType).gameObject.transform.localPosition = new Vector3(-38,0,0);
@@ -763,14 +762,14 @@ public class StageManager : MonoBehaviour {
 		// The key bytes come from an MD5 hash of a fixed string. They must match whatever wrote
 		// the "rc" values.
 		MD5 md5 = new MD5CryptoServiceProvider();
-	    byte[] something = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+	    byte[] key = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 	     
 		int parseConstellation = ProjectData.selectConstellation - 1;
     	// One key per constellation by zero-based index, so "rc0" is the first constellation.
     	string keyName = "rc" +  parseConstellation.ToString();
-		string xackValue = SecurityPlayerPrefs.GetString(keyName,something);
+		string claimedFlag = SecurityPlayerPrefs.GetString(keyName,key);
 		
-		string[] accellation = consteletion[parseConstellation].consteletionObject.name.Split('_');
+		string[] nameParts = consteletion[parseConstellation].consteletionObject.name.Split('_');
 		
 		int star = 0;
 		for(int i=0; i<consteletion[parseConstellation].amountStage; i++){
@@ -787,7 +786,7 @@ public class StageManager : MonoBehaviour {
 					star += 1;
 				}
 			}
-			string constellationRewardInfo = accellation[1] + "&" + star.ToString() + "&" + (consteletion[parseConstellation].amountStage * 3).ToString() + "&" + xackValue;
+			string constellationRewardInfo = nameParts[1] + "&" + star.ToString() + "&" + (consteletion[parseConstellation].amountStage * 3).ToString() + "&" + claimedFlag;
 			// Sent once per stage with a running total, so the last message carries the full
 			// count. Example: 10 stages with 17 flags earned ends with "name&17&30&value".
 			rewardManager.SendMessage("SetConstellationReward",constellationRewardInfo,SendMessageOptions.DontRequireReceiver);
@@ -813,8 +812,8 @@ public class StageManager : MonoBehaviour {
 			
 			ProjectData.selectConstellation++;
 			
-			string[] accellation = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
-			labelConsteletionName.text = accellation[1];
+			string[] nameParts = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
+			labelConsteletionName.text = nameParts[1];
 			
 			if(ProjectData.selectConstellation == ProjectData.currentConstellation){
 				ProjectData.selectStage = ProjectData.currentStage;
@@ -857,8 +856,8 @@ public class StageManager : MonoBehaviour {
 			ProjectData.selectStage = 1;
 			ProjectData.selectConstellation--;
 			
-			string[] accellation = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
-			labelConsteletionName.text = accellation[1];
+			string[] nameParts = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
+			labelConsteletionName.text = nameParts[1];
 			
 			toPosition = new Vector3((ProjectData.selectConstellation - 1) * -40,(ProjectData.selectConstellation - 1) * 100,0);
 			
@@ -890,8 +889,8 @@ public class StageManager : MonoBehaviour {
 		
 		ProjectData.selectConstellation = ProjectData.currentConstellation;
 		
-		string[] accellation = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
-		labelConsteletionName.text = accellation[1];
+		string[] nameParts = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
+		labelConsteletionName.text = nameParts[1];
 		
 		if(ProjectData.selectConstellation == ProjectData.currentConstellation){
 			ProjectData.selectStage = ProjectData.currentStage;
@@ -958,18 +957,18 @@ public class StageManager : MonoBehaviour {
 	//as close as possible to where you clicked is called
 	public void SelectStage(){
 		int sel = -1;
-		Vector3 pos ;
-		float min;
+		Vector3 offset ;
+		float distance;
 		
 		Vector3 screenClickPos = new Vector3(fp.x,fp.y,0f);
 		Vector3 localClickPos = CorrectScreenPos(screenClickPos);
 		
 		for(int i=0; i<consteletion[ProjectData.selectConstellation - 1].amountStage; i++){
-			pos = stageInfo[i].transform.localPosition - localClickPos;
-			min = pos.magnitude;
+			offset = stageInfo[i].transform.localPosition - localClickPos;
+			distance = offset.magnitude;
 			
 			// Any label within 80 UI units counts. When several qualify, the highest index wins.
-			if(min < 80){
+			if(distance < 80){
 				sel = i;
 			}
 		}
@@ -1101,8 +1100,8 @@ public class StageManager : MonoBehaviour {
 				rewardType = reward[0];
 				rewardAmount = reward[1];
 			}
-			string beforeSendingInfo = rewardType + "&" + rewardAmount;
-			rewardManager.SendMessage("GetRewardForStar",beforeSendingInfo,SendMessageOptions.DontRequireReceiver);
+			string rewardInfo = rewardType + "&" + rewardAmount;
+			rewardManager.SendMessage("GetRewardForStar",rewardInfo,SendMessageOptions.DontRequireReceiver);
 			
 			string[] stageRecord = PlayerPrefs.GetString(stageName).Split('&');
 			// Rewrites only field 5 to "2", so SetStage hides the reward from now on and it cannot
@@ -1123,9 +1122,9 @@ public class StageManager : MonoBehaviour {
 		cashMobUi.SetActive(false);
 		
 		MD5 md5 = new MD5CryptoServiceProvider();
-	    byte[] something = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+	    byte[] key = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 	    // The status is persisted before it is acted on.
-	    SecurityPlayerPrefs.SetString("statusForCashMob",ProjectData.statusCashMob.ToString(),something);
+	    SecurityPlayerPrefs.SetString("statusForCashMob",ProjectData.statusCashMob.ToString(),key);
 		
 		// 0 shows the target, -1 pays the reward and resets, -2 resets, and any other value leaves
 		// the indicator hidden.
@@ -1160,11 +1159,11 @@ public class StageManager : MonoBehaviour {
 	
 	void ResetCashMob(){
 		MD5 md5 = new MD5CryptoServiceProvider();
-	    byte[] something = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
+	    byte[] key = md5.ComputeHash(Encoding.UTF8.GetBytes("SECURITY_KEY_PLACEHOLDER"));
 		
 		//폭탄 나오는 확률설정
 		ProjectData.statusCashMob = ProjectData.intervalCashMob;
-		SecurityPlayerPrefs.SetString("statusForCashMob",ProjectData.statusCashMob.ToString(),something);
+		SecurityPlayerPrefs.SetString("statusForCashMob",ProjectData.statusCashMob.ToString(),key);
 			
 		ProjectData.cashMobConstellationNo = 0;
 		ProjectData.cashMobStageNo = 0;
@@ -1190,8 +1189,8 @@ public class StageManager : MonoBehaviour {
 			string parseStage = "stage" + ProjectData.cashMobStageNo.ToString();
 			GameObject targetStage = consteletion[ProjectData.cashMobConstellationNo - 1].consteletionObject.transform.Find(parseStage).gameObject;
 
-			Vector3 objectWorldPos = Camera.main.WorldToScreenPoint(targetStage.transform.position);
-			cashMobUi.transform.localPosition = CorrectScreenPos(objectWorldPos);
+			Vector3 objectScreenPos = Camera.main.WorldToScreenPoint(targetStage.transform.position);
+			cashMobUi.transform.localPosition = CorrectScreenPos(objectScreenPos);
 			cashMobUi.transform.Find("leftArrow").gameObject.SetActive(false);
 			cashMobUi.transform.Find("rightArrow").gameObject.SetActive(false);
 			cashMobUi.transform.Find("buttonGotoCashMob").gameObject.SetActive(false);
@@ -1210,9 +1209,9 @@ public class StageManager : MonoBehaviour {
 		
 		ProjectData.selectConstellation = ProjectData.cashMobConstellationNo;
 		
-		string[] accellation = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
+		string[] nameParts = consteletion[ProjectData.selectConstellation-1].consteletionObject.name.Split('_');
 		
-		labelConsteletionName.text = accellation[1];
+		labelConsteletionName.text = nameParts[1];
 		
 		if(ProjectData.selectConstellation == ProjectData.currentConstellation){
 			ProjectData.selectStage = ProjectData.currentStage;
@@ -1256,7 +1255,7 @@ public class StageManager : MonoBehaviour {
 		buttonForMeteorReward.SetActive(true);
 	}
 	public void PopupOpenMeteroReward(){
-		GameObject newEffect = Instantiate(effectExplosionMeteor,meteorForReward.transform.position,Quaternion.identity) as GameObject;
+		Instantiate(effectExplosionMeteor,meteorForReward.transform.position,Quaternion.identity);
 		
 		meteorForReward.SetActive(false);
 		buttonForMeteorReward.SetActive(false);
@@ -1287,8 +1286,8 @@ public class StageManager : MonoBehaviour {
 	}
 	public void GetMeteorReward(){
 		// The format is "type&amount&flag": 0 for a normal claim, 1 when the claim follows an ad.
-		string passtype = meteorRewardType + "&" + meteorRewardAmount.ToString() + "&" + "0";
-		rewardManager.SendMessage("GetReward",passtype,SendMessageOptions.DontRequireReceiver);
+		string rewardInfo = meteorRewardType + "&" + meteorRewardAmount.ToString() + "&" + "0";
+		rewardManager.SendMessage("GetReward",rewardInfo,SendMessageOptions.DontRequireReceiver);
 		rewardManager.SendMessage("GetRewardEffect",popupMeteorReward.transform.localPosition,SendMessageOptions.DontRequireReceiver);
 		
 		PopupCloseMeteorReward();
@@ -1375,8 +1374,8 @@ public class StageManager : MonoBehaviour {
 			CompleteRandomReward();
 		}else if(videoRewardType == 2){
 			// Watching the ad doubles the amount, so 10 becomes 20.
-			string passtype = meteorRewardType + "&" + (meteorRewardAmount * 2).ToString() + "&" + "1";
-			rewardManager.SendMessage("GetReward",passtype,SendMessageOptions.DontRequireReceiver);
+			string rewardInfo = meteorRewardType + "&" + (meteorRewardAmount * 2).ToString() + "&" + "1";
+			rewardManager.SendMessage("GetReward",rewardInfo,SendMessageOptions.DontRequireReceiver);
 			rewardManager.SendMessage("GetRewardEffect",popupMeteorReward.transform.localPosition,SendMessageOptions.DontRequireReceiver);
 		}
 	}
@@ -1418,8 +1417,8 @@ public class StageManager : MonoBehaviour {
 		stageSelectionFighter.SetActive(true);
 		bonusGameObject.SetActive(true);
 		
-		Vector3 objectWorldPos = Camera.main.WorldToScreenPoint(bonusGameObject.transform.position);
-		stageSelectionUi.transform.localPosition = CorrectScreenPos(objectWorldPos);
+		Vector3 objectScreenPos = Camera.main.WorldToScreenPoint(bonusGameObject.transform.position);
+		stageSelectionUi.transform.localPosition = CorrectScreenPos(objectScreenPos);
 		
 		selectionFighterToPos = stageSelectionUi.transform.localPosition;
 		
@@ -1440,7 +1439,7 @@ public class StageManager : MonoBehaviour {
 	인피니티 모드
 	*/
 	public void GameStartUnlimited(){
-		ProjectData.currentStatus = 4;
+		ProjectData.currentStatus = (int)GAME_STATUS.ENDLELSS;
 		ProjectData.beforeScore = ProjectData.highScoreInfinity;
 		popupUnlimitedGame.transform.Find("panelFrame").gameObject.GetComponent<TweenAlpha>().enabled = true;
 		
@@ -1520,7 +1519,7 @@ public class StageManager : MonoBehaviour {
 		popupUnlimitedGame.transform.Find("lbHighScore").gameObject.GetComponent<UILabel>().text = ProjectData.highScoreInfinity.ToString("n0");
 		popupUnlimitedGame.transform.Find("lbLastChallengeDate").gameObject.GetComponent<UILabel>().text = ProjectData.dateInfinity;
 		
-		// Example: 125.4 seconds gives 2 minutes and 5 seconds, shown as "02:05".
+		// Example: 125 seconds gives 2 minutes and 5 seconds, shown as "02:05".
 		float getMin = Mathf.Floor (ProjectData.playTimeInfinity / 60);
 	    float getSec = Mathf.RoundToInt(ProjectData.playTimeInfinity % 60);
 		string getTimeInfinity = string.Format("{0:00}", getMin) + ":" + string.Format("{0:00}", getSec);
