@@ -73,7 +73,7 @@ public class FighterMain : MonoBehaviour
             for (int x = 0; x < amountBullet; x++)
             {
                 GameObject b; // create an object to hold each bullet within the list.
-                b = Instantiate(bullet) as GameObject; // crates the bullet prefab gameobject.
+                b = Instantiate(bullet); // crates the bullet prefab gameobject.
                 if (nullBulletEffect)
                 {
                     // Needs a BulletObjectFull on the prefab when nullBulletEffect is set.
@@ -132,7 +132,7 @@ public class FighterMain : MonoBehaviour
             playerController.SendMessage("HitFighter", SendMessageOptions.DontRequireReceiver);
             // Message Recieved by PlayerController.cs
 
-            GameObject dEffect = Instantiate(damageEffect, thisTransform.position, thisTransform.rotation) as GameObject;
+            GameObject dEffect = Instantiate(damageEffect, thisTransform.position, thisTransform.rotation);
             dEffect.transform.parent = thisTransform;
             // The glow is switched on here but not switched off in FinishHit.
             damageGlow.SetActive(true);

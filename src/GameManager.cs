@@ -421,7 +421,7 @@ public class GameManager : MonoBehaviour
 		_inventoryFighter = new GameObject[amountTakenFighter];
 		for (int i=0; i < amountTakenFighter; i++)
 		{
-			_inventoryFighter[i] = Instantiate(inventoryFighter) as GameObject;
+			_inventoryFighter[i] = Instantiate(inventoryFighter);
 			_inventoryFighter[i].transform.parent = inventoryFighter.transform.parent.transform;
 			_inventoryFighter[i].transform.localScale = inventoryFighter.transform.localScale;
 			float x = (i%6)*140;

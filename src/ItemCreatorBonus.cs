@@ -24,7 +24,7 @@ public class ItemCreatorBonus : MonoBehaviour {
 		// rangePosX is 20.
 		float posX = Random.Range(-(rangePosX+5), (rangePosX+5));
 		Vector3 createPos = new Vector3(posX, 0,100);
-		GameObject obj = Instantiate(enemyMeteor, createPos, thisTransform.rotation) as GameObject;
+		GameObject obj = Instantiate(enemyMeteor, createPos, thisTransform.rotation);
 		obj.transform.localScale *= 0.7f;
 		
 		float delay = Random.Range(0.2f, 1.2f);
@@ -101,7 +101,7 @@ public class ItemCreatorBonus : MonoBehaviour {
 				amountGem--;
 				float offsetX = Random.Range(-1f ,1f);
 				Vector3 createPos = new Vector3(this.createPos.position.x + offsetX, this.createPos.position.y, this.createPos.position.z);
-				GameObject obj = Instantiate(itemBonusGem, createPos, Quaternion.identity) as GameObject;
+				GameObject obj = Instantiate(itemBonusGem, createPos, Quaternion.identity);
 			}
 			// Random.Range accepts reversed bounds, so the delay lies between half a tick and a
 			// full tick.
@@ -132,7 +132,7 @@ public class ItemCreatorBonus : MonoBehaviour {
 		// above zero.
 		amountWingmanStone--;
 		
-		GameObject go_item = Instantiate(itemBonusWingmanStone, createPos, thisTransform.localRotation) as GameObject;
+		GameObject go_item = Instantiate(itemBonusWingmanStone, createPos, thisTransform.localRotation);
 		
 		// A negative speed reverses Item's -Z drift, sending the stone along +Z; looping and glow
 		// are turned off for the bonus version.
@@ -155,7 +155,7 @@ public class ItemCreatorBonus : MonoBehaviour {
 		Vector3 createPos = new Vector3(this.createPos.position.x + offsetX, this.createPos.position.y, this.createPos.position.z);
 		amountFighterStone--;
 
-		GameObject go_item = Instantiate(itemBonusFighterStone, createPos, thisTransform.localRotation) as GameObject;
+		GameObject go_item = Instantiate(itemBonusFighterStone, createPos, thisTransform.localRotation);
 		
 		go_item.GetComponent<Item>().speed = -30;
 		go_item.GetComponent<ParticleSystem>().loop = false;

@@ -68,19 +68,19 @@ public class ItemManager : MonoBehaviour {
 		switch (Random.Range(0,5)) 
 		{
 		    case 0:
-				GameObject obj = Instantiate (itemWeapon, createPos, Quaternion.identity) as GameObject;
+				GameObject obj = Instantiate (itemWeapon, createPos, Quaternion.identity);
 				break;
 		    case 1:
-				obj = Instantiate (itemShield, createPos, Quaternion.identity) as GameObject;
+				obj = Instantiate (itemShield, createPos, Quaternion.identity);
 				break;
 			case 2:
-				obj = Instantiate (itemInvincible, createPos, Quaternion.identity) as GameObject;
+				obj = Instantiate (itemInvincible, createPos, Quaternion.identity);
 				break;
 			case 3:
-				obj = Instantiate (itemChargeBomb, createPos, Quaternion.identity) as GameObject;
+				obj = Instantiate (itemChargeBomb, createPos, Quaternion.identity);
 				break;
 			case 4:
-				obj = Instantiate (itemStopEnemy, createPos, Quaternion.identity) as GameObject;
+				obj = Instantiate (itemStopEnemy, createPos, Quaternion.identity);
 				break;
 		}
 	}
@@ -88,7 +88,7 @@ public class ItemManager : MonoBehaviour {
 	void CreateWeapon () 
 	{
 		Vector3 createPos = new Vector3(Random.Range(-createRangeX,createRangeX), 0, 65);
-		GameObject obj = Instantiate (itemWeapon, createPos, Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate (itemWeapon, createPos, Quaternion.identity);
 		
 		if(ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
 		{
@@ -111,7 +111,7 @@ public class ItemManager : MonoBehaviour {
 	void CreateShield () 
 	{
 		Vector3 createPos = new Vector3(Random.Range(-createRangeX,createRangeX), 0, 65);
-		GameObject obj = Instantiate (itemShield, createPos, Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate (itemShield, createPos, Quaternion.identity);
 		
 		if(ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
 		{
@@ -133,7 +133,7 @@ public class ItemManager : MonoBehaviour {
 		if(ProjectData.createWingmanItem && wingmanCreate)
 		{
 			Vector3 createPos = new Vector3(Random.Range(-createRangeX,createRangeX), 0, 65);
-			GameObject obj = Instantiate (itemWingman, createPos, Quaternion.identity) as GameObject;
+			GameObject obj = Instantiate (itemWingman, createPos, Quaternion.identity);
 		}
 		
 		if(ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
@@ -158,7 +158,7 @@ public class ItemManager : MonoBehaviour {
 	void CreateInvincible () 
 	{
 		Vector3 createPos = new Vector3(Random.Range(-createRangeX,createRangeX), 0, 65);
-		GameObject obj = Instantiate (itemInvincible, createPos, Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate (itemInvincible, createPos, Quaternion.identity);
 		
 		if(ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
 		{
@@ -173,7 +173,7 @@ public class ItemManager : MonoBehaviour {
 	void CreateChargeBomb () 
 	{
 		Vector3 createPos = new Vector3(Random.Range(-createRangeX,createRangeX), 0, 65);
-		GameObject obj = Instantiate (itemChargeBomb, createPos, Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate (itemChargeBomb, createPos, Quaternion.identity);
 		
 		if(ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
 		{
@@ -188,7 +188,7 @@ public class ItemManager : MonoBehaviour {
 	void CreateStopEnemy () 
 	{
 		Vector3 createPos = new Vector3(Random.Range(-createRangeX,createRangeX), 0, 65);
-		GameObject obj = Instantiate (itemStopEnemy, createPos, Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate (itemStopEnemy, createPos, Quaternion.identity);
 		
 		if(ProjectData.currentStatus == (int)GAME_STATUS.ENDLELSS)
 		{
@@ -205,7 +205,7 @@ public class ItemManager : MonoBehaviour {
 		if(ProjectData._fighterLife < 3)
 		{
 			Vector3 createPos = new Vector3(Random.Range(-createRangeX,createRangeX), 0, 65);
-			GameObject obj = Instantiate (itemLife, createPos, Quaternion.identity) as GameObject;
+			GameObject obj = Instantiate (itemLife, createPos, Quaternion.identity);
 		}
 		else
 		{

@@ -394,7 +394,7 @@ public class PlayerController : MonoBehaviour {
 						} else {
 							// The bonus stage charges the gauge but never spawns the united weapon.
 							if (ProjectData.currentStatus != 3) {
-								GameObject newBomb = Instantiate (playerData.GetComponent<PlayerData> ().weaponUnited [ProjectData.fighterSelect - 1].weaponObject, fighterTransform.localPosition, Quaternion.identity) as GameObject;
+								GameObject newBomb = Instantiate (playerData.GetComponent<PlayerData> ().weaponUnited [ProjectData.fighterSelect - 1].weaponObject, fighterTransform.localPosition, Quaternion.identity);
 
 								if (soundPlay) {
 									SoundManager.instanceSoundManager.weaponAudio.Play ();
@@ -532,14 +532,14 @@ public class PlayerController : MonoBehaviour {
 	void SetFighter() {
 
 		// Fighterのカット生成
-		_fighterMain = Instantiate (fighterMain) as GameObject;
+		_fighterMain = Instantiate (fighterMain);
 		_fighterMain.transform.parent = transform;
 		_fighterMain.transform.localPosition = Vector3.zero;
 		_fighterMain.SendMessage ("SetPlayerController", gameObject);
 
 		// ステータスに応じて機体カットの選択と追加			
 		if (ProjectData.currentStatus != 3) {
-			currentFighter = Instantiate (playerData.GetComponent<PlayerData> ().fighter [ProjectData.fighterSelect - 1], _fighterMain.transform.position, playerData.GetComponent<PlayerData> ().fighter [ProjectData.fighterSelect - 1].transform.rotation) as GameObject;
+			currentFighter = Instantiate (playerData.GetComponent<PlayerData> ().fighter [ProjectData.fighterSelect - 1], _fighterMain.transform.position, playerData.GetComponent<PlayerData> ().fighter [ProjectData.fighterSelect - 1].transform.rotation);
 
 			// ここで初回レンタル処理の場合はステータスを書き換えを行う
 			if (ProjectData.fighterLevel [ProjectData.fighterSelect - 1] < 1) {
@@ -577,7 +577,7 @@ public class PlayerController : MonoBehaviour {
 			if (ProjectData._fighterDefensive > 0) {
 				// The shield is only created when the fighter starts with some defence. Otherwise
 				// it can appear later through AddDefensiveShield.
-				defensiveShield = Instantiate (defensiveShieldPrefab, fighterMain.transform.position, Quaternion.identity) as GameObject;
+				defensiveShield = Instantiate (defensiveShieldPrefab, fighterMain.transform.position, Quaternion.identity);
 				defensiveShield.transform.parent = _fighterMain.transform;
 				defensiveShield.transform.localPosition = Vector3.zero;
 				defensiveShield.SendMessage ("SetPlayerController", gameObject, SendMessageOptions.DontRequireReceiver);
@@ -587,7 +587,7 @@ public class PlayerController : MonoBehaviour {
 		} else {
 			// The bonus stage always shows the first fighter model, laid flat, and sets up no guns,
 			// bombs or shield.
-			currentFighter = Instantiate (playerData.GetComponent<PlayerData> ().fighter [0], _fighterMain.transform.position, playerData.GetComponent<PlayerData> ().fighter [ProjectData.fighterSelect - 1].transform.rotation) as GameObject;
+			currentFighter = Instantiate (playerData.GetComponent<PlayerData> ().fighter [0], _fighterMain.transform.position, playerData.GetComponent<PlayerData> ().fighter [ProjectData.fighterSelect - 1].transform.rotation);
 			currentFighter.transform.localRotation = Quaternion.Euler (-90F, 0F, 0F);
 		}
 
@@ -676,7 +676,7 @@ public class PlayerController : MonoBehaviour {
 			
 			currentWingman = new GameObject[maxWingman];
 			for (int i=0; i<maxWingman; i++) {
-				currentWingman [i] = Instantiate (playerData.GetComponent<PlayerData> ().wingman [wingmanNo].wingmanObject, wingmanPosition [i], fighterTransform.rotation) as GameObject;
+				currentWingman [i] = Instantiate (playerData.GetComponent<PlayerData> ().wingman [wingmanNo].wingmanObject, wingmanPosition [i], fighterTransform.rotation);
 				currentWingman [i].transform.parent = gameObject.transform;
 				currentWingman [i].transform.localPosition = wingmanPosition [i];
 				// Type 0 marks a formation ship and type 1 a tracking ship. HitWingman uses the
@@ -701,7 +701,7 @@ public class PlayerController : MonoBehaviour {
 
 			currentTrackingWingman = new GameObject[maxTrackingWingman];
 			for (int i=0; i<maxTrackingWingman; i++) {
-				currentTrackingWingman [i] = Instantiate (playerData.GetComponent<PlayerData> ().wingman [wingmanNo].wingmanObject, trackingWingmanPos [i], fighterTransform.rotation) as GameObject;
+				currentTrackingWingman [i] = Instantiate (playerData.GetComponent<PlayerData> ().wingman [wingmanNo].wingmanObject, trackingWingmanPos [i], fighterTransform.rotation);
 				currentTrackingWingman [i].transform.parent = gameObject.transform;
 				currentTrackingWingman [i].transform.localPosition = trackingWingmanPos[i];
 				currentTrackingWingman [i].SendMessage ("SetWingmanNo", i, SendMessageOptions.DontRequireReceiver);
@@ -717,7 +717,7 @@ public class PlayerController : MonoBehaviour {
 				currentTrackingWingman [i].SendMessage ("StartFire", SendMessageOptions.DontRequireReceiver);
 			}
 
-			_unitedMark = Instantiate (playerData.GetComponent<PlayerData> ().weaponUnited [ProjectData.fighterSelect - 1].markObject, fighterTransform.position, fighterTransform.rotation) as GameObject;
+			_unitedMark = Instantiate (playerData.GetComponent<PlayerData> ().weaponUnited [ProjectData.fighterSelect - 1].markObject, fighterTransform.position, fighterTransform.rotation);
 			_unitedMark.transform.parent = fighterTransform;
 			// The united mark rides on the fighter, hidden until the united state.
 			_unitedMark.SetActive (false);
@@ -1285,16 +1285,16 @@ public class PlayerController : MonoBehaviour {
 
 	void FireInvincibleMissile() {
 		if (_fighterMain) {
-			GameObject missile = Instantiate(invincibleMissile, _fighterMain.transform.position, _fighterMain.transform.rotation) as GameObject;
+			GameObject missile = Instantiate(invincibleMissile, _fighterMain.transform.position, _fighterMain.transform.rotation);
 		}
 		for (int i=0; i<maxWingman; i++) {
 			if (currentWingman [i].activeSelf) {
-				GameObject missile = Instantiate(invincibleMissile, currentWingman[i].transform.position, _fighterMain.transform.rotation) as GameObject;
+				GameObject missile = Instantiate(invincibleMissile, currentWingman[i].transform.position, _fighterMain.transform.rotation);
 			}
 		}
 		for (int i=0; i<maxTrackingWingman; i++) {
 			if (currentTrackingWingman [i].activeSelf) {
-				GameObject missile = Instantiate(invincibleMissile, currentTrackingWingman[i].transform.position, _fighterMain.transform.rotation) as GameObject;
+				GameObject missile = Instantiate(invincibleMissile, currentTrackingWingman[i].transform.position, _fighterMain.transform.rotation);
 			}
 		}	
 	}
@@ -1328,7 +1328,7 @@ public class PlayerController : MonoBehaviour {
 		if (defensiveShield == null) {
 			// A new shield starts at the item's share of the maximum. Example: 0.15 * 100 = 15.
 			ProjectData._fighterDefensive = (int)(maxDefensiveShield * ratio);
-			defensiveShield = Instantiate (defensiveShieldPrefab, fighterMain.transform.position, Quaternion.identity) as GameObject;
+			defensiveShield = Instantiate (defensiveShieldPrefab, fighterMain.transform.position, Quaternion.identity);
 			defensiveShield.transform.parent = _fighterMain.transform;
 			defensiveShield.transform.localPosition = Vector3.zero;
 			defensiveShield.SendMessage ("SetPlayerController", gameObject, SendMessageOptions.DontRequireReceiver);
@@ -1382,7 +1382,7 @@ public class PlayerController : MonoBehaviour {
 	}
 		
 	void GetStopEnemy() {
-		GameObject booom = Instantiate (weaponStopEnemy, fighterTransform.position,Quaternion.identity) as GameObject;
+		GameObject booom = Instantiate (weaponStopEnemy, fighterTransform.position,Quaternion.identity);
 	}
 
 	// ゲームオーバー
@@ -1391,7 +1391,7 @@ public class PlayerController : MonoBehaviour {
 		ReleaseTouchPad ();
 
 		// プレイヤー本体の爆発演出を表示
-		GameObject effObject = Instantiate (effectGameover, _fighterMain.transform.position, Quaternion.identity) as GameObject;
+		GameObject effObject = Instantiate (effectGameover, _fighterMain.transform.position, Quaternion.identity);
 
 		// 一度機体に追従させている親の関係を解除
 		gameObject.transform.position = fighterTransform.position;
@@ -1468,7 +1468,7 @@ public class PlayerController : MonoBehaviour {
 				if (ProjectData._fighterLife > 0) {				
 				// ボンム
 
-					GameObject newBomb = Instantiate (explosionWeapon, fighterTransform.position, fighterTransform.rotation) as GameObject;
+					GameObject newBomb = Instantiate (explosionWeapon, fighterTransform.position, fighterTransform.rotation);
 				}
 				// A fighter already lost drops no bomb: no sound, and it is not counted.
 				if (soundPlay && ProjectData._fighterLife > 0) {					
@@ -1488,7 +1488,7 @@ public class PlayerController : MonoBehaviour {
 			} else {
 				if (ProjectData._fighterLife > 0 && chargeBomb > 0.3F) {				
 					// たまってる分だけボンを出す
-					GameObject newBomb = Instantiate (explosionWeapon, fighterTransform.position, fighterTransform.rotation) as GameObject;
+					GameObject newBomb = Instantiate (explosionWeapon, fighterTransform.position, fighterTransform.rotation);
 					// 強制の調整と表示比率 少し長めに調整
 					float bombScale = chargeBomb * 0.8F;
 					newBomb.GetComponent<WeaponBomb> ().destoryTime *= bombScale;
@@ -1609,17 +1609,17 @@ public class PlayerController : MonoBehaviour {
 	}
 	void GameClearPosZero() {
 
-		GameObject excitedV = Instantiate (effectPlayerOutro, fighterTransform.position, fighterTransform.rotation) as GameObject;
+		GameObject excitedV = Instantiate (effectPlayerOutro, fighterTransform.position, fighterTransform.rotation);
 		excitedV.transform.parent = fighterTransform;
 		for (int i=0; i<maxWingman; i++) {
 			if (currentWingman [i].activeSelf) {
-				GameObject excitedW = Instantiate (effectPlayerOutro, currentWingman[i].transform.position, fighterTransform.rotation) as GameObject;
+				GameObject excitedW = Instantiate (effectPlayerOutro, currentWingman[i].transform.position, fighterTransform.rotation);
 				excitedW.transform.parent = currentWingman[i].transform;
 			}
 		}
 		for (int i=0; i<maxTrackingWingman; i++) {
 			if (currentTrackingWingman [i].activeSelf) {
-				GameObject excitedT = Instantiate (effectPlayerOutro, currentTrackingWingman[i].transform.position, fighterTransform.rotation) as GameObject;
+				GameObject excitedT = Instantiate (effectPlayerOutro, currentTrackingWingman[i].transform.position, fighterTransform.rotation);
 				excitedT.transform.parent = currentTrackingWingman[i].transform;
 			}
 		}

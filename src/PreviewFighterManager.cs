@@ -258,7 +258,7 @@ public class PreviewFighterManager : MonoBehaviour
             Destroy(currentFighter);
 		}
 
-        currentFighter = Instantiate(playerData.GetComponent<PlayerData>().fighter[ProjectData.fighterSelect - 1], fighterMain.transform.position, playerData.GetComponent<PlayerData>().fighter[ProjectData.fighterSelect - 1].transform.rotation) as GameObject;
+        currentFighter = Instantiate(playerData.GetComponent<PlayerData>().fighter[ProjectData.fighterSelect - 1], fighterMain.transform.position, playerData.GetComponent<PlayerData>().fighter[ProjectData.fighterSelect - 1].transform.rotation);
         
         currentFighter.transform.parent = fighterMain.transform;
 
@@ -354,7 +354,7 @@ public class PreviewFighterManager : MonoBehaviour
 		{
 			Destroy(defensiveShield);
 		}
-        currentFighter = Instantiate(playerData.GetComponent<PlayerData>().fighter[ProjectData.fighterSelect - 1], fighterMain.transform.position, playerData.GetComponent<PlayerData>().fighter[ProjectData.fighterSelect - 1].transform.rotation) as GameObject;
+        currentFighter = Instantiate(playerData.GetComponent<PlayerData>().fighter[ProjectData.fighterSelect - 1], fighterMain.transform.position, playerData.GetComponent<PlayerData>().fighter[ProjectData.fighterSelect - 1].transform.rotation);
 		
 		currentFighter.transform.parent = fighterMain.transform;
 		fighterMain.GetComponent<FighterMain>().nullBulletEffect = true;
@@ -378,14 +378,14 @@ public class PreviewFighterManager : MonoBehaviour
 
         yield return new WaitForSeconds(0.4f); 
                
-        _unitedMark = Instantiate(playerData.GetComponent<PlayerData>().weaponUnited[ProjectData.fighterSelect - 1].markObject, playerTransform.position, playerTransform.rotation) as GameObject;
+        _unitedMark = Instantiate(playerData.GetComponent<PlayerData>().weaponUnited[ProjectData.fighterSelect - 1].markObject, playerTransform.position, playerTransform.rotation);
         _unitedMark.transform.parent = playerTransform;
     }
 	
 	
 	void FireUnitedWeapon()
 	{
-        _uniteWeapon = Object.Instantiate(playerData.GetComponent<PlayerData>().weaponUnited[ProjectData.fighterSelect - 1].weaponObject, playerTransform.position, playerTransform.rotation) as GameObject;
+        _uniteWeapon = Object.Instantiate(playerData.GetComponent<PlayerData>().weaponUnited[ProjectData.fighterSelect - 1].weaponObject, playerTransform.position, playerTransform.rotation);
 
         if (ProjectData.optionSound == 1)
         {
@@ -394,7 +394,7 @@ public class PreviewFighterManager : MonoBehaviour
     }
 	void AddDefensiveShield()
 	{
-		defensiveShield = Instantiate(defensiveShieldPrefab, fighterMain.transform.position, Quaternion.identity) as GameObject;
+		defensiveShield = Instantiate(defensiveShieldPrefab, fighterMain.transform.position, Quaternion.identity);
         defensiveShield.transform.parent = fighterMain.transform;
         defensiveShield.transform.localPosition = Vector3.zero;
         // Shield value is the defensive level × 10, e.g. level 3 gives 30.
@@ -454,7 +454,7 @@ public class PreviewFighterManager : MonoBehaviour
 		currentWingman = new GameObject[amountWingman];
 		for(int i = 0;i < amountWingman;i++)
 		{
-			currentWingman[i] = Instantiate(playerData.GetComponent<PlayerData>().wingman[wingmanNo].wingmanObject, wingmanPosition[i], playerTransform.rotation) as GameObject;
+			currentWingman[i] = Instantiate(playerData.GetComponent<PlayerData>().wingman[wingmanNo].wingmanObject, wingmanPosition[i], playerTransform.rotation);
 			currentWingman[i].SendMessage("SetWingmanNo", i, SendMessageOptions.DontRequireReceiver);// wingman numbering
 			currentWingman[i].SendMessage("SetPlayerControler", gameObject, SendMessageOptions.DontRequireReceiver);
 			currentWingman[i].GetComponent<Wingman>().nullBulletEffect = true;
@@ -469,7 +469,7 @@ public class PreviewFighterManager : MonoBehaviour
 		currentTrackingWingman = new GameObject[amountTrackingWingman];
 		for(int i = 0;i < amountTrackingWingman;i++)
 		{
-			currentTrackingWingman[i] = Instantiate(playerData.GetComponent<PlayerData>().wingman[wingmanNo].wingmanObject, trackingWingmanPos[i], playerTransform.rotation) as GameObject;
+			currentTrackingWingman[i] = Instantiate(playerData.GetComponent<PlayerData>().wingman[wingmanNo].wingmanObject, trackingWingmanPos[i], playerTransform.rotation);
 			currentTrackingWingman[i].transform.localPosition = trackingWingmanPos[i];
 			currentTrackingWingman[i].SendMessage("SetWingmanNo", i, SendMessageOptions.DontRequireReceiver);// wingman numbering
 			currentTrackingWingman[i].SendMessage("SetPlayerControler", gameObject, SendMessageOptions.DontRequireReceiver);

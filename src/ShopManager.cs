@@ -149,7 +149,7 @@ public class ShopManager : MonoBehaviour
 		for(int i=0; i<openWingman; i++)
 		{
 			Destroy(_iconWingman[i]);
-			_iconWingman[i] = Instantiate(itemWingmanInven) as GameObject;
+			_iconWingman[i] = Instantiate(itemWingmanInven);
 			
 			Transform parentWingman = popupInventory.transform.Find("PanelGroupWingman").gameObject.transform;
 			_iconWingman[i].transform.parent = parentWingman;
@@ -240,7 +240,7 @@ public class ShopManager : MonoBehaviour
 		_iconFighter = new GameObject[openFighter];
 		for(int i=0; i<openFighter; i++)
 		{
-			_iconFighter[i] = Instantiate(itemFighterInven) as GameObject;
+			_iconFighter[i] = Instantiate(itemFighterInven);
 			
 			Transform parentFighter = popupInventory.transform.Find("PanelGroupFighter").gameObject.transform;
 			_iconFighter[i].transform.parent = parentFighter;
@@ -807,7 +807,7 @@ public class ShopManager : MonoBehaviour
 
 		for(int i=0; i<openWingman; i++)
 		{
-			_pageMark[i] = Instantiate(pageMark) as GameObject;
+			_pageMark[i] = Instantiate(pageMark);
 			_pageMark[i].transform.parent = pageMarkGroup.transform;
 			_pageMark[i].transform.localScale = pageMark.transform.localScale;
 			_pageMark[i].transform.localPosition = new Vector3(spacingMark*i, 0, 0);
@@ -1067,7 +1067,7 @@ public class ShopManager : MonoBehaviour
 
 		for(int i=0; i<openFighter; i++)
 		{
-			_pageMark[i] = Instantiate(pageMark) as GameObject;
+			_pageMark[i] = Instantiate(pageMark);
 			_pageMark[i].transform.parent = pageMarkGroup.transform;
 			_pageMark[i].transform.localScale = pageMark.transform.localScale;
 			_pageMark[i].transform.localPosition = new Vector3(spacingMark*i, 0, 0);
@@ -2428,7 +2428,7 @@ public class ShopManager : MonoBehaviour
 
 	private void EffectUnlockWeapon() // unlock weapon ok
 	{
-		GameObject effect = (GameObject)Instantiate(effectUnlockweapon, Vector3.zero, Quaternion.identity);
+		GameObject effect = Instantiate(effectUnlockweapon, Vector3.zero, Quaternion.identity);
 		effect.transform.localScale = Vector3.one;
 
 		SoundManager.instanceSoundManager.SendMessage("UiSoundPurchase", "purchase");
@@ -2436,7 +2436,7 @@ public class ShopManager : MonoBehaviour
 
 	private void EffectPurchaseWeapon(bool _buy) 
 	{
-		GameObject effect = (GameObject)Instantiate(effectPurchaseWeapon, Vector3.zero, Quaternion.identity);
+		GameObject effect = Instantiate(effectPurchaseWeapon, Vector3.zero, Quaternion.identity);
 		effect.transform.localScale = Vector3.one;
 
 		if(_buy)
@@ -2464,7 +2464,7 @@ public class ShopManager : MonoBehaviour
 			if(_wingmanBulletPowerFirst < ProjectData.wingmanBulletPower[ProjectData.wingmanSelect-1] || 
 			   _wingmanLevelFirst < ProjectData.wingmanLevel[ProjectData.wingmanSelect-1])
 			{
-				GameObject effect = (GameObject)Instantiate(effectUpgradeWeapon, Vector3.zero, Quaternion.identity);
+				GameObject effect = Instantiate(effectUpgradeWeapon, Vector3.zero, Quaternion.identity);
 				effect.transform.localScale = Vector3.one;
 
 				SoundManager.instanceSoundManager.SendMessage("UiSoundPurchase", "purchase");
@@ -2479,7 +2479,7 @@ public class ShopManager : MonoBehaviour
 			if(_fighterPowerFirst < ProjectData.fighterLevel[ProjectData.fighterSelect-1] || 
 			   _fighterDefensiveFirst < ProjectData.fighterDefensive[ProjectData.fighterSelect-1])
 			{
-				GameObject effect = (GameObject)Instantiate(effectUpgradeWeapon, Vector3.zero, Quaternion.identity);
+				GameObject effect = Instantiate(effectUpgradeWeapon, Vector3.zero, Quaternion.identity);
 				effect.transform.localScale = Vector3.one;
 				SoundManager.instanceSoundManager.SendMessage("UiSoundPurchase", "purchase");
 			}
@@ -2621,7 +2621,7 @@ public class ShopManager : MonoBehaviour
 		label.GetComponent<TweenScale>().enabled = true;
 		label.GetComponent<TweenScale>().PlayForward();
 
-		GameObject effect = (GameObject)Instantiate(effectAddAsset);
+		GameObject effect = Instantiate(effectAddAsset);
 		effect.transform.parent = label.parent.transform;
 		effect.transform.localScale = Vector3.one;
 		effect.transform.localPosition = Vector3.zero;

@@ -32,7 +32,7 @@ public class Wingman : MonoBehaviour {
 		ColliderOff();
 		Invoke("ColliderOn",1f);
 
-		GameObject obj = (GameObject)Instantiate(CreateEffect,thisTransform.position,thisTransform.rotation);
+		GameObject obj = Instantiate(CreateEffect,thisTransform.position,thisTransform.rotation);
 		obj.transform.parent = thisTransform;
 	}
 
@@ -115,7 +115,7 @@ public class Wingman : MonoBehaviour {
 		}else{
 			if(Coll.gameObject.GetComponent<EnemyBase>()){
 				if(Coll.gameObject.GetComponent<EnemyBase>().explosion != null){
-					GameObject bm = (GameObject)Instantiate(Coll.gameObject.GetComponent<EnemyBase>().explosion,Coll.gameObject.transform.position,Coll.gameObject.transform.rotation);
+					GameObject bm = Instantiate(Coll.gameObject.GetComponent<EnemyBase>().explosion,Coll.gameObject.transform.position,Coll.gameObject.transform.rotation);
 				}
 				// Touching an enemy body costs the wingman and removes the enemy outright.
 				ApplyDamage(Coll.gameObject.GetComponent<EnemyBase>().damage);
@@ -133,7 +133,7 @@ public class Wingman : MonoBehaviour {
 			amountBullet = n;
 			_bullet = new List<GameObject>();
 			for(int i = 0; i < amountBullet; i++) {
-				GameObject tmpObj = (GameObject)Instantiate(bullet);
+				GameObject tmpObj = Instantiate(bullet);
 				if(nullBulletEffect)tmpObj.GetComponent<BulletObjectFull>().explosion = null;
 				if(differentBulletColor){
 					tmpObj.SendMessage("AssignDiffrentBulletColor",wingmanNo,SendMessageOptions.DontRequireReceiver);
